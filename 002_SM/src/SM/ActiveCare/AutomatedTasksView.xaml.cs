@@ -1,0 +1,45 @@
+using System.Collections.Concurrent;
+using System.ComponentModel.Composition;
+using System.Runtime.CompilerServices;
+using System.Windows;
+using System.Windows.Controls;
+using talnenia.Infrastructure;
+using talnenia.Infrastructure.SDK;
+using talnenia.Infrastructure.Controls;
+using System.Windows.Media.Animation;
+using talnenia.Infrastructure.Events;
+using System.Windows.Threading;
+using talnenia.Infrastructure.Sections;
+using talnenia.Infrastructure.Tools;
+using netscan;
+using NETSCAN.Helpers;
+using NETSCAN;
+using SMCommon;
+using System.Windows.Input.StylusPlugIns;
+
+namespace SM.ActiveCare
+{
+    /// <summary>
+    /// Interaction logic for AutomatedTasksView.xaml
+    /// </summary>
+    [Export("AutomatedTasksView"), PartCreationPolicy(CreationPolicy.NonShared)]
+    public partial class AutomatedTasksView : UserControl
+    {
+
+        /// <summary>
+        /// MEF injects this as the DataContext after the constructor, so bindings stay empty until
+        /// then.
+        /// </summary>
+        [Import]
+        private ActiveCareViewModel ViewModel { get { return DataContext as ActiveCareViewModel; } set { DataContext = value; } }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public AutomatedTasksView() {
+            Helpers.ObfuscationHelper.ObfuscationMethod();
+
+            // The Show and Hide buttons need no handlers here. XAML storyboards toggle each
+            // details panel and swap which of the two buttons is visible.
+            InitializeComponent();
+        }
+    }
+}

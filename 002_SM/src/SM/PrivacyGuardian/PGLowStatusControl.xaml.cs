@@ -1,0 +1,18 @@
+using talnenia.Infrastructure;
+using System.ComponentModel.Composition;
+using System.Windows.Controls;
+
+namespace SM.PrivacyGuardian
+{
+    public partial class PGLowStatusControl : UserControl
+    {
+        /// <summary>
+        /// Low status badge shown inside the dashboard; all content comes from its XAML.
+        /// </summary>
+        public PGLowStatusControl()
+        {
+            InitializeComponent();            
+        }
+
+    }
+}
