@@ -19,6 +19,7 @@ using System.Linq;
 using System.Xml.Linq;
 using System.Runtime.CompilerServices;
 using talnenia.Controller;
+using Product = Cleanup.Product;
 
 namespace Bootstrap
 {
@@ -333,14 +334,15 @@ namespace Bootstrap
                             case "TARGET":
                                 if (ArgList.Length > argI + 1)
                                 {
-                                    InstallationTarget = InstallerCommon.InstallTools.ValidateInstallTargetPath(ArgList[++argI]);
-                                    // When validation returns null or empty, Mode is not changed,
-                                    // but InstallationTarget keeps the returned value.
-                                    if (String.IsNullOrEmpty(InstallationTarget))
+                                    String target = InstallerCommon.InstallTools.ValidateInstallTargetPath(ArgList[++argI]);
+                                    // When validation returns null or empty, Mode and
+                                    // InstallationTarget are not changed.
+                                    if (String.IsNullOrEmpty(target))
                                     {
                                         break;
                                     }
 
+                                    InstallationTarget = target;
                                     Mode = "INSTALL";
                                 }
                                 else
@@ -457,12 +459,13 @@ namespace Bootstrap
                             case "T":
                                 if (ArgList.Length > argI + 1)
                                 {
-                                    InstallationTarget = InstallerCommon.InstallTools.ValidateInstallTargetPath(ArgList[++argI]);
-                                    if (String.IsNullOrEmpty(InstallationTarget))
+                                    String target = InstallerCommon.InstallTools.ValidateInstallTargetPath(ArgList[++argI]);
+                                    if (String.IsNullOrEmpty(target))
                                     {
                                         break;
                                     }
 
+                                    InstallationTarget = target;
                                     Mode = "INSTALL";
                                 }
                                 else
@@ -720,6 +723,11 @@ namespace Bootstrap
                                 TelemetryController.installEvent.InstallResult = InstallResult.AlreadyInstalled;
                                 RecordTelemetryEvent("CANCELLEDINSTALL", String.Format("Install cannot proceed, {0} is installed", conflictingProduct));
 
+                                if (Locale == null)
+                                {
+                                    InitializeLocale();
+                                }
+
                                 string otherAppName = Locale.GetString("ConflictTitle_TextBlock1").Replace("{ProductName}", "Selsarex Utilities").Replace("{ConflictingProduct}", conflictingProduct);
                                 System.Windows.MessageBox.Show($"The wizard was interrupted before Selsarex Utilities could be installed. \r\n{otherAppName}", "Selsarex Utilities");
                                 this.Log = false;
@@ -814,10 +822,10 @@ namespace Bootstrap
 
                 switch (cultureInfo)
                 {
-                    case "pt-br":
+                    case "pt-BR":
                         localeCode = "pt-BR";
                         break;
-                    case "zh-cn":
+                    case "zh-CN":
                         localeCode = "zh-TW";
                         break;
                     default:
@@ -832,7 +840,7 @@ namespace Bootstrap
 
             if (TelemetryController.installEvent.InstallLang == null)
             {
-                TelemetryController.installEvent.InstallLang = Thread.CurrentThread.CurrentCulture.ToString().Substring(0, 2);
+                TelemetryController.installEvent.InstallLang = Thread.CurrentThread.CurrentCulture.TwoLetterISOLanguageName;
             }
         }
 
@@ -1049,7 +1057,6 @@ namespace Bootstrap
                             {
                                 BootstrapPlugin plugin = new BootstrapPlugin("Locale");
                                 Locale = plugin.invoke_Locale_Initialize(p.InstallLanguage);
-                                InitializeLocale();
                                 plugin.Unload();
                             }
                         }

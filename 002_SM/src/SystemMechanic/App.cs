@@ -17,7 +17,6 @@ using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.ServiceLocation;
 using Microsoft.Win32;
 using SMCommon;
-using SystemMechanic.Properties;
 using System.Resources;
 using System.Reflection;
 using SystemMechanic.Dashboard;

@@ -66,6 +66,21 @@ namespace SystemMechanic
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Repair(string outputFileName)
         {
+            // As Analyze: the analysis is repaired and the repair result written; failures are
+            // printed to the console.
+            try
+            {
+                var repairResult = PerformRepair(PerformAnalyze());
+                if (!string.IsNullOrEmpty(outputFileName) && repairResult != null)
+                {
+                    File.WriteAllText(outputFileName, repairResult.ToString());
+                    Console.WriteLine(talnenia.Resources.Resources.Resources.MSG_DONE + outputFileName);
+                }
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine(e.ToString());
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -4,16 +4,8 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using talnenia.Infrastructure;
-using talnenia.Infrastructure.SDK;
-using talnenia.Infrastructure.Controls;
 using System.Windows.Media.Animation;
-using talnenia.Infrastructure.Events;
 using System.Windows.Threading;
-using talnenia.Infrastructure.Sections;
-using talnenia.Infrastructure.Tools;
-using netscan;
-using NETSCAN.Helpers;
-using NETSCAN;
 using SMCommon;
 using System.Windows.Input.StylusPlugIns;
 

@@ -4,11 +4,7 @@ using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using MessageBox = talnenia.Infrastructure.MessageBox;
-using SecureMatrix;
 using SMCommon;
-using SecureMatrix.src.Product.Models.EntitlementDefinitions.Enums;
-using SMInfrastructure.StaticManager;
 
 namespace SM.PrivacyGuardian
 {

@@ -2,7 +2,6 @@ namespace SM.PrivacyGuardian
 {
     using Microsoft.Practices.Prism.Commands;
     using Microsoft.Practices.Prism.Events;
-    using SM.PrivacyGuardian.Models;
     using SM.PrivacyGuardian.ViewModels;
     using System;
     using System.ComponentModel.Composition;

@@ -1,6 +1,5 @@
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Prism.MefExtensions.Modularity;
 using Microsoft.Practices.ServiceLocation;
 using System.ComponentModel.Composition;
 using System.Windows;

@@ -1,7 +1,5 @@
 #pragma checksum "..\..\..\..\..\..\..\..\ShieldMessaging\SearchNRecovery\SearchNRecoveryControl\Internals\Layout\SearchAndRecoverWizardControl.xaml" "{406ea660-64cf-4c82-b6f0-42d48172a799}" "32137C2602B01A5A85DFA53B1580971D13F752BA02C4F0DF3F87B4D4093CF51E"
 
-using SM.SearchAndRecover.Common.Controls;
-using SM.SearchAndRecover.Common.Converters;
 using SM.SearchNRecovery.ViewModels;
 using System;
 using System.Diagnostics;
@@ -15,7 +13,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using System.Windows.Media.Media3D;
 using System.Windows.Media.TextFormatting;
-using Microsoft.Windows.Themes;
 
 
 namespace SM.SearchNRecovery

@@ -8,12 +8,12 @@ using System.Windows.Input;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Logging;
+using Microsoft.Practices.ServiceLocation;
 
 using Newtonsoft.Json.Linq;
 
 using SMCommon;
 
-using SMInfrastructure;
 
 using SystemMechanic;
 
@@ -24,7 +24,8 @@ using talnenia.Resources.Resources;
 using talnenia.SDK.Interop;
 using talnenia.SDKModels;
 
-using static talnenia.Common.Settings;
+using Settings = talnenia.Common.Settings;
+using UserData = talnenia.Common.Settings.UserData;
 
 namespace SM.SystemMechanic
 {
@@ -93,6 +94,17 @@ namespace SM.SystemMechanic
 
     public ICommand ViewDetailCommand { get; set; }
 
+
+    /// <summary>
+    /// The toaster was opened (ActiveCareToasterEvent): takes the Active Care settings and an
+    /// Active Care home page tool, and starts the run.
+    /// </summary>
+    private void OnViewLoadedEvent(int id)
+    {
+      m_ActiveCareViewModel = ServiceLocator.Current.GetInstance<ActiveCareViewModel>();
+      Tool = new HomePageTool(ProfileEnum.activecare.ToString());
+      StartActiveCareThread();
+    }
 
     private void HelpClick()
     {
@@ -498,15 +510,15 @@ namespace SM.SystemMechanic
     }
 
     /// <summary>
-    /// A tool is on hold while a stored expiry time under the key
-    /// "&lt;CreditHideToolExpiryDate&gt;.ToolExpiryDate.&lt;toolId&gt;" lies in the future. A
+    /// A tool is on hold while a stored expiry time under the key Utils.HideTool writes,
+    /// "&lt;CreditHideToolExpiryDate&gt;_&lt;tool id number&gt;", lies in the future. A
     /// missing entry, or a time at or before now, means the tool is not on hold.
     /// </summary>
     private bool UseSavedToolResult(ToolEnum toolId)
     {
       bool useSavedResult = false;
 
-      string savedExpiredTime = UserData.CreditHideToolExpiryDate + ".ToolExpiryDate." + toolId;
+      string savedExpiredTime = UserData.CreditHideToolExpiryDate + "_" + (int)toolId;
       string expiryTime = UserData.GetProperty(savedExpiredTime, "");
 
       if (!string.IsNullOrEmpty(expiryTime))

@@ -13,6 +13,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using Microsoft.Practices.Prism.Commands;
+using Settings = talnenia.Common.Settings;
 
 namespace SM.SystemMechanic
 {

@@ -6,7 +6,6 @@ using System.Windows.Media;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.ServiceLocation;
 using talnenia.Infrastructure;
-using SM.Infrastructure;
 
 namespace SM.SystemMechanic
 {

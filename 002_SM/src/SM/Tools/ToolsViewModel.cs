@@ -9,27 +9,17 @@ namespace SM.Tools
     using System.Diagnostics;
     using System.Windows;
     using System.Windows.Input;
-    using SM.Registry.Views;
-    using SM.Security.Views;   
-    using SM.Tools.Incinerator.Views;
     using SM.Tools.Wizards.ViewModels;
-    using SM.Tools.SSWizard.Views;
     using talnenia.Common;
     using talnenia.Controller;
     using talnenia.Infrastructure;
     using talnenia.SDK.Interop;
-    using ServiceInfrastructureMessage;
-    using SM.PUPRemover.Views;
     using talnenia;
-    using SM.DriveScrubber.Views;
-    using BackUp.ViewModels;
-    using MSP;
-    using SM.SearchRecovery.Views;
     using System.Security.AccessControl;
     using System.Security.Principal;
     using System.Management;
-    using ABSI.ImAdmin;
     using SMCommon;
+    using AppContext = talnenia.Infrastructure.AppContext;
 
     /// <summary>
     /// Exported as a shared MEF part, so every importer gets the same instance and the event
@@ -82,9 +72,9 @@ namespace SM.Tools
             IsNetworkScannerToolExist = false;
             // Activation is worked out here and again in ConfigureTools. The bindings see a value
             // before the first refresh, and the refresh keeps it current.
-            SSActivated = (EntitlementController.SystemShield.State != ComponentState.Inactive);
-            SRActivated = (EntitlementController.SearchAndRecover.State != ComponentState.Inactive);
-            DSActivated = (EntitlementController.DriveScrubber.State != ComponentState.Inactive);
+            SSActivated = (EntitlementController.SystemShield.State != ComponentState.NotActivated);
+            SRActivated = (EntitlementController.SearchAndRecover.State != ComponentState.NotActivated);
+            DSActivated = (EntitlementController.DriveScrubber.State != ComponentState.NotActivated);
             Btn_InstallIncineratorVisibility = false;
             Btn_UnInstallIncineratorVisibility = false;
             BtnViewFilesIncineratorEnabled = false;
@@ -168,9 +158,9 @@ namespace SM.Tools
             // SafetyNet is gated by the registry cleanup entitlement only, without the IsNUPlus
             // check that the registry cleanup tool itself has.
             SafetyNetEnabled = EntitlementController.IsRegistryCleanup;
-            SSActivated = (EntitlementController.SystemShield.State != ComponentState.Inactive);
-            SRActivated = (EntitlementController.SearchAndRecover.State != ComponentState.Inactive);
-            DSActivated = (EntitlementController.DriveScrubber.State != ComponentState.Inactive);
+            SSActivated = (EntitlementController.SystemShield.State != ComponentState.NotActivated);
+            SRActivated = (EntitlementController.SearchAndRecover.State != ComponentState.NotActivated);
+            DSActivated = (EntitlementController.DriveScrubber.State != ComponentState.NotActivated);
             IsProcessScannerToolExist = EntitlementController.IsProcessScanner;
             IsNetworkScannerToolExist = EntitlementController.IsNetworkScanner;
 
@@ -517,7 +507,7 @@ namespace SM.Tools
 
             set
             {
-                SetProperty(ref _issystemShield, value, "IsSystemShieldToolExist");
+                SetProperty(ref _issystemShield, value, "IsSystemShield");
             }
         }
 

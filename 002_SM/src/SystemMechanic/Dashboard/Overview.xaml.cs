@@ -1,6 +1,3 @@
-using SM.Media.NetworkConnection;
-using SM.Media.Utility;
-using SM.Media.WinApi;
 using System.ComponentModel;
 using System.ComponentModel.Composition;
 using System.Net.NetworkInformation;

@@ -3,37 +3,45 @@ using System.Collections.Concurrent;
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Media;
-using ACResources;
-using talnenia.AV;
-using talnenia.AV.Antivirus;
 using talnenia.SDK.Interop;
 using talnenia.Controller;
-using talnenia.Diagnostics.Common;
-using talnenia.IOLOVIEWServiceReference;
 using Microsoft.Practices.Prism.Commands;
-using SDKModels;
 using SMCommon;
 using SystemMechanic.Common;
-using talnenia.Repairs;
 using Microsoft.Practices.Prism;
-using ReportServiceReference;
 using talnenia.Common;
-using ToolCommon;
-using talnenia.SDK.Common;
-using Hawk.SandBox.Controllers;
-using SMInfrastructure;
-using EntitlementDefinitions;
 using Color = System.Windows.Media.Color;
-using talnenia.Controller.Classes;
 using System.Linq.Expressions;
 using System.Security.Cryptography;
-using talnenia.SandBox.Controllers;
-using Hawk.Diagnostic;
 
 namespace SystemMechanic.Dashboard
 {
     public partial class OverviewViewModel : BindableBase
     {
+        private bool KDFKAMLEFJFHEBONHPNCEGPJBEFGILIHCKNO;
+        private bool GGPNGHDAHJNACMJEJCEBKFAAJMJLLBBCCDGP;
+        private bool PGEHNMFHLDNOIKLMBDHPGCGDKCLNJOBGHGJK;
+        private int AKEJOHGILGHODBDFAKGLIAGJMKMBGBNPEINM;
+        private int AAIGNGFHCGLFDMCKNCIOLPELFJOEKICPJGCH;
+        private int FNJBOMGFBHNDHEKDDNFGNOKMMMPIAPOMOIIA;
+        private int FNFEOHNBFCOOEDOBABOGBKJKLOGJHKNHMKPI;
+        private int DNJKJPLIMPJKIDOEECGHNODMLLONLGHONBPE;
+        private int MHBEBKMNLILNKAGLOCOKJHIALMIGNAFGEFJD;
+        private string JOFGCEDELFLOCAHLNNPFNMNAPACACGNAAIPE;
+        private bool IKHHBOIFIHHJCLKJKNFFCEJAECAAPBJEJBCJ;
+        private string JKMEBGNNOLKCOJHJJACPDOKKEIDEKCHLAMNP;
+        private string BGDLAJGGIMIDDACAIKFKBNFAHKGDEBNJOKIK;
+        private string FKCMALBILAKCEGDFMNAEPHLMAFBDKFJNJIHN;
+        private bool JIMHMPMALEHBOEEPDPJCPDCHCLLHCCDEMPIB;
+        private bool MJNBNGMKNCMIBDHOMGBEILGAOPGNOHNLFIEI;
+        private bool KDNHFOECBGFKKBAOAACEIPODONPGIKACIHFP;
+        private bool OBOABNKCDNCLKPNOCLPGICLLMLIHCGGCONKO;
+        private int OMGJMNHEMNAEACFEFLPJCNPDKFOLIPOCKBML;
+        private int HKNKDKCLIFIGONGHIOELGLJDNMBLHAHKCEGN;
+        private bool EHLBFNFEFOIAKBPGCEDGADPGIHPCBCKCHFLE;
+        private int LAMMHBBENBJAKHCPPHMPIMGNMCNLFNLNIFJM;
+        private bool JOIADLIFOBDKBMICALMFCJMLNDJBOINLIKMP;
+
         #region Public Fields
 
         public bool IsFullSMUDProduct
@@ -68,7 +76,7 @@ namespace SystemMechanic.Dashboard
                 if (value == 0)
                 {
                     IsHideDialogVisible = true;
-                    FDIMKEHHGOALCHALNFENNHBKGKIFABNOMOCD = (int)ToolEnum.MemoryKeeper;
+                    _optionIndex = (int)ToolEnum.MemoryKeeper;
                 }
                 AKEJOHGILGHODBDFAKGLIAGJMKMBGBNPEINM = -1;
                 OnPropertyChanged(() => MKSelectedIndex);
@@ -83,7 +91,7 @@ namespace SystemMechanic.Dashboard
                 if (value == 0)
                 {
                     IsHideDialogVisible = true;
-                    FDIMKEHHGOALCHALNFENNHBKGKIFABNOMOCD = (int)ToolEnum.MemoryKeeperFree;
+                    _optionIndex = (int)ToolEnum.MemoryKeeperFree;
                 }
                 AAIGNGFHCGLFDMCKNCIOLPELFJOEKICPJGCH = -1;
                 OnPropertyChanged(() => MKFreeSelectedIndex);
@@ -98,7 +106,7 @@ namespace SystemMechanic.Dashboard
                 if (value == 0)
                 {
                     IsHideDialogVisible = true;
-                    FDIMKEHHGOALCHALNFENNHBKGKIFABNOMOCD = (int)ToolEnum.SystemShield;
+                    _optionIndex = (int)ToolEnum.SystemShield;
                 }
                 FNJBOMGFBHNDHEKDDNFGNOKMMMPIAPOMOIIA = -1;
                 OnPropertyChanged(() => SystemShieldInstallIndex);
@@ -131,7 +139,7 @@ namespace SystemMechanic.Dashboard
                 {
                     IsHideDialogVisible = true;
 
-                    FDIMKEHHGOALCHALNFENNHBKGKIFABNOMOCD = (int)tool;
+                    _optionIndex = (int)tool;
                 }
                 FNFEOHNBFCOOEDOBABOGBKJKLOGJHKNHMKPI = -1;
                 OnPropertyChanged(() => MissingAVSelectedIndex);
@@ -161,7 +169,7 @@ namespace SystemMechanic.Dashboard
                 {
                     IsHideDialogVisible = true;
 
-                    FDIMKEHHGOALCHALNFENNHBKGKIFABNOMOCD = (int)tool;
+                    _optionIndex = (int)tool;
                 }
                 DNJKJPLIMPJKIDOEECGHNODMLLONLGHONBPE = -1;
                 OnPropertyChanged(() => AVDefsOutOfDateSelectedIndex);
@@ -191,7 +199,7 @@ namespace SystemMechanic.Dashboard
                 {
 
                     IsHideDialogVisible = true;
-                    FDIMKEHHGOALCHALNFENNHBKGKIFABNOMOCD = (int)tool;
+                    _optionIndex = (int)tool;
                 }
 
                 MHBEBKMNLILNKAGLOCOKJHIALMIGNAFGEFJD = -1;
@@ -267,7 +275,7 @@ namespace SystemMechanic.Dashboard
                 if (value == 0)
                 {
                     IsHideDialogVisible = true;
-                    FDIMKEHHGOALCHALNFENNHBKGKIFABNOMOCD = (int)tool;
+                    _optionIndex = (int)tool;
                 }
                 OMGJMNHEMNAEACFEFLPJCNPDKFOLIPOCKBML = -1;
                 OnPropertyChanged(() => PrivacyGuardianInstallIndex);
@@ -284,7 +292,7 @@ namespace SystemMechanic.Dashboard
                 if (value == 0)
                 {
                     IsHideDialogVisible = true;
-                    FDIMKEHHGOALCHALNFENNHBKGKIFABNOMOCD = (int)tool;
+                    _optionIndex = (int)tool;
                 }
                 HKNKDKCLIFIGONGHIOELGLJDNMBLHAHKCEGN = -1;
                 OnPropertyChanged(() => PrivacyGuardianFreeInstallIndex);

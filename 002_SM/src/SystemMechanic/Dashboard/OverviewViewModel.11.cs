@@ -1,5 +1,4 @@
 using talnenia.Common;
-using talnenia.Common.Enums;
 using talnenia.Controller;
 using talnenia.Infrastructure;
 using talnenia.Resources.Resources;
@@ -11,6 +10,7 @@ using SMCommon;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Data;
+using Settings = talnenia.Common.Settings;
 
 namespace SystemMechanic.Dashboard
 {
@@ -20,7 +20,7 @@ namespace SystemMechanic.Dashboard
 		/// Builds the overview summary texts from the current counts; a zero count gives an empty
 		/// text or the "no issues" message rather than "0 ...".
 		/// </summary>
-		private void Init()
+		private void InitSummaryTexts()
 		{
 			// The issue tab is shown whenever there is at least one problem or one recommendation.
 			this.IsIssueTabVisible = this.TotalProblems != 0L || this.TotalRecommendations != 0;
@@ -107,7 +107,7 @@ namespace SystemMechanic.Dashboard
 			this.ActionText = Resources.Analyzing_now_with_elipses;
 
 			// The menu is locked here and stays locked after this method returns.
-			this.EventAggregator.GetEvent<MenuLockUnlockEvent>().Publish(true);//lock menu
+			this._eventAggregator.GetEvent<MenuLockUnlockEvent>().Publish(true);//lock menu
 			string actionName = EntitlementController.IsNUPlus ? ToolActionName.NetworkSafety : ToolActionName.Scan;
 
 			// A fresh tool set is built on each run, and the progress handler is attached to that
@@ -143,7 +143,7 @@ namespace SystemMechanic.Dashboard
 				this.IsHintsVisible = false;
 				this.ActionText = Resources.RepairingNow;
 
-				this.EventAggregator.GetEvent<MenuLockUnlockEvent>().Publish(true);//lock menu
+				this._eventAggregator.GetEvent<MenuLockUnlockEvent>().Publish(true);//lock menu
 
 				// The OS fixer syncs the tool selection; any other tool shows progress only on its
 				// own entry.
@@ -162,7 +162,7 @@ namespace SystemMechanic.Dashboard
 
 				await Task.Run(() =>
 				{
-					this.PerformToolRepair(toolId);
+					this.PerformToolRepairWork(toolId);
 				}).ConfigureAwait(true);
 				// Not reached when the repair throws, so the multi-progress flag then stays set.
 				IsMultiProgressVisible = false;

@@ -12,7 +12,6 @@ using talnenia.SDKModels;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Logging;
 using SMCommon;
-using SMInfrastructure;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Threading;
@@ -22,6 +21,14 @@ namespace SystemMechanic.Dashboard
 {
     public partial class OverviewViewModel : BindableBase
     {
+        private ToolResultModelBase itemCategoryView;
+        private int repairCredit;
+        private int _analyzeCredit;
+        private bool _isAnalyzed;
+        private bool _isRepaired;
+        private bool _needReboot;
+        private bool _repairFinished;
+
         void ShowErrorMessage(int errorCode)
         {
             var ec = (talnenia.EntitlementDefinitions.Entitlements.EntitlementErrorCode)errorCode;
@@ -125,12 +132,12 @@ namespace SystemMechanic.Dashboard
             if (problemItem?.Parent != null)
                 return;
 
-            if ((_toolResult?.Tools?.Count ?? 0) == 0)
+            if ((itemCategoryView?.Tools?.Count ?? 0) == 0)
                 return;
 
             var resList = new ToolResultList();
 
-            var toolResultModelBases = _toolResult?.Tools.Where(it => it.IsSelected == true)
+            var toolResultModelBases = itemCategoryView?.Tools.Where(it => it.IsSelected == true)
                 .ToArray();
 
             if (toolResultModelBases != null)
@@ -196,7 +203,7 @@ namespace SystemMechanic.Dashboard
         /// </summary>
         void SelectOneTool(ToolEnum toolId)
         {
-            foreach (var tool in _toolResult.Tools)
+            foreach (var tool in itemCategoryView.Tools)
             {
                 if (tool == null)
                     continue;
@@ -211,7 +218,7 @@ namespace SystemMechanic.Dashboard
         void ToolRepairedEvent(int toolid)
         {
             // A missing tool result yields a price of 0 rather than throwing.
-            var price = _toolResult.Tools[(ToolEnum)toolid]?.RepairCredit ?? 0;
+            var price = itemCategoryView.Tools[(ToolEnum)toolid]?.RepairCredit ?? 0;
             Utils.HideTool(toolid, price, true);
 
             HideHomePageTools(toolid, true);
@@ -299,14 +306,14 @@ namespace SystemMechanic.Dashboard
         async void StartAnalyzeThread()
         {
             await Task.Delay(2000);
-            ReadAnalyzeData();
+            RunAnalyze();
         }
 
         void ReadAnalyzeData()
         {
-            _toolResult = (ToolResultModelBase)SDKModel.ToolManager.GetLastScanResult(false);
+            itemCategoryView = (ToolResultModelBase)SDKModel.ToolManager.GetLastScanResult(false);
 
-            if (_toolResult?.Tools != null)
+            if (itemCategoryView?.Tools != null)
             {
                 try
                 {
@@ -324,7 +331,7 @@ namespace SystemMechanic.Dashboard
                 // With no cached results, a fresh analysis starts unless the last result was a
                 // BlindSide run without run-on-start; it is also skipped while Windows is
                 // updating.
-                if (EntitlementController.RunOnStart || _toolResult == null || _toolResult.ToolID != ToolEnum.BlindSide)
+                if (EntitlementController.RunOnStart || itemCategoryView == null || itemCategoryView.ToolID != ToolEnum.BlindSide)
                 {
                     if (!CommonUtil.IsWindowsUpdating())
                     {
@@ -345,9 +352,9 @@ namespace SystemMechanic.Dashboard
             {
 
                 HomePageTool.Analyze(true);
-                _toolResult = (ToolResultModelBase)SDKModel.ToolManager.GetLastScanResult(true);
+                itemCategoryView = (ToolResultModelBase)SDKModel.ToolManager.GetLastScanResult(true);
 
-                if (_toolResult != null)
+                if (itemCategoryView != null)
                 {
                     UserData.LastAnalyzeRunTime = Utils.DateTimeNow;
                     DisplayResult();
@@ -433,7 +440,7 @@ namespace SystemMechanic.Dashboard
 
         void SyncToolSelection()
         {
-            if (_toolResult == null)
+            if (itemCategoryView == null)
                 return;
 
             foreach (var hm in HomePageTool.Tools)
@@ -444,7 +451,7 @@ namespace SystemMechanic.Dashboard
                 hm.CurrentProgress = 0;
                 // The lookup by tool id may return null, in which case the tool's progress is
                 // hidden.
-                var result = _toolResult.Tools[hm.ToolID];
+                var result = itemCategoryView.Tools[hm.ToolID];
                 if (result != null)
                 {
                     // A null selection state counts as selected.
@@ -457,7 +464,7 @@ namespace SystemMechanic.Dashboard
             }
         }
 
-        public void PerformToolRepair(ToolEnum toolId)
+        public void PerformToolRepairWork(ToolEnum toolId)
         {
             _repairFinished = false;
             try
@@ -471,7 +478,7 @@ namespace SystemMechanic.Dashboard
 
                 _eventAggregator.GetEvent<RepairSelectedEvent>().Publish(false);
 
-                var repairResult = (HomePageToolResult)HomePageTool.Repair(_toolResult, true, "", "");
+                var repairResult = (HomePageToolResult)HomePageTool.Repair(itemCategoryView, true, "", "");
                 if (repairResult != null)
                 {
                     // The delay runs on whatever thread calls this method, so from
@@ -547,7 +554,7 @@ namespace SystemMechanic.Dashboard
             if (_repairFinished && !DisplayRepairSummary)
             {
                 Application.Current.Dispatcher.BeginInvoke(
-                    new Action(() => ToolRepaired(RepairToolId)));
+                    new Action(() => ToolRepairedEvent(RepairToolId)));
             }
             else
             {

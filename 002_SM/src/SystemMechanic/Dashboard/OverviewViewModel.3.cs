@@ -15,11 +15,26 @@ using SMCommon;
 using Microsoft.Practices.Prism.Logging;
 using talnenia.Controller;
 using talnenia.Infrastructure;
+using SM.Common.Plugins;
 
 namespace SystemMechanic.Dashboard
 {
     public partial class OverviewViewModel : BindableBase
     {
+        private bool isDisplayingResult;
+        private int noIssueCount;
+        private bool isResetDeleting;
+        private bool switchPackage;
+        private CloseBrowser CloseBrowsers;
+        private FrameworkElementAdapters resetDeleteWindow;
+
+        public bool IsFixingIssues
+        {
+            get { return isFixingIssues; }
+            set { SetProperty(ref isFixingIssues, value, () => IsFixingIssues); }
+        }
+        private bool isFixingIssues;
+
         [MethodImpl(MethodImplOptions.NoInlining)] private void DisplayResult()
         {
             // Re-entry guard. A call made while a previous pass is still running returns at once,
@@ -474,7 +489,7 @@ namespace SystemMechanic.Dashboard
                     {
                         SecurityOptimizer = (SecurityOptimizerToolResult)itemCategoryView.Tools[ToolEnum.SecurityOptimizer];
 
-                        if (SecurityOptimizer.Action == ActionEnum.NoneAvailable || SecurityOptimizer == null || SecurityOptimizer.ItemsFound == 0)
+                        if (SecurityOptimizer == null || SecurityOptimizer.Action == ActionEnum.NoneAvailable || SecurityOptimizer.ItemsFound == 0)
                         {
                             IsSecurityOptimizer = false;
                         }
@@ -757,7 +772,7 @@ namespace SystemMechanic.Dashboard
 
             // The popup decision receives the number of counted tool results. It is queued on the
             // UI thread, so it runs after this method returns.
-            Application.Current.Dispatcher.BeginInvoke(new Action(delegate { Base.ShowPopup.ConditionalShow(toolResultCount); }));
+            Application.Current.Dispatcher.BeginInvoke(new Action(delegate { ShowPopup.ConditionalShow(toolResultCount); }));
             IsReadyToAnalyze = true;
             // All state flags are cleared first so that exactly one of them is set below.
             IsGoodState = false;
@@ -798,6 +813,7 @@ namespace SystemMechanic.Dashboard
                     IsCriticalState = true;
                 }
             }
+            InitSummaryTexts();
             isDisplayingResult = false;
         }
     }

@@ -10,7 +10,9 @@ using talnenia.SDKModels;
 using talnenia.Controller;
 using Microsoft.Practices.Prism;
 using talnenia.Infrastructure;
-using talnenia.Common.Settings;
+using AppData = talnenia.Common.Settings.AppData;
+using ToolData = talnenia.Common.Settings.ToolData;
+using UserData = talnenia.Common.Settings.UserData;
 using talnenia.EntitlementDefinitions.Entitlements;
 using SMCommon;
 
@@ -18,6 +20,19 @@ namespace SystemMechanic.Dashboard
 {
     public partial class OverviewViewModel : BindableBase
     {
+        private AppMessanger _appMessanger;
+        private HomePageToolResult repairResult;
+        private string lastAnalyzedMinutesAgo;
+        private long totalProblems;
+        private long totalItemsScanned;
+        private string totalProblemsText;
+        private int totalRecommendations;
+        private string totalRecommendationsText;
+        private string stringTemplateHPTShowOnlyUnnecessaryDangerousStartup;
+        private string stringTemplateHPTShowPasswordsDetected;
+        private string stringTemplateHPTShowPasswordsDesc;
+        private string stringTemplateHPTShowPotentiallyUnwantedStartup;
+
         /// <summary>
         /// The dialog index maps to a hide period of 1, 3 or 7 weeks, or 1000 weeks for index 3.
         /// Any other index leaves the period at 0.
@@ -51,7 +66,7 @@ namespace SystemMechanic.Dashboard
             }
             // The period is multiplied by 24 before being passed. For example, index 1 gives 3 *
             // 24 = 72.
-            Utils.HideTool(CurrentToolId, hideWeeks * 24, false);
+            Utils.HideTool(_optionIndex, hideWeeks * 24, false);
             // Resets the choice so the next hide dialog opens on the first option.
             HideSelectedIndex = 0;
 
@@ -90,7 +105,7 @@ namespace SystemMechanic.Dashboard
             int RepairCount = EntitlementController.GetFeatureValue(EntitlementFeatureType.EntitlementFeatureNumRepairClicks, 0);
             if(RepairCount > 0)
             {
-                return (RepairCount < AppData.RepairCount);
+                return (AppData.RepairCount < RepairCount);
             }
             else if (EntitlementController.CheckForSerialNumber || (EntitlementController.SystemMechanic.State == ComponentState.NoSerialNumberRegisteredComponent))
             {
@@ -114,13 +129,13 @@ namespace SystemMechanic.Dashboard
         }
 
         /// <summary>
-        /// The stored value is looked up under a key made of the column name, a dot and the tool
-        /// id. For example, column "X" and tool 40 give "X.40".
+        /// The stored value is looked up under the key Utils.HideTool writes: the column name, an
+        /// underscore and the tool id. For example, column "X" and tool 40 give "X_40".
         /// </summary>
         private bool CheckHiddenTools(int toolId,string columnName)
         {
             bool Used = false;
-            string property = columnName + "." + toolId.ToString();
+            string property = columnName + "_" + toolId.ToString();
             string dt = UserData.GetProperty(property, string.Empty);
 
             // A missing or empty entry means the tool was never hidden.
@@ -246,7 +261,7 @@ namespace SystemMechanic.Dashboard
         [ImportingConstructor]
         public OverviewViewModel(IEventAggregator eventAggregator,ActiveCareViewModel activeCareVm)
         {
-            this.eventAggregator = eventAggregator;
+            this._eventAggregator = eventAggregator;
 
             this.ActiveCareVM = activeCareVm;
 
@@ -332,7 +347,7 @@ namespace SystemMechanic.Dashboard
         {
             try
             {
-                StartupOptimizerToolResult soResult = (StartupOptimizerToolResult)this.startupOptimizerTool.Analyze(false);
+                StartupOptimizerToolResult soResult = (StartupOptimizerToolResult)this.startupOptimizer.Analyze(false);
                 string snapshot = ToolData.SOSnapshot;
                 // Checks again for a snapshot after the analysis, so a stored snapshot is kept and
                 // not overwritten.

@@ -1,55 +1,60 @@
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using SMCommon;
-using SMCommon.Helpers;
-using SMInfrastructure;
-using SMInfrastructure.Helpers.Analytics;
-using SMInfrastructure.Interfaces;
-using SMInfrastructure.Managers;
-using SMInfrastructure.Types;
 using System;
 using System.Collections.ObjectModel;
-using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.Composition;
 using System.Reflection;
 using System.Security;
 using System.Windows;
 using System.Windows.Input;
 using talnenia.Common;
-using talnenia.Common.Analytics;
-using talnenia.Common.CommunicationService;
 using talnenia.Infrastructure;
-using talnenia.Infrastructure.ADInfo;
-using talnenia.Interfaces;
-using talnenia.MSO;
 using talnenia.Resources.Resources;
-using talnenia.SDK.Common;
 using talnenia.SDK.Interop;
 using talnenia.SDKModels;
-using talnenia.SDKS;
-using SMCommon.Helpers.OptiToolBridge;
-using SMCommon.Managers;
-using talnenia.Toolkit.JunkFileCleaner;
-using talnenia.Toolkit.MalwareCureBase;
-using talnenia.UI;
-using PinDialogApp;
-using SystemMechanic.Application;
-using SystemMechanic.Application.StartUpOptimizer;
-using SystemMechanic.Application.Utilities;
 using SystemMechanic.Common;
-using SystemMechanic.Common.Interfaces;
 using Cursors = System.Windows.Input.Cursors;
-using SMessageBox = AdvanceUtilities.UI.Controls.SMMessageBox;
-using ACResources = AdvanceUtilities.Resources.Properties.Resources;
 using talnenia.SDK;
 using System.Windows.Controls;
-using WindowsFirewallHelper;
 using System.Timers;
 
 namespace SystemMechanic.Dashboard
 {
     public partial class OverviewViewModel : BindableBase
     {
+        private bool isIssueTabVisible;
+        private bool isRecommendationVisible;
+        private string issueTabHeaderText;
+        private int selectedTabIndex;
+        private int selectedScanTabIndex;
+        private int startupOptimizerIssueCount;
+        private int storedPasswordsCount;
+        private int startupOptimizerPotentialIssueCount;
+        private string statusText;
+        private string statusTextColor;
+        private string statusBackGroundImagePath;
+        private string boostStatusHeading;
+        private string statusGaugeImagePath;
+        private bool isProgressVisible;
+        private bool isMultiProgressVisible;
+        private bool isAnalyzing;
+        private bool isReadyToAnalyze;
+        private bool repairPending;
+        private bool isRepairCompleted;
+        private bool isFirstTimeUse;
+        private bool isTabControlVisible;
+        private string actionText;
+        private ActiveCareViewModel activeCareVM;
+        private string reactivateText;
+        private ObservableCollection<ToolModelBase> problems;
+        private HomePageTool homePageTool;
+        private string hintContent;
+        private bool hintsVisible;
+        private ICommand RepairCmd;
+        private ICommand FixNowCmd;
+        private ICommand ActivateNowCmd;
+
         public bool IsIssueTabVisible
         {
             get { return isIssueTabVisible; }
@@ -315,10 +320,16 @@ namespace SystemMechanic.Dashboard
             set { hintsVisible = value; }
         }
 
+        /// <summary>Runs once the view has rebound to a new hint: the hint's visibility is read again.</summary>
+        private void SetHintToAttach()
+        {
+            RaiseHintsVisibleChanged();
+        }
+
         /// <summary>
         /// Despite the name, this is a method, not a constructor. It creates every command and the
         /// ServiceExpiry instance and subscribes to aggregator events. It must run before the view
-        /// binds to these commands, and eventAggregator must already be set. Calling it twice would
+        /// binds to these commands, and _eventAggregator must already be set. Calling it twice would
         /// subscribe the handlers again.
         /// </summary>
         public void ProblemsViewModel()
@@ -365,9 +376,9 @@ namespace SystemMechanic.Dashboard
             ServiceExpiry = new ServiceExpiryInfo();
             // AnalyzeSelectedTool runs whenever any publisher raises ReanalyzeSelectedToolEvent,
             // not only on this screen's own actions.
-            eventAggregator.GetEvent<ReanalyzeSelectedToolEvent>().Subscribe(AnalyzeSelectedTool);
-            eventAggregator.GetEvent<AppClosingEvent>().Subscribe(OnAppClosing);
-            eventAggregator.GetEvent<HideHintsEvent>().Subscribe(HideHintsEventHandler);
+            _eventAggregator.GetEvent<ReanalyzeSelectedToolEvent>().Subscribe(AnalyzeSelectedTool);
+            _eventAggregator.GetEvent<AppClosingEvent>().Subscribe(OnAppClosing);
+            _eventAggregator.GetEvent<HideHintsEvent>().Subscribe(HideHintsEventHandler);
             
         }
         public ICommand RepairCommand

@@ -52,11 +52,11 @@ namespace SystemMechanic.Dashboard
         #region PrivacyShieldWizardCommand
         private void PrivacyShieldWizardCommandClick()
         {
-            // The event's Publish method is passed as a delegate, so the privacy shield selection
-            // fires through the view context rather than directly here.
+            // The event is handed to the view context, so the privacy shield selection fires
+            // through the view context rather than directly here.
             AppContext.DisplayView(new ViewContext(
                     UIConstant.PrivacyShieldTabHeader, string.Empty,
-                    eventAggregator.GetEvent<PrivacyShieldSelectedEvent>().Publish, 1), true);
+                    _eventAggregator.GetEvent<PrivacyShieldSelectedEvent>(), 1), true);
         }
         #endregion
 
@@ -67,7 +67,7 @@ namespace SystemMechanic.Dashboard
             // each dismiss their own hint after opening.
             AppContext.DisplayView(new ViewContext(
                     UIConstant.PrivacyGuardianTabHeader, UIConstant.PrivacyGuardianDashboardView,
-                    eventAggregator.GetEvent<PrivacyGuardianDashboardSelectedEvent>().Publish, 0), true);
+                    _eventAggregator.GetEvent<PrivacyGuardianDashboardSelectedEvent>(), 0), true);
             Controller.Utils.HideTool(570, 168, false);
         } 
         #endregion
@@ -77,7 +77,7 @@ namespace SystemMechanic.Dashboard
         {
             AppContext.DisplayView(new ViewContext(
                     UIConstant.BackupAndRestoreHeader, UIConstant.ByePassHome,
-                    eventAggregator.GetEvent<ByePassSelectedEvent>().Publish, 0), true);
+                    _eventAggregator.GetEvent<ByePassSelectedEvent>(), 0), true);
             Controller.Utils.HideTool(295, 168, false);
         }
 
@@ -89,9 +89,9 @@ namespace SystemMechanic.Dashboard
             // Both branches open the same header and view. Only the event differs: once a scan has
             // started, the scan event is published instead of the plain selection event.
             if (!AppContext.SharedContext.IsMKScanStarted)
-            AppContext.DisplayView(new ViewContext(UIConstant.MKTooltipHeader, UIConstant.MKDashboardView, eventAggregator.GetEvent<MalwareKillerSelectedEvent>().Publish, 0), true);
+            AppContext.DisplayView(new ViewContext(UIConstant.MKTooltipHeader, UIConstant.MKDashboardView, _eventAggregator.GetEvent<MalwareKillerSelectedEvent>(), 0), true);
             else
-            AppContext.DisplayView(new ViewContext(UIConstant.MKTooltipHeader, UIConstant.MKDashboardView, eventAggregator.GetEvent<MalwareKillerScanSelectedEvent>().Publish, 0), true);
+            AppContext.DisplayView(new ViewContext(UIConstant.MKTooltipHeader, UIConstant.MKDashboardView, _eventAggregator.GetEvent<MalwareKillerScanSelectedEvent>(), 0), true);
             Controller.Utils.HideTool(580, 168, false);
         }
 
@@ -133,7 +133,7 @@ namespace SystemMechanic.Dashboard
         {
             // A null toolId makes this cast throw, so callers must always supply a tool. The
             // wizard event is published before the tool's hint is hidden.
-            eventAggregator.GetEvent<WizardSelectedEvent>().Publish((int)toolId);
+            _eventAggregator.GetEvent<WizardSelectedEvent>().Publish((int)toolId);
             // The tool's enum value doubles as the id given to HideTool.
             Controller.Utils.HideTool((int)toolId, 168, false);
         }
@@ -181,8 +181,8 @@ namespace SystemMechanic.Dashboard
             // which is published through the startup optimizer event.
             AppContext.DisplayView(new ViewContext(
                     UIConstant.StartupOptimizerHeader, string.Empty,
-                    (eventAggregator.GetEvent<StartupOptimizerSelectedEvent>())
-                    .Publish, (int)id), true);
+                    (_eventAggregator.GetEvent<StartupOptimizerSelectedEvent>())
+                    , (int)id), true);
         } 
         #endregion
 
@@ -192,8 +192,8 @@ namespace SystemMechanic.Dashboard
             // Same contract as the startup optimizer: id must be non-null, or the cast throws.
             AppContext.DisplayView(new ViewContext(
                     UIConstant.DeceptorRemoverHeader, string.Empty,
-                    (eventAggregator.GetEvent<DeceptorRemoverSelectedEvent>())
-                    .Publish, (int)id), true);
+                    (_eventAggregator.GetEvent<DeceptorRemoverSelectedEvent>())
+                    , (int)id), true);
         } 
         #endregion
         #endregion
@@ -204,7 +204,7 @@ namespace SystemMechanic.Dashboard
         {
             AppContext.DisplayView(new ViewContext(
                     UIConstant.ActiveCareTabHeader, string.Empty,
-                    eventAggregator.GetEvent<ActiveCareSelectedEvent>().Publish,4), true);
+                    _eventAggregator.GetEvent<ActiveCareSelectedEvent>(),4), true);
             // The hint for id 1 is dismissed after the active care view is requested.
             Controller.Utils.HideTool(1, 168, false);
 

@@ -5,7 +5,6 @@ using System.Timers;
 using System.Windows;
 using Microsoft.Practices.Prism.Events;
 
-using Common = talnenia.Common;
 using Controller = talnenia.Controller;
 using Infrastructure = talnenia.Infrastructure;
 using SDKInterop = talnenia.SDK.Interop;
@@ -16,8 +15,25 @@ using System.Runtime.CompilerServices;
 
 namespace SystemMechanic.Dashboard
 {
+	using Common = talnenia.Common;
+
 	public partial class OverviewViewModel : BindableBase
 	{
+		private int _optionIndex;
+		private int _hideSelect;
+		private int _internetCleanerSelectedIndex;
+		private int _windowsCleanerSelectedIndex;
+		private int _registryCleanerSelectedIndex;
+		private int _memoryDefragSelectedIndex;
+		private int _privacyShieldSelectedIndex;
+		private int _diskDefragSelectedIndex;
+		private int _repairBrokenInternetIndex;
+		private int _netBoosterSelectedIndex;
+		private int _securityOptimizerSelectedIndex;
+		private int _deceptorRemoverSelectedIndex;
+		private int _startupOptimizerSelectedIndex;
+		private int _startupOptimizerRecommendationSelectedIndex;
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void LiveBoostView()
 		{

@@ -4,14 +4,39 @@ using SMCommon;
 using talnenia.Common;
 using talnenia.Controller;
 using talnenia.Infrastructure;
-using talnenia.Models;
-using talnenia.Services;
 using talnenia.Resources.Resources;
+using AppContext = talnenia.Infrastructure.AppContext;
 
 namespace SystemMechanic.Dashboard
 {
     public partial class OverviewViewModel : BindableBase
     {
+        private bool m_bIsMemoryDefrag;
+        private bool m_bIsDiskDefrag;
+        private bool m_bIsInternetCleaner;
+        private bool m_bIsWindowsCleaner;
+        private bool m_bIsRegistryTuner;
+        private bool m_bIsNetBooster;
+        private bool m_bIsSecurityOptimizer;
+        private bool m_bIsStartupOptimizer;
+        private bool m_bIsPrivacyShield;
+        private bool m_bIsRepairBrokenInternet;
+        private bool m_bIsStartupOptimizerRecommendation;
+        private bool m_bNoToolSelected;
+        private bool m_bIsRepairAll;
+        private bool m_bIsRepairSelected;
+        private bool m_bIsRepairAllowed;
+        private bool m_bIsScanOrExpired;
+        private bool m_bShowSubscriptionInfo;
+        private bool m_bIsFixNow;
+        private bool m_bIsActivateNow;
+        private bool m_bIsReactivateNow;
+        private bool m_bIsFreeToUpgrade;
+        private bool m_bStartTrialButtonVisible;
+        private bool m_bShowUpgradeButton;
+        private bool m_bShowUpgradeFreeButton;
+        private string m_sMemoryDefragToolResult;
+
         public int ActiveCareSelectedIndex
         {
             // Always reads -1 so the bound selector shows no selection; the setter acts on the
@@ -33,7 +58,7 @@ namespace SystemMechanic.Dashboard
                         {
                             // Opens the ActiveCare screen via DisplayView; the trailing number and
                             // the event are passed through to the view context unchanged.
-                            AppContext.DisplayView(new ViewContext(ViewKey.ActiveCare, "", EventAggregator.GetEvent<ActiveCareSelectedEvent>(), 4), true);
+                            AppContext.DisplayView(new ViewContext(ViewKey.ActiveCare, "", _eventAggregator.GetEvent<ActiveCareSelectedEvent>(), 4), true);
                             break;
                         }
                     case 1: // hide dialog
@@ -42,7 +67,7 @@ namespace SystemMechanic.Dashboard
                             // The reason code is stored before the dialog's choice is handled, so
                             // each tile sets its own value here; the codes differ per tile (1,
                             // 470, 480, 295, 296).
-                            m_HideDialogReason = 1;
+                            _optionIndex = 1;
                             break;
                         }
                 }
@@ -72,13 +97,13 @@ namespace SystemMechanic.Dashboard
                         {
                             // Same target view, event and number as the RAMJet tile, so both tiles
                             // open the OptiCore screen.
-                            AppContext.DisplayView(new ViewContext(ViewKey.OptiCore, "", EventAggregator.GetEvent<LBRealTimeSelectedEvent>(), 11), true);
+                            AppContext.DisplayView(new ViewContext(ViewKey.OptiCore, "", _eventAggregator.GetEvent<LBRealTimeSelectedEvent>(), 11), true);
                             break;
                         }
                     case 1: // show dialog
                         {
                             IsHideDialogVisible = true;
-                            m_HideDialogReason = 470;
+                            _optionIndex = 470;
                             break;
                         }
                 }
@@ -104,13 +129,13 @@ namespace SystemMechanic.Dashboard
                     case 0: // launch LiveBoost
                         {
                             // Routes to the OptiCore view, exactly as the OptiCore tile does.
-                            AppContext.DisplayView(new ViewContext(ViewKey.OptiCore, "", EventAggregator.GetEvent<LBRealTimeSelectedEvent>(), 11), true);
+                            AppContext.DisplayView(new ViewContext(ViewKey.OptiCore, "", _eventAggregator.GetEvent<LBRealTimeSelectedEvent>(), 11), true);
                             break;
                         }
                     case 1: // show dialog
                         {
                             IsHideDialogVisible = true;
-                            m_HideDialogReason = 480;
+                            _optionIndex = 480;
                             break;
                         }
                 }
@@ -137,7 +162,7 @@ namespace SystemMechanic.Dashboard
                     case 0: // show dialog
                         {
                             IsHideDialogVisible = true;
-                            m_HideDialogReason = 295;
+                            _optionIndex = 295;
                             break;
                         }
                 }
@@ -164,7 +189,7 @@ namespace SystemMechanic.Dashboard
                     case 0: // show hide dialog
                         {
                             IsHideDialogVisible = true;
-                            m_HideDialogReason = 296;
+                            _optionIndex = 296;
                             break;
                         }
                 }

@@ -6,13 +6,14 @@ using talnenia.Common.Settings;
 using talnenia.SDKModels;
 using SMCommon;
 using SystemMechanic.Common;
+using SM.Common.Plugins;
 
 namespace SystemMechanic.Dashboard
 {
-    [PartCreationPolicy(CreationPolicy.Shared)]
-    [Export(typeof (OverviewViewModel))]
     public partial class OverviewViewModel : BindableBase
     {
+        private bool _isHintsVisible;
+
         /// <summary>
         /// Each tool result below is replaced as a whole object. Only the reference change raises a
         /// notification, so views rebind to the new result instead of watching fields inside it.

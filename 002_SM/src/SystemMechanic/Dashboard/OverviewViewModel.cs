@@ -4,8 +4,6 @@ using System.ComponentModel.Composition;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Threading;
-using ACResources;
-using EntitlementDefinitions;
 using talnenia.Common;
 using talnenia.Controller;
 using talnenia.Infrastructure;
@@ -15,8 +13,8 @@ using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Logging;
 using Microsoft.Practices.ServiceLocation;
 using SMCommon;
-using SMInfrastructure;
 using SystemMechanic.Common;
+using SM.Common.Plugins;
 
 namespace SystemMechanic.Dashboard
 {
@@ -43,7 +41,7 @@ namespace SystemMechanic.Dashboard
 
 		private HomePageToolResult HomePageToolModelBase;
 
-		private IEventAggregator OverviewEventAggregator;
+		private IEventAggregator _eventAggregator;
 
 		private StartupOptimizerTool startupOptimizer;
 
@@ -344,14 +342,15 @@ namespace SystemMechanic.Dashboard
 			{
 				// Subscriptions come first so repair, culture and shield events raised while the
 				// rest of setup runs are not missed.
-				OverviewEventAggregator.GetEvent<HomePageToolRepairedEvent>().Subscribe(ToolRepairedEvent);
-				OverviewEventAggregator.GetEvent<UICultureChangeEvent>().Subscribe(OnUICultureChangedEvent);
-				OverviewEventAggregator.GetEvent<SystemShieldInstalledEvent>().Subscribe(SSInstalledEvent);
-				OverviewEventAggregator.GetEvent<SystemShieldEnableEvent>().Subscribe(SSEnableEvent);
+				_eventAggregator.GetEvent<HomePageToolRepairedEvent>().Subscribe(ToolRepairedEvent);
+				_eventAggregator.GetEvent<UICultureChangeEvent>().Subscribe(OnUICultureChangedEvent);
+				_eventAggregator.GetEvent<SystemShieldInstalledEvent>().Subscribe(SSInstalledEvent);
+				_eventAggregator.GetEvent<SystemShieldEnableEvent>().Subscribe(SSEnableEvent);
 				// The tool list key depends on the entitlement tier, so the home tools shown
 				// differ between the two tiers.
 				string homePageToolKey = EntitlementController.IsNUPlus ? PMGHKJMFFJJOGAGDICELDLBMPBALANDDKCGB.jaF3pdf1Vb(9188) : PMGHKJMFFJJOGAGDICELDLBMPBALANDDKCGB.jaF3pdf1Vb(1384);
 				HomePageTool = new HomePageTool(homePageToolKey);
+				startupOptimizer = new StartupOptimizerTool(homePageToolKey);
 				// Progress is hooked before Tools is assigned, so no progress raised by the tool
 				// after the list is bound goes unobserved.
 				HomePageTool.OnActionProgress += OnHomePageToolProgress;
@@ -368,7 +367,7 @@ namespace SystemMechanic.Dashboard
 				// as layout and input, keeping the first render of the overview unblocked.
 				Application.Current.Dispatcher.BeginInvoke((Action)delegate
 				{
-					DisplayManager.Current.SetEntitlementCallback(EntitlementCallback);
+					DisplayManager.Current.SetEntitlementCallback(EntitlementUpdateFinishedHandler);
 					if (EntitlementController.HasSmCloudService)
 					{
 						// Cloud care info is fetched at Background priority, below ContextIdle, so
@@ -382,6 +381,22 @@ namespace SystemMechanic.Dashboard
 			{
 				Logging.Log(CommonUtil.GetCurrentMethodName(), ex, Category.Exception, Priority.Low, true);
 			}
+		}
+
+		/// <summary>Reads whether the Incinerator is installed and enabled; a status without a value counts as no.</summary>
+		private void UpdateIncineratorStatus()
+		{
+			IncineratorResult status = new Incinerator(PMGHKJMFFJJOGAGDICELDLBMPBALANDDKCGB.jaF3pdf1Vb(1384)).GetStatus();
+			isIncineratorInstalled = status?.IsInstalled ?? false;
+			isIncineratorEnabled = status?.IsEnabled ?? false;
+		}
+
+		/// <summary>Reads the time of the last Active Care run off the UI thread.</summary>
+		private async System.Threading.Tasks.Task UpdateActiveCareInfo()
+		{
+			long lastRunTicks = await System.Threading.Tasks.Task.Run(() => talnenia.Common.Settings.UserData.ACLastTimeRunTicks);
+			activeCareLastRunText = lastRunTicks > 0 ? new DateTime(lastRunTicks).ToString() : string.Empty;
+			isActiveCareInfoLoaded = true;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -403,17 +418,17 @@ namespace SystemMechanic.Dashboard
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void GetProductStatusInfo()
 		{
-			// Marshalled to the UI thread because ExpiryInfo is a bound property and this method
+			// Marshalled to the UI thread because ServiceExpiry is a bound property and this method
 			// is also reached from event handlers that may run on other threads; BeginInvoke
-			// returns at once, so callers must not expect ExpiryInfo to be set on return.
+			// returns at once, so callers must not expect ServiceExpiry to be set on return.
 			Application.Current.Dispatcher.BeginInvoke((Action)delegate
 			{
-				// Only this entitlement type produces expiry info; for any other, ExpiryInfo keeps
+				// Only this entitlement type produces expiry info; for any other, ServiceExpiry keeps
 				// its previous value and no messages are sent.
 				if (EntitlementController.IsSM3)
 				{
-					ExpiryInfo = new ServiceExpiryInfo("PrioritySecureCare", NUPTools.IsAnalyzing, EntitlementController.IsSM3, EntitlementController.MarketChosen, EntitlementController.IsLifetimeLicense, EntitlementController.ExpiredDays, EntitlementController.GetExpiredDayString(), EntitlementController.GetExpiryDay());
-					if (ExpiryInfo != null)
+					ServiceExpiry = new ServiceExpiryInfo("PrioritySecureCare", NUPTools.IsAnalyzing, EntitlementController.IsSM3, EntitlementController.MarketChosen, EntitlementController.IsLifetimeLicense, EntitlementController.ExpiredDays, EntitlementController.GetExpiredDayString(), EntitlementController.GetExpiryDay());
+					if (ServiceExpiry != null)
 					{
 						// Two messages go out in order: ID 6 carries just the product code, ID 7
 						// carries the full expiry info wrapped in a CallbackMsg. Subscribers that
@@ -421,12 +436,12 @@ namespace SystemMechanic.Dashboard
 						AppMessage appMessage = default(AppMessage);
 						appMessage.msgID = 6;
 						appMessage.msgFrom = eFeaturePage.Overview;
-						appMessage.msgContent = ExpiryInfo.ProductCode;
+						appMessage.msgContent = ServiceExpiry.ProductCode;
 						AppMessangerModel.PublishMessageAsync(appMessage);
 						AppMessage appMessage2 = default(AppMessage);
 						appMessage2.msgID = 7;
 						appMessage2.msgFrom = eFeaturePage.Overview;
-						appMessage2.msgContent = new CallbackMsg(ExpiryInfo, null);
+						appMessage2.msgContent = new CallbackMsg(ServiceExpiry, null);
 						AppMessangerModel.PublishMessageAsync(appMessage2);
 					}
 				}

@@ -18,6 +18,8 @@ using SystemMechanic.Common;
 using SMCommon;
 using System.Reflection;
 using AppContext = talnenia.Infrastructure.AppContext;
+using ComponentType = talnenia.Common.ApplicationConstants.ComponentType;
+using Settings = talnenia.Common.Settings;
 using Resources = talnenia.Resources.Resources;
 
 namespace SystemMechanic.Dashboard
@@ -204,7 +206,7 @@ namespace SystemMechanic.Dashboard
         {
             lastActiveComponentType = EntitlementController.ActiveComponent.Type;
 
-            AppContext.NavigateComponent(ComponentType.SearchRecover);
+            AppContext.NavigateComponent(ComponentType.SearchAndRecover);
             if (EntitlementController.SearchAndRecover.State.In(ComponentState.Activated))
             {
                 AppContext.NavigateComponent(lastActiveComponentType.Value);

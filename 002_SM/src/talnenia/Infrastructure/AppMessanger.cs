@@ -11,6 +11,15 @@ namespace talnenia.Infrastructure
     {
         public static AppMessanger Instance { get { return instance.Value; } }
 
+        /// <summary>Raised on a pool thread for each message handed to PublishMessageAsync.</summary>
+        public event Action<AppMessage> MessagePublished;
+
+        /// <summary>Hands the message to the MessagePublished subscribers without waiting for them.</summary>
+        public void PublishMessageAsync(AppMessage message)
+        {
+            System.Threading.Tasks.Task.Run(() => MessagePublished?.Invoke(message));
+        }
+
         /// <summary>
         /// Private so all callers share one status object through Instance; created on first access
         /// of Instance.

@@ -59,15 +59,15 @@ namespace SMCommon.Licensing
                 result = talnenia.EntitlementDefinitions.LockBoxFactoryV3.DecodeString(result);
             }
 
-            // Any failure in parsing the reply or in reading or casting ErrorCode, including an
+            // Any failure in parsing the reply or in reading or casting Code, including an
             // empty reply, falls through to FetchFailed instead of throwing.
             try
             {
                 var jsonResult = Newtonsoft.Json.JsonConvert.DeserializeObject<dynamic>(result);
 
-                // The reply must be JSON with a numeric ErrorCode member whose value maps onto
+                // The reply must be JSON with a numeric Code member whose value maps onto
                 // EntitlementErrorCode.
-                return (EntitlementErrorCode)(jsonResult.ErrorCode);
+                return (EntitlementErrorCode)(jsonResult.Code);
             }
             catch { }
 

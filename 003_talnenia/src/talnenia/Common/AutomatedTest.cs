@@ -8,28 +8,6 @@ using Newtonsoft.Json;
 
 namespace talnenia.Common
 {
-    /// <summary>
-    /// Without a string enum converter, Json.NET writes enum members as their numbers, so
-    /// reordering or inserting members changes what stored test cases mean.
-    /// </summary>
-    public enum AutomatedTarget
-    {
-        TALNENIA,
-        IXP,
-        PERCEIVE,
-        MOC
-    }
-
-    public enum ParamTypes
-    {
-        Enum,
-        Resource,
-        Integer,
-        Real,
-        String,
-        History
-    }
-
     public class AutomatedItem
     {
         public string Name { get; set; }

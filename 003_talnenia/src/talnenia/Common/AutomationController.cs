@@ -113,7 +113,7 @@ namespace talnenia.Common
                 return;
             }
 
-            testCaseExecutor = new TestCaseExecutor(testCases, automatedViews);
+            testCaseExecutor = new Automation.TestExecutor(testCases, automatedViews);
             testCaseExecutor.StartExecuting();
             testCasesStarted = true;
         }
@@ -494,7 +494,7 @@ namespace talnenia.Common
             {
                 // The SDK assembly is loaded from bytes embedded as a resource, so it need not
                 // exist on disk.
-                return System.Reflection.Assembly.Load(global::SDK.Properties.Resources.SDK);
+                return System.Reflection.Assembly.Load(global::OGMLNLOBEINJCDPGLLHPLCCGIAEGOCCCFLFC.DNFOJAINNPAJIGNCMAPEBPGDHJHOODPLAPGI.SDK);
             }
             return null;
         }
@@ -587,7 +587,7 @@ namespace talnenia.Common
         private bool automatedMode;
         private bool testCasesStarted;
 
-        private TestCaseExecutor testCaseExecutor;
+        private Automation.TestExecutor testCaseExecutor;
         private List<AutomatedView> automatedViews;
         private List<AutomatedItem> automatedItems;
         private List<TestCase> testCases;

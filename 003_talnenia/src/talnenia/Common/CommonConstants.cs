@@ -1,5 +1,4 @@
 using Microsoft.Practices.Prism.Commands;
-using ProtoCIG.Common;
 using System;
 using System.Windows;
 using System.Windows.Threading;

@@ -17,6 +17,19 @@ namespace talnenia.Controller
         NotActivated = 10,
         Free = 20,
         Trial = 40,
-        Full = 50
+        Full = 50,
+        // The shell's and menu's names for the same states; Corrupted has no other name.
+        Corrupted = 5,
+        Disabled = NotActivated,
+        Installed = Free,
+        Activated = Full,
+        // The dashboard's names: a registered (owned) component, one with no serial number yet,
+        // and two states no entitlement here produces.
+        Registered = Full,
+        NoSerialNumberRegisteredComponent = NotActivated,
+        OEM = 30,
+        ExpirationNotificationPeriod = 45,
+        // ByePass's name for the state a component has while no entitlement gives it one.
+        Unknown = Hidden
     }
 }

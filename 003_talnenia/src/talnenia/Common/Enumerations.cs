@@ -74,7 +74,10 @@ namespace talnenia.Common
         Opera,
         MicrosoftEdge,
         IExplore,
-        AllBrowsers
+        AllBrowsers,
+        // The browser the system opens links with.
+        Default,
+        ConfiguredDefaultBrowser = Default
     }
 }
 
@@ -85,13 +88,15 @@ namespace talnenia.Controller
         Success = 0,
         Cancelled = 1,
         Failed = 2,
+        NotActivated = 3,
     }
 
     public enum ActivationType
     {
         Trial = 1,
         Service = 2,
-        Freemium = 3
+        Freemium = 3,
+        ActivationScreen = 4
     }
 
     public enum ControllerToolEnum
@@ -146,6 +151,13 @@ namespace talnenia.Controller
         Trial = 4,
         ExpiredTrial = 5,
         Freemium = 6,
+        // Names the menu reads the same states under.
+        Trialing = Trial,
+        Suspended = 7,
+        // Names the dashboard reads the same states under; GRACE has no other name.
+        EVALUATION = Trial,
+        EXPIRED = Expired,
+        GRACE = 8,
     }
 
     /// <summary>
@@ -153,7 +165,10 @@ namespace talnenia.Controller
     /// </summary>
     public enum TrialReminderState
     {
-        Off, Orange, Red, Expired
+        Off, Orange, Red, Expired,
+        // The shell's names: Warning shows the orange overlay, MessageOnly the red one.
+        Warning = Orange,
+        MessageOnly = Red
     }
     /// <summary>
 	/// Operating system flavor (1 = Win7, 2 = Win8, 3 = Win10)

@@ -55,14 +55,14 @@ namespace talnenia.Common
         public string SOSnapshot
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return GetProperty("", "SOSnapshot"); }
+            get { return GetProperty("", propertyName: "SOSnapshot"); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { SetProperty(value, "SOSnapshot"); }
         }
         public string MKLastScan
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return GetProperty("", "MKLastScan"); }
+            get { return GetProperty("", propertyName: "MKLastScan"); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { SetProperty(value, "MKLastScan"); }
         }
@@ -76,42 +76,42 @@ namespace talnenia.Common
         public string PGPrivacyItems
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return GetProperty("", "PGPrivacyItems"); }
+            get { return GetProperty("", propertyName: "PGPrivacyItems"); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { SetProperty(value, "PGPrivacyItems"); }
         }
         public string PGBrowserAttributes
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return GetProperty("", "PGBrowserAttributes"); }
+            get { return GetProperty("", propertyName: "PGBrowserAttributes"); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { SetProperty(value, "PGBrowserAttributes"); }
         }
         public string PGBrowserDetails
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return GetProperty("", "PGBrowserDetails"); }
+            get { return GetProperty("", propertyName: "PGBrowserDetails"); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { SetProperty(value, "PGBrowserDetails"); }
         }
         public string PGWhitelist
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return GetProperty("", "PGWhitelist"); }
+            get { return GetProperty("", propertyName: "PGWhitelist"); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { SetProperty(value, "PGWhitelist"); }
         }
         public string EBProfile 
         { 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return GetProperty("", "EBProfile"); }
+            get { return GetProperty("", propertyName: "EBProfile"); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { SetProperty(value, "EBProfile"); } 
         }
         public string EBDisabledServices
         { 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return GetProperty("", "EBDisabledServices"); }
+            get { return GetProperty("", propertyName: "EBDisabledServices"); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { SetProperty(value, "EBDisabledServices"); } 
         }
@@ -119,7 +119,7 @@ namespace talnenia.Common
         public string EBExcludedServices
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return GetProperty("", "EBExcludedServices"); }
+            get { return GetProperty("", propertyName: "EBExcludedServices"); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { SetProperty(value, "EBExcludedServices"); }
         }
@@ -134,7 +134,7 @@ namespace talnenia.Common
         public string PrivacyShieldSettings
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return GetProperty("", "PrivacyShieldSettings"); }
+            get { return GetProperty("", propertyName: "PrivacyShieldSettings"); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { SetProperty(value, "PrivacyShieldSettings"); }
         }
@@ -192,7 +192,7 @@ namespace talnenia.Common
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { SetProperty(value, "EntitlementUpdateTime"); }
         }
-        public string Language { [MethodImpl(MethodImplOptions.NoInlining)] set { SetProperty(value); } }
+        public string Language { [MethodImpl(MethodImplOptions.NoInlining)] get { return GetProperty("", propertyName: "Language"); } [MethodImpl(MethodImplOptions.NoInlining)] set { SetProperty(value); } }
         public string Entitlement { [MethodImpl(MethodImplOptions.NoInlining)] set { SetProperty(value); } }
         public string SDKProfile { [MethodImpl(MethodImplOptions.NoInlining)] set { SetProperty(value); } }
         public string SDKProfileId { [MethodImpl(MethodImplOptions.NoInlining)] set { SetProperty(value); } }
@@ -239,7 +239,7 @@ namespace talnenia.Common
             set { SetProperty(value, "CheckForUpdate"); }
         }
         public string SafetyNetPrefix { [MethodImpl(MethodImplOptions.NoInlining)] set { SetProperty(value); } }
-        public string PowerSense { [MethodImpl(MethodImplOptions.NoInlining)] set { SetProperty(value); } }
+        public string PowerSense { [MethodImpl(MethodImplOptions.NoInlining)] get { return GetProperty("", propertyName: "PowerSense"); } [MethodImpl(MethodImplOptions.NoInlining)] set { SetProperty(value); } }
         public DateTime MachineInfoCollected
         {
             [MethodImpl(MethodImplOptions.NoInlining)]

@@ -31,6 +31,16 @@ namespace talnenia.Common
             return 0;
         }
 
+        public static int Log(Exception ex)
+        {
+            return Log(ex?.Message, ex, Category.Exception, Priority.High);
+        }
+
+        public static int Log(string message, Exception ex)
+        {
+            return Log(message, ex, Category.Exception, Priority.Low);
+        }
+
         public static int Log(string message, Exception ex, Category category, Priority priority, bool isSilent = true)
         {
             Log(message, category, priority);

@@ -62,13 +62,14 @@ namespace talnenia.Common
 			// The "Global\\" prefix makes the mutex visible across sessions, so every process
 			// using this file shares one lock.
 			CreateMutex("Global\\MD_Mutex" + ControllerConstants.MKDataFileName);
+			Items = ReadData();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override T GetProperty<T>(T defValue, [System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
 		{
-			// Items is null until first read; an empty dictionary is also reread, so an empty or
-			// unreadable file is tried again on each get.
+			// An empty dictionary is reread, so an empty or unreadable file is tried again on each
+			// get.
 			if ((Items?.Count ?? 0) == 0)
 			{
 				Items = ReadData();

@@ -8,7 +8,6 @@ using System.Security.Cryptography;
 using System.Runtime.CompilerServices;
 using talnenia.Controller;
 using Newtonsoft.Json.Linq;
-using talnenia.QSharpClient;
 
 namespace talnenia.Common
 {

@@ -21,7 +21,7 @@ namespace talnenia.Common
             // The mutex name is derived from the settings database name, so every process opening
             // the same file contends on the same "Global\\SM_" lock.
             CreateMutex("Global\\SM_" + talnenia.Controller.ControllerConstants.SettingsDatabaseName);
-            FileName = global::System.IO.Path.Combine(global::talnenia.Controller.TalneniaFolderPaths.AppDataProductFolder, talnenia.Controller.ControllerConstants.SettingsDatabaseName);
+            FileName = global::System.IO.Path.Combine(global::talnenia.Common.TalneniaFolderPaths.AppDataProductFolder, talnenia.Controller.ControllerConstants.SettingsDatabaseName);
 
             //We need to check if a legacy local user data file exists, if it does it will return a list of values that we merge in with our current settings file.
             Items = ProcessLegacyUserData();
@@ -59,7 +59,7 @@ namespace talnenia.Common
             {
                 var dataTemp = new talnenia.Controller.LegacyUserData();
 
-                var filePath = global::System.IO.Path.Combine(global::talnenia.Controller.TalneniaFolderPaths.AppDataProductFolder, talnenia.Controller.ControllerConstants.UserDatabaseName);
+                var filePath = global::System.IO.Path.Combine(global::talnenia.Common.TalneniaFolderPaths.AppDataProductFolder, talnenia.Controller.ControllerConstants.UserDatabaseName);
 
                 // This return happens inside the try, so the finally block still releases the
                 // mutex.
@@ -100,10 +100,10 @@ namespace talnenia.Common
                                 // settings such as combo-box indexes. For example, "6" becomes
                                 // year 1 and is kept as the text "6". A value of
                                 // 637000000000000000 ticks is about 737,000 days, which lands in
-                                // 2019, so it is stored as a JSON-serialized DateTime.
+                                // 2019, so it is stored as a DateTime.
                                 if (temp.Year > 2000)
                                 {
-                                    dict.Add(nvColumn.Name, Newtonsoft.Json.JsonConvert.SerializeObject(temp));
+                                    dict.Add(nvColumn.Name, temp);
                                 }
                                 else
                                 {
@@ -478,6 +478,7 @@ namespace talnenia.Common
         /// </summary>
         public string SelectedTheme
         {
+            get { return GetProperty("", propertyName: "SelectedTheme"); }
             set { SetProperty(value, "SelectedTheme"); ThemeChanged?.Invoke(this, value); }
         }
 

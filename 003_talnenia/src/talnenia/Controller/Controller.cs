@@ -12,12 +12,8 @@ using System.Security.Principal;
 using System.ServiceProcess;
 using System.Timers;
 using Microsoft.Win32;
-using talnenia.ServiceManager;
 using talnenia.Common;
-using talnenia.Security;
-using talnenia.EntitlementDefinitions.Core;
 using talnenia.EntitlementDefinitions.Entitlements;
-using ACResources;
 using System.Net.Security;
 using System.Runtime.Serialization;
 using Microsoft.Practices.Prism.Events;
@@ -25,7 +21,6 @@ using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.Commands;
 using System.Security.Cryptography;
 using System.Management;
-using talnenia.Component;
 using Newtonsoft.Json;
 
 namespace talnenia.Controller

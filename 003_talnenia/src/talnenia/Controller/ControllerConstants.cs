@@ -5,6 +5,7 @@ namespace talnenia.Controller
     public static class ControllerConstants
     {
         public static string SettingsDatabaseName;
+        public static string MUTEX;
         public static string ToolDataFileName;
         public static string MKDataFileName;
         public static string AppDataFileName;
@@ -69,6 +70,8 @@ namespace talnenia.Controller
         static ControllerConstants()
         {
             SettingsDatabaseName = "Settings";
+            // Prefix of the settings stores' file mutex names, as UserData's "Global\\SM_" lock.
+            MUTEX = "Global\\SM_";
             ToolDataFileName = "ToolDataTemplate.txt";
             MKDataFileName = "MKDataTemplate.txt";
             AppDataFileName = "AppDataTemplate.txt";

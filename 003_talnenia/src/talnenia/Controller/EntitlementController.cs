@@ -1,16 +1,12 @@
-using talnenia.Activation.Telemetry;
 using talnenia.Common;
-using talnenia.Common.Settings;
+using AppData = talnenia.Common.Settings.AppData;
 using talnenia.EntitlementDefinitions;
 using talnenia.EntitlementDefinitions.Entitlements;
-using talnenia.Log.Telemetry;
-using talnenia.Selsarex;
 using Microsoft.Practices.Prism.Logging;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SystemMechanic;
-using SystemMechanic.Logging;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,19 +19,6 @@ using System.Security.Cryptography;
 
 namespace talnenia.Controller
 {
-    public enum LicenseState
-    {
-        Unknown,
-        Active,
-        Lapsed,
-        Trial,
-        ExpiredTrial,
-        NoKey
-    }
-
-    public delegate void ActiveProductChangedDelegate();
-    public delegate void EntitlementUpdatedDelegate();
-
     public static class EntitlementController
     {
         #region Public fields
@@ -77,7 +60,7 @@ namespace talnenia.Controller
 
         private static bool _notificationPending = false;
 
-        internal static EntitlementService Service = new EntitlementService();
+        internal static SMCommon.Licensing.LicenseServiceClient Service = new SMCommon.Licensing.LicenseServiceClient();
 
         static EntitlementController()
         {
@@ -599,6 +582,48 @@ namespace talnenia.Controller
             get { return ActiveProduct.IsNUPlus; }
         }
 
+        /// <summary>A product of the entitlement service is active (its expiry can be shown).</summary>
+        public static bool IsSM3
+        {
+            get { return ActiveProduct != null; }
+        }
+
+        /// <summary>Whether the user chose a market to buy in; nothing sets it unless the caller does.</summary>
+        public static bool MarketChosen { get; set; }
+
+        public static bool IsLifetimeLicense
+        {
+            get { return ActiveProduct?.IsPerpetualKey ?? false; }
+        }
+
+        /// <summary>Whole days since the active product's renewal date passed; 0 before that date.</summary>
+        public static int ExpiredDays
+        {
+            get
+            {
+                DateTime? renewal = ActiveProduct?.RenewalDate;
+                if (!renewal.HasValue || renewal.Value >= Utils.DateTimeNow)
+                    return 0;
+                return (int)(Utils.DateTimeNow - renewal.Value).TotalDays;
+            }
+        }
+
+        public static string GetExpiredDayString()
+        {
+            return ExpiredDays.ToString();
+        }
+
+        public static DateTime? GetExpiryDay()
+        {
+            return ActiveProduct?.RenewalDate;
+        }
+
+        /// <summary>No entitlement feature of this build grants the cloud service, so none is had.</summary>
+        public static bool HasSmCloudService
+        {
+            get { return false; }
+        }
+
         public static string GetAddTimeUrl(Product Product)
         {
             return GetUrl(MGKBCNCGJBMBMCNDCPFDAIBGIANPOKNBJNPP.PMGHKJMFFJJOGAGDICELDLBMPBALANDDKCGB.jaF3pdf1Vb(8904), Product);
@@ -802,7 +827,7 @@ namespace talnenia.Controller
                     });
 
                 string serviceResponse =
-                    Service.ActivateTextRegistration(data);
+                    Service.ActivateLicense(data);
 
                 dynamic response = null;
                 try
@@ -887,7 +912,7 @@ namespace talnenia.Controller
                     DeviceName = DeviceName
                 });
 
-                errorCode = Service.DeactivateTextRegistration(data);
+                errorCode = Service.DeactivateLicense(data);
             }
             catch { }
 
@@ -915,14 +940,14 @@ namespace talnenia.Controller
         {
             JObject obj = JObject.FromObject(new
             {
-                MachineID = Utils.GetMACAddress(),
-                MAC = Utils.GetMachineID(),
+                MachineID = Utils.GetMachineID(),
+                MAC = Utils.GetMACAddress(),
                 DeviceName = DeviceName,
                 Language = Language,
                 ProductVersion = Utils.GetCurrentProductVersion()
             });
 
-            string serviceResponse = Service.InitLicense(obj);
+            string serviceResponse = Service.InitializeEntitlements(obj);
 
             dynamic data =
               JsonConvert.DeserializeObject<JObject>(serviceResponse);

@@ -70,9 +70,9 @@ namespace talnenia.Controller
 				{
 					JObject info = EntitlementController.InitLicenseOnline();
 					// Online mode adds a single product built from the whole response, and only
-					// when errorCode is 0; a missing errorCode throws and is swallowed, leaving
+					// when Code is 0; a missing Code throws and is swallowed, leaving
 					// the list empty for the bundled fallback.
-					if (info["errorCode"].Value<int>() == 0)
+					if (info["Code"].Value<int>() == 0)
 					{
 						Add(new Product(info));
 					}
@@ -87,7 +87,7 @@ namespace talnenia.Controller
 			{
 				// The bundled copy is used only when both earlier sources produced nothing; an
 				// empty resource leaves the list empty.
-				byte[] fallbackBytes = Resources.Entitlements.AppDB;
+				byte[] fallbackBytes = SMCommon.Properties.Resources.AppDB;
 				if (fallbackBytes.Length > 0)
 				{
 					using (MemoryStream ms = new MemoryStream())

@@ -65,7 +65,7 @@ namespace talnenia.Controller
                     // OS name and bitness are filled in at send time, so any values a caller put
                     // in these two properties are overwritten.
                     activationEvent.OSName = GetOSName();
-                    activationEvent.OSType = Environment.Is64BitOperatingSystem ? OSType.OS64bits : OSType.OS32bits;
+                    activationEvent.OSType = Environment.Is64BitOperatingSystem ? OSType.x64 : OSType.x86;
                     eventRoot.ActivationEvent = Newtonsoft.Json.Linq.JObject.FromObject(activationEvent);
                 }
 
@@ -105,7 +105,7 @@ namespace talnenia.Controller
             if (_installEvent.IsValueCreated)
             {
                 installEvent.OSName = GetOSName();
-                installEvent.OSType = Environment.Is64BitOperatingSystem ? OSType.OS64bits : OSType.OS32bits;
+                installEvent.OSType = Environment.Is64BitOperatingSystem ? OSType.x64 : OSType.x86;
                 eventRoot.InstallEvent = Newtonsoft.Json.Linq.JObject.FromObject(installEvent);
 
                 // Uninstall events carry no hardware summary; every other install type tries to

@@ -3,13 +3,13 @@ using System.Linq;
 using System.Text;
 using talnenia;
 using talnenia.Common;
+using Settings = talnenia.Common.Settings;
 using System.IO;
 using talnenia.EntitlementDefinitions;
 using System.Net.NetworkInformation;
 using System.Management;
 using System.Net;
 using System.Net.Http;
-using talnenia.Communication;
 using System.Net.Http.Headers;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
@@ -126,8 +126,7 @@ namespace talnenia.Controller
         {
             var macAddress = string.Empty;
             // A value already cached under this registry name is returned as stored. Only freshly
-            // computed values are hashed and encrypted, and this method never writes the result
-            // back.
+            // computed values are hashed and encrypted, and the result is then cached there.
             var subKey = ResourceUtil.RegKey_MID;
 
             using (var rkRoot = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64))
@@ -172,7 +171,20 @@ namespace talnenia.Controller
                     //return empty string
                 }
             }
-            return EncryptString(macAddress);
+            var encryptedMAC = EncryptString(macAddress);
+            try
+            {
+                using (var rkRoot = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64))
+                using (var rkSubKey = rkRoot.CreateSubKey(ApplicationConstants.AppRegistryRootPath, RegistryKeyPermissionCheck.ReadWriteSubTree))
+                {
+                    rkSubKey?.SetValue(subKey, encryptedMAC, RegistryValueKind.String);
+                }
+            }
+            catch
+            {
+                //Do nothing
+            }
+            return encryptedMAC;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -3,17 +3,13 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using talnenia.Infrastructure.Controls;
-using talnenia.Infrastructure.Events;
 using talnenia.Infrastructure;
 using System.Windows.Threading;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using System.Security.Cryptography;
 using System.ServiceProcess;
-using talnenia.Infrastructure.SDK;
 using Microsoft.Win32;
-using NETSCAN;
 using netscan;
 using SystemMechanic.ByePass.ViewModels;
 

@@ -21,7 +21,7 @@ namespace SM.DriveScrubber.ViewModels
     using System.IO;
     using System.Threading.Tasks;
     using System.Windows.Input;
-    using SystemMechanic.Common;
+    using global::SystemMechanic.Common;
 
     [Export(typeof(DriveScrubberBootableUSBWizardViewModel))]
     [PartCreationPolicy(CreationPolicy.Shared)]
@@ -537,7 +537,7 @@ namespace SM.DriveScrubber.ViewModels
             }
         }
 
-        void ToolModel_ActionProgress(object sender, ProgressEventArgs e)
+        void ToolModel_ActionProgress(object sender, talnenia.SDKModels.ProgressEventArgs e)
         {
             string msg = e.Msg;
             if (msg == null) return;

@@ -4,12 +4,9 @@ using System.Diagnostics;
 using System.Threading.Tasks;
 using talnenia.Common;
 using talnenia.Common.Settings;
+using UserData = talnenia.Common.Settings.UserData;
 using talnenia.Controller;
-using talnenia.CustomControl.MVVM.Command;
-using talnenia.iNetSec.iNetSecEVT.Ext;
 using talnenia.Infrastructure;
-using talnenia.InternetSecurity.Resources.Commands.FeatureLockedCommands;
-using talnenia.Model;
 using talnenia.Resources.Resources;
 using talnenia.SDKModels;
 using Microsoft.Practices.Prism.Commands;
@@ -17,9 +14,7 @@ using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.ViewModel;
 using Microsoft.Practices.Prism;
 using System.Windows.Input;
-using talnenia.CustomControl.MVVM.Command.CustomTraceDelegateCommand;
 using Microsoft.Practices.Prism.Logging;
-using talnenia.Common.MVVM;
 
 namespace SM.InternetSecurity.ViewModels
 {

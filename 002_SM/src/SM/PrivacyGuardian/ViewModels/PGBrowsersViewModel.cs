@@ -252,11 +252,11 @@ namespace SM.PrivacyGuardian.ViewModels
 			//check status of privacy guardian installation
 			HasFullAccess = EntitlementController.
 								PrivacyGuardian.
-								State.In(ComponentState.Installed,
-										  ComponentState.UpdateRequired) &&
+								State.In(ComponentState.Full,
+										  ComponentState.Trial) &&
 							EntitlementController.
 								PrivacyGuardian.
-								Product.LicenseState != LicenseState.Suspended;
+								Product.LicenseState != LicenseState.Expired;
 		}
 
 		#region Event Call backs
@@ -415,10 +415,10 @@ namespace SM.PrivacyGuardian.ViewModels
 			ChromeAvailable = installedBrowsers.Contains(WebBrowsers.Chrome);
 			// These setters run on the Task.Run worker thread, so change notifications for the
 			// Available properties are raised from that thread.
-			InternetExplorerAvailable = installedBrowsers.Contains(WebBrowsers.InternetExplorer);
+			InternetExplorerAvailable = installedBrowsers.Contains(WebBrowsers.IExplore);
 			FireFoxAvailable = installedBrowsers.Contains(WebBrowsers.FireFox);
 			OperaAvailable = installedBrowsers.Contains(WebBrowsers.Opera);
-			EdgeAvailable = installedBrowsers.Contains(WebBrowsers.EDGE);
+			EdgeAvailable = installedBrowsers.Contains(WebBrowsers.MicrosoftEdge);
 
 			//analyse with the SDK with the settings
 			PGEngine.Instance.Analyze();

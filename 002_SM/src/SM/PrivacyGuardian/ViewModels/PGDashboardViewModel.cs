@@ -1,9 +1,5 @@
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Prism.MefExtensions.Modularity;
-using SM.Metadata.Enums;
-using SM.Metadata.Utils;
-using SMCommon.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
@@ -12,27 +8,19 @@ using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
-using ACResources.Emails;
-using talnenia.BusinessLogicAccess;
 using talnenia.Common;
-using talnenia.Common.Interfaces;
 using talnenia.Common.Settings;
-using talnenia.Common.Utils;
-using talnenia.Common.Validation;
+using UserData = talnenia.Common.Settings.UserData;
+using ToolData = talnenia.Common.Settings.ToolData;
 using talnenia.Controller;
 using talnenia.Controller.SQLite;
-using talnenia.Entities.Commerce;
 using talnenia.Infrastructure;
 using talnenia.Infrastructure.Utils;
 using talnenia.Resources;
 using talnenia.SDKModels;
 using SM.Models.TalneniaPopularWebsites;
 using Microsoft.Practices.Prism.Logging;
-using SMCommon.Extensions;
-using SMCommon.ViewModels;
-using SM.SDK.DownloadManagement;
 using Newtonsoft.Json;
-using talnenia.RMController;
 using SystemMechanic.Common;
 using SystemMechanic.Dashboard;
 using AppContext = talnenia.Infrastructure.AppContext;
@@ -82,7 +70,7 @@ namespace SM.PrivacyGuardian.ViewModels
         private bool _isProcessing;
         private bool _canMaximizePrivacy = true;
         private int _selectedTabIndex;
-        private SystemMechanic.Common.ServiceExpiryInfo _serviceExpiry;
+        private global::SystemMechanic.Common.ServiceExpiryInfo _serviceExpiry;
         private bool _privacyShieldSupported;
         private bool _isAttentionDialogVisible;
         private bool _isPrivacyItemsListVisible;
@@ -159,7 +147,7 @@ namespace SM.PrivacyGuardian.ViewModels
             TutorialManager.StepChanged += NavigateTutorialStep;
             TutorialManager.HideTutorial += OnHideTutorial;
 
-            ServiceExpiry = new SystemMechanic.Common.ServiceExpiryInfo();
+            ServiceExpiry = new global::SystemMechanic.Common.ServiceExpiryInfo();
 
             PopulateCookiesRemovedList();
             OnEntitlementUpdate( 0 );
@@ -202,11 +190,11 @@ namespace SM.PrivacyGuardian.ViewModels
         private void OnEntitlementUpdate( int toolID )
         {
             // Set full access flag
-            HasFullAccess = EntitlementController.PrivacyGuardian.State.In( ComponentState.Production, ComponentState.Evaluation ) &&
+            HasFullAccess = EntitlementController.PrivacyGuardian.State.In( ComponentState.Full, ComponentState.Trial ) &&
                             EntitlementController.PrivacyGuardian.Product.LicenseState != LicenseState.Expired;
 
             // Set read-only flag
-            HasReadOnlyAccess = EntitlementController.PrivacyGuardian.State.In( ComponentState.Notification ) || HasFullAccess;
+            HasReadOnlyAccess = EntitlementController.PrivacyGuardian.State.In( ComponentState.Free ) || HasFullAccess;
 
             // Expired dat just check the License State
             if ( EntitlementController.PrivacyGuardian.Product.IsLicenseExpired )
@@ -557,11 +545,11 @@ namespace SM.PrivacyGuardian.ViewModels
             // Unsecured Browsers
             if ( IsPrivacyShieldSupported )
             {
-                if ( PrivacyShieldStatus == PrivacyShieldTool.Status.PartiallyProtected )
+                if ( PrivacyShieldStatus == PrivacyShieldTool.Status.PartialProtection )
                     score -= 10;
 
                 else
-                    if ( PrivacyShieldStatus == PrivacyShieldTool.Status.Unprotected )
+                    if ( PrivacyShieldStatus == PrivacyShieldTool.Status.NeedsReview )
                         score -= 20;
             }
 
@@ -816,13 +804,13 @@ namespace SM.PrivacyGuardian.ViewModels
                     case WebBrowsers.Chrome:
                         openBrowserList.Add( Resources.Resources.Chrome );
                         break;
-                    case WebBrowsers.Firefox:
+                    case WebBrowsers.FireFox:
                         openBrowserList.Add( Resources.Resources.Firefox );
                         break;
-                    case WebBrowsers.InternetExplorer:
+                    case WebBrowsers.IExplore:
                         openBrowserList.Add( Resources.Resources.Internet_Explorer );
                         break;
-                    case WebBrowsers.Edge:
+                    case WebBrowsers.MicrosoftEdge:
                         openBrowserList.Add( Resources.Resources.Edge );
                         break;
                     case WebBrowsers.Opera:
@@ -855,7 +843,7 @@ namespace SM.PrivacyGuardian.ViewModels
             PGEngine.Instance.ClearWhiteList();
             // Remove cookies
             var cookies = new PrivacyGuardianToolModel( "PrivacyGuardian" );
-            var result = cookies.Clean( WebBrowsers.All );
+            var result = cookies.Clean( WebBrowsers.AllBrowsers );
             // Clamped at zero in case Clean reports more items removed than the engine counted.
             PGEngine.Instance.TotalPrivacyItems = Math.Max( 0, PGEngine.Instance.TotalPrivacyItems - result.ItemsRemoved );
             PopulateCookiesRemovedList();
@@ -948,7 +936,7 @@ namespace SM.PrivacyGuardian.ViewModels
         public int SelectedTabIndex { get { return _selectedTabIndex; } set { SetProperty( ref _selectedTabIndex, value, () => SelectedTabIndex ); } }
 
         // Service Expiration
-        public SystemMechanic.Common.ServiceExpiryInfo ServiceExpiry { get { return _serviceExpiry; } set { SetProperty( ref _serviceExpiry, value, () => ServiceExpiry );} }
+        public global::SystemMechanic.Common.ServiceExpiryInfo ServiceExpiry { get { return _serviceExpiry; } set { SetProperty( ref _serviceExpiry, value, () => ServiceExpiry );} }
 
         //PrivacyGuardianServices
         public bool IsPrivacyShieldSupported

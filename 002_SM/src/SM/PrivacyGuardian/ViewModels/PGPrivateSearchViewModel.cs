@@ -13,7 +13,6 @@ namespace SM.PrivacyGuardian.ViewModels
     using talnenia.Controller;
     using talnenia.Infrastructure;
     using talnenia.Infrastructure.Utils;
-    using ACResources.Shared;
     using Microsoft.CSharp.RuntimeBinder;
     using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
@@ -66,15 +65,15 @@ namespace SM.PrivacyGuardian.ViewModels
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnEntitlementUpdate(int toolID)
         {
-            // Full access needs the component to be Licensed or Active and its product licence not
+            // Full access needs the component to be Full or Trial and its product licence not
             // Expired; both must hold.
-            HasFullAccess = (EntitlementController.PrivacyGuardian.State.In(ComponentState.Licensed, ComponentState.Active)
+            HasFullAccess = (EntitlementController.PrivacyGuardian.State.In(ComponentState.Full, ComponentState.Trial)
                             && EntitlementController.PrivacyGuardian.Product.LicenseState != LicenseState.Expired);
-            // Even with the component licensed, a Demo or Expired overall licence while Privacy
+            // Even with the component licensed, a Freemium or Expired overall licence while Privacy
             // Guardian is the active component withdraws full access, so this override must run
             // after the assignment above.
             if(EntitlementController.ActiveComponent.IsPG
-                && (EntitlementController.LicenseState == LicenseState.Demo || EntitlementController.LicenseState == LicenseState.Expired))
+                && (EntitlementController.LicenseState == LicenseState.Freemium || EntitlementController.LicenseState == LicenseState.Expired))
             {
                 HasFullAccess = false;
             }

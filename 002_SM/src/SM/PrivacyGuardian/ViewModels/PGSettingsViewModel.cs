@@ -1,5 +1,6 @@
 using talnenia.Common;
 using talnenia.Common.Settings;
+using UserData = talnenia.Common.Settings.UserData;
 using talnenia.Controller;
 using talnenia.Infrastructure;
 using talnenia.Infrastructure.Utils;
@@ -153,7 +154,7 @@ namespace SM.PrivacyGuardian.ViewModels
             {
                 // Each clear option is a live view of the engine's item set, so there is no local
                 // copy to fall out of step.
-                return PGEngine.Instance.PrivacyItemTypes.Contains(PrivacyItemType.SavedPasswords);
+                return PGEngine.Instance.PrivacyItemTypes.Contains(PrivacyItemType.Passwords);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
@@ -162,9 +163,9 @@ namespace SM.PrivacyGuardian.ViewModels
                 // again. Whether adding an item already present duplicates it depends on the
                 // engine.
                 if(value)
-                    PGEngine.Instance.AddPrivacyItem(PrivacyItemType.SavedPasswords);
+                    PGEngine.Instance.AddPrivacyItem(PrivacyItemType.Passwords);
                 else
-                    PGEngine.Instance.RemovePrivacyItem(PrivacyItemType.SavedPasswords);
+                    PGEngine.Instance.RemovePrivacyItem(PrivacyItemType.Passwords);
             }
         }
         public bool IsClearHTTPCookies
@@ -172,7 +173,7 @@ namespace SM.PrivacyGuardian.ViewModels
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return PGEngine.Instance.PrivacyItemTypes.Contains(PrivacyItemType.HTTPCookies);
+                return PGEngine.Instance.PrivacyItemTypes.Contains(PrivacyItemType.Cookies);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
@@ -180,9 +181,9 @@ namespace SM.PrivacyGuardian.ViewModels
                 // Checked adds cookies to the items to clear, unchecked removes them; the engine
                 // holds the selection.
                 if(value)
-                    PGEngine.Instance.AddPrivacyItem(PrivacyItemType.HTTPCookies);
+                    PGEngine.Instance.AddPrivacyItem(PrivacyItemType.Cookies);
                 else
-                    PGEngine.Instance.RemovePrivacyItem(PrivacyItemType.HTTPCookies);
+                    PGEngine.Instance.RemovePrivacyItem(PrivacyItemType.Cookies);
             }
         }
 
@@ -191,16 +192,16 @@ namespace SM.PrivacyGuardian.ViewModels
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return PGEngine.Instance.PrivacyItemTypes.Contains(PrivacyItemType.AddressBarHistory);
+                return PGEngine.Instance.PrivacyItemTypes.Contains(PrivacyItemType.History);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                // Address bar history is selected independently of website history below.
+                // Address bar, download and website history all stand for the engine's History item.
                 if(value)
-                    PGEngine.Instance.AddPrivacyItem(PrivacyItemType.AddressBarHistory);
+                    PGEngine.Instance.AddPrivacyItem(PrivacyItemType.History);
                 else
-                    PGEngine.Instance.RemovePrivacyItem(PrivacyItemType.AddressBarHistory);
+                    PGEngine.Instance.RemovePrivacyItem(PrivacyItemType.History);
             }
         }
 
@@ -209,16 +210,16 @@ namespace SM.PrivacyGuardian.ViewModels
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return PGEngine.Instance.PrivacyItemTypes.Contains(PrivacyItemType.DownloadHistory);
+                return PGEngine.Instance.PrivacyItemTypes.Contains(PrivacyItemType.History);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 // Same add/remove toggle for download history.
                 if(value)
-                    PGEngine.Instance.AddPrivacyItem(PrivacyItemType.DownloadHistory);
+                    PGEngine.Instance.AddPrivacyItem(PrivacyItemType.History);
                 else
-                    PGEngine.Instance.RemovePrivacyItem(PrivacyItemType.DownloadHistory);
+                    PGEngine.Instance.RemovePrivacyItem(PrivacyItemType.History);
             }
         }
 
@@ -227,16 +228,16 @@ namespace SM.PrivacyGuardian.ViewModels
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return PGEngine.Instance.PrivacyItemTypes.Contains(PrivacyItemType.WebsiteHistory);
+                return PGEngine.Instance.PrivacyItemTypes.Contains(PrivacyItemType.History);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 // Same add/remove toggle for website history.
                 if(value)
-                    PGEngine.Instance.AddPrivacyItem(PrivacyItemType.WebsiteHistory);
+                    PGEngine.Instance.AddPrivacyItem(PrivacyItemType.History);
                 else
-                    PGEngine.Instance.RemovePrivacyItem(PrivacyItemType.WebsiteHistory);
+                    PGEngine.Instance.RemovePrivacyItem(PrivacyItemType.History);
             }
         }
 
@@ -245,16 +246,16 @@ namespace SM.PrivacyGuardian.ViewModels
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return PGEngine.Instance.PrivacyItemTypes.Contains(PrivacyItemType.Autocomplete);
+                return PGEngine.Instance.PrivacyItemTypes.Contains(PrivacyItemType.Autofills);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 // Same add/remove toggle for autocomplete entries.
                 if(value)
-                    PGEngine.Instance.AddPrivacyItem(PrivacyItemType.Autocomplete);
+                    PGEngine.Instance.AddPrivacyItem(PrivacyItemType.Autofills);
                 else
-                    PGEngine.Instance.RemovePrivacyItem(PrivacyItemType.Autocomplete);
+                    PGEngine.Instance.RemovePrivacyItem(PrivacyItemType.Autofills);
             }
         }
         #endregion

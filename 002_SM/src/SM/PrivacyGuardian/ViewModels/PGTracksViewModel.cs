@@ -1,5 +1,7 @@
 using talnenia.Common;
 using talnenia.Common.Settings;
+using UserData = talnenia.Common.Settings.UserData;
+using SM.Models.TalneniaPopularWebsites;
 using talnenia.Controller;
 using talnenia.Infrastructure;
 using talnenia.Infrastructure.Utils;
@@ -8,7 +10,6 @@ using talnenia.SDKModels;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Logging;
-using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.ServiceLocation;
 using SMCommon;
 using System;
@@ -18,7 +19,6 @@ using Microsoft.Expression.Interactivity.Core;
 using System.ComponentModel.Composition;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using static talnenia.Controller.EntitlementController;
 
 namespace SM.PrivacyGuardian.ViewModels
 {
@@ -171,7 +171,7 @@ namespace SM.PrivacyGuardian.ViewModels
 
                 // The auto-clear flag is read back from the engine after each per-browser change,
                 // so it stays true while at least one browser still has a schedule.
-                UserData.IsPrivacyGuardianAC = PGEngine.Instance.GetClearingScheduleStatus() != PGEngine.PGAutoClear.AllDisable;
+                UserData.IsPrivacyGuardianAC = PGEngine.Instance.GetClearingScheduleStatus() != ScheduleStatus.Disabled;
             }
         }
 
@@ -189,9 +189,9 @@ namespace SM.PrivacyGuardian.ViewModels
             {
                 SetProperty(ref _scheduleCleanFirefox, value);
                 OnPropertyChanged(() => ManualCleanFirefox);
-                PGEngine.Instance.EnableScheduleClearPerBrowser(WebBrowsers.Firefox, value);
+                PGEngine.Instance.EnableScheduleClearPerBrowser(WebBrowsers.FireFox, value);
 
-                UserData.IsPrivacyGuardianAC = PGEngine.Instance.GetClearingScheduleStatus() != PGEngine.PGAutoClear.AllDisable;
+                UserData.IsPrivacyGuardianAC = PGEngine.Instance.GetClearingScheduleStatus() != ScheduleStatus.Disabled;
             }
         }
 
@@ -205,9 +205,9 @@ namespace SM.PrivacyGuardian.ViewModels
             {
                 SetProperty(ref _scheduleCleanIExplorer, value);
                 OnPropertyChanged(() => ManualCleanIExplorer);
-                PGEngine.Instance.EnableScheduleClearPerBrowser(WebBrowsers.IExplorer, value);
+                PGEngine.Instance.EnableScheduleClearPerBrowser(WebBrowsers.IExplore, value);
 
-                UserData.IsPrivacyGuardianAC = PGEngine.Instance.GetClearingScheduleStatus() != PGEngine.PGAutoClear.AllDisable;
+                UserData.IsPrivacyGuardianAC = PGEngine.Instance.GetClearingScheduleStatus() != ScheduleStatus.Disabled;
             }
         }
 
@@ -221,9 +221,9 @@ namespace SM.PrivacyGuardian.ViewModels
             {
                 SetProperty(ref _scheduleCleanEdge, value);
                 OnPropertyChanged(() => ManualCleanEdge);
-                PGEngine.Instance.EnableScheduleClearPerBrowser(WebBrowsers.Edge, value);
+                PGEngine.Instance.EnableScheduleClearPerBrowser(WebBrowsers.MicrosoftEdge, value);
 
-                UserData.IsPrivacyGuardianAC = PGEngine.Instance.GetClearingScheduleStatus() != PGEngine.PGAutoClear.AllDisable;
+                UserData.IsPrivacyGuardianAC = PGEngine.Instance.GetClearingScheduleStatus() != ScheduleStatus.Disabled;
             }
         }
 
@@ -239,7 +239,7 @@ namespace SM.PrivacyGuardian.ViewModels
                 OnPropertyChanged(() => ManualCleanOpera);
                 PGEngine.Instance.EnableScheduleClearPerBrowser(WebBrowsers.Opera, value);
 
-                UserData.IsPrivacyGuardianAC = PGEngine.Instance.GetClearingScheduleStatus() != PGEngine.PGAutoClear.AllDisable;
+                UserData.IsPrivacyGuardianAC = PGEngine.Instance.GetClearingScheduleStatus() != ScheduleStatus.Disabled;
             }
         }
 
@@ -330,14 +330,14 @@ namespace SM.PrivacyGuardian.ViewModels
 
         private void OnEntitlementUpdate(int toolID)
         {
-            // Full access needs the Privacy Guardian component installed or in evaluation and its
-            // license not suspended; the next check can still take it away.
-            HasFullAccess = EntitlementController.PrivacyGuardian.State.In(ComponentState.Installed, ComponentState.Evaluation)
-                && EntitlementController.PrivacyGuardian.Product.LicenseState != LicenseState.Suspended;
+            // Full access needs the Privacy Guardian component full or in trial and its
+            // license not expired; the next check can still take it away.
+            HasFullAccess = EntitlementController.PrivacyGuardian.State.In(ComponentState.Full, ComponentState.Trial)
+                && EntitlementController.PrivacyGuardian.Product.LicenseState != LicenseState.Expired;
             // While this tool is the active component and the overall license is Active or
-            // Suspended, full access is withdrawn even if the first check granted it.
+            // Expired, full access is withdrawn even if the first check granted it.
             if (EntitlementController.ActiveComponent.IsPG && (EntitlementController.LicenseState == LicenseState.Active
-                || EntitlementController.LicenseState == LicenseState.Suspended))
+                || EntitlementController.LicenseState == LicenseState.Expired))
             {
                 HasFullAccess = false;
             }
@@ -369,10 +369,10 @@ namespace SM.PrivacyGuardian.ViewModels
             // zero items.
             PrivacyGuardianToolResult dataItems = PGEngine.Instance.LastResult;
             CookieCountChrome = dataItems.GetItemCount(WebBrowsers.Chrome).GetValueOrDefault();
-            CookieCountFirefox = dataItems.GetItemCount(WebBrowsers.Firefox).GetValueOrDefault();
+            CookieCountFirefox = dataItems.GetItemCount(WebBrowsers.FireFox).GetValueOrDefault();
             CookieCountOpera = dataItems.GetItemCount(WebBrowsers.Opera).GetValueOrDefault();
-            CookieCountIExplorer = dataItems.GetItemCount(WebBrowsers.IExplorer).GetValueOrDefault();
-            CookieCountEdge = dataItems.GetItemCount(WebBrowsers.Edge).GetValueOrDefault();
+            CookieCountIExplorer = dataItems.GetItemCount(WebBrowsers.IExplore).GetValueOrDefault();
+            CookieCountEdge = dataItems.GetItemCount(WebBrowsers.MicrosoftEdge).GetValueOrDefault();
             LoadingCookieCount = false;
         }
 
@@ -430,17 +430,17 @@ namespace SM.PrivacyGuardian.ViewModels
                     // setter writes back to the engine this also disables it there.
                     ScheduleCleanChrome = detail.IsClearingScheduled && HasFullAccess;
                 }
-                if (detail.Browser == WebBrowsers.Firefox)
+                if (detail.Browser == WebBrowsers.FireFox)
                 {
                     IsFirefoxAvailable = true;
                     ScheduleCleanFirefox = detail.IsClearingScheduled && HasFullAccess;
                 }
-                if (detail.Browser == WebBrowsers.IExplorer)
+                if (detail.Browser == WebBrowsers.IExplore)
                 {
                     IsIExplorerAvailable = true;
                     ScheduleCleanIExplorer = detail.IsClearingScheduled && HasFullAccess;
                 }
-                if (detail.Browser == WebBrowsers.Edge)
+                if (detail.Browser == WebBrowsers.MicrosoftEdge)
                 {
                     IsEdgeAvailable = true;
                     ScheduleCleanEdge = detail.IsClearingScheduled && HasFullAccess;
@@ -485,7 +485,7 @@ namespace SM.PrivacyGuardian.ViewModels
 
         private void OpenPGSettings()
         {
-            AppContext.DisplayView(new ViewContext($"{PGContexts.PGToolName}-2", "", eventAggregator.GetEvent<OptionsSelectedEvent>(), 570), true);
+            talnenia.Infrastructure.AppContext.DisplayView(new ViewContext($"{PGContexts.PGToolName}-2", "", eventAggregator.GetEvent<OptionsSelectedEvent>(), 570), true);
         }
 
         private void EnableAll()
@@ -518,17 +518,17 @@ namespace SM.PrivacyGuardian.ViewModels
 
         private void ClearFirefoxData()
         {
-            ClearBrowserData(WebBrowsers.Firefox, Resources.Firefox);
+            ClearBrowserData(WebBrowsers.FireFox, Resources.Firefox);
         }
 
         private void ClearIExplorerData()
         {
-            ClearBrowserData(WebBrowsers.IExplorer, Resources.Internet_Explorer);
+            ClearBrowserData(WebBrowsers.IExplore, Resources.Internet_Explorer);
         }
 
         private void ClearEdgeData()
         {
-            ClearBrowserData(WebBrowsers.Edge, Resources.Edge);
+            ClearBrowserData(WebBrowsers.MicrosoftEdge, Resources.Edge);
         }
 
         private void ClearOperaData()
@@ -561,9 +561,9 @@ namespace SM.PrivacyGuardian.ViewModels
             // Only counts present in the clean result are replaced; a null keeps the value already
             // shown for that browser.
             CookieCountChrome = toolResult.GetItemCount(WebBrowsers.Chrome) ?? CookieCountChrome;
-            CookieCountFirefox = toolResult.GetItemCount(WebBrowsers.Firefox) ?? CookieCountFirefox;
-            CookieCountIExplorer = toolResult.GetItemCount(WebBrowsers.IExplorer) ?? CookieCountIExplorer;
-            CookieCountEdge = toolResult.GetItemCount(WebBrowsers.Edge) ?? CookieCountEdge;
+            CookieCountFirefox = toolResult.GetItemCount(WebBrowsers.FireFox) ?? CookieCountFirefox;
+            CookieCountIExplorer = toolResult.GetItemCount(WebBrowsers.IExplore) ?? CookieCountIExplorer;
+            CookieCountEdge = toolResult.GetItemCount(WebBrowsers.MicrosoftEdge) ?? CookieCountEdge;
             CookieCountOpera = toolResult.GetItemCount(WebBrowsers.Opera) ?? CookieCountOpera;
         }
 
@@ -576,9 +576,9 @@ namespace SM.PrivacyGuardian.ViewModels
             System.Collections.Generic.List<WebBrowsers> browsers = CommonUtil.GetInstalledBrowsers();
 
             if (browsers.Contains(WebBrowsers.Chrome)) ClearBrowserData(WebBrowsers.Chrome, Resources.Chrome);
-            if (browsers.Contains(WebBrowsers.Firefox)) ClearBrowserData(WebBrowsers.Firefox, Resources.Firefox);
-            if (browsers.Contains(WebBrowsers.IExplorer)) ClearBrowserData(WebBrowsers.IExplorer, Resources.Internet_Explorer);
-            if (browsers.Contains(WebBrowsers.Edge)) ClearBrowserData(WebBrowsers.Edge, Resources.Edge);
+            if (browsers.Contains(WebBrowsers.FireFox)) ClearBrowserData(WebBrowsers.FireFox, Resources.Firefox);
+            if (browsers.Contains(WebBrowsers.IExplore)) ClearBrowserData(WebBrowsers.IExplore, Resources.Internet_Explorer);
+            if (browsers.Contains(WebBrowsers.MicrosoftEdge)) ClearBrowserData(WebBrowsers.MicrosoftEdge, Resources.Edge);
             if (browsers.Contains(WebBrowsers.Opera)) ClearBrowserData(WebBrowsers.Opera, Resources.Opera);
         }
 

@@ -16,6 +16,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 using talnenia.Common;
+using Settings = talnenia.Common.Settings;
 using talnenia.Controller;
 using talnenia.Infrastructure;
 using talnenia.SDK.Interop;
@@ -78,7 +79,7 @@ namespace SM.Reports.ViewModels
                     Tuple<string, string> undoData = Settings.UndoData.GetAt(i);
                     timeStamp = Utils.GetDateAndTimeString(undoData.Item1);
 
-                    safetyNetItem = new SafetyNetItem(timeStamp, undoData.Item2);
+                    safetyNetItem = new SafetyNetItem(timeStamp, undoData.Item2) { Key = undoData.Item1 };
                     SafetyNetItems.Add(safetyNetItem);
 
                     // The match uses the formatted time, ignoring case; if several entries format
@@ -207,7 +208,7 @@ namespace SM.Reports.ViewModels
                 {
                     // The row leaves the list only if the stored record was removed, so the view
                     // never shows fewer entries than the store holds.
-                    if (Settings.UndoData.Remove(SelectedResultModel.TimeStamp))
+                    if (Settings.UndoData.Remove(SelectedResultModel.Key))
                     {
                         SafetyNetItems.Remove(SelectedResultModel);
                     }
@@ -252,9 +253,9 @@ namespace SM.Reports.ViewModels
                 if (SelectedResultModel != null)
                 {
                     ToolEnum toolId = (ToolEnum)SelectedResultModel.ToolID;
-                    // TimeStamp is the key into UndoData, and the same key is used when the entry
+                    // Key is the stored key into UndoData, and the same key is used when the entry
                     // is removed.
-                    string undoData = Settings.UndoData.GetProperty<string>(SelectedResultModel.TimeStamp, string.Empty);
+                    string undoData = Settings.UndoData.GetProperty<string>(SelectedResultModel.Key, string.Empty);
 
                     ToolModelBase tempTool = new ToolModelBase((ToolEnum)SelectedResultModel.ToolID,
                         "NUP:",
@@ -287,10 +288,10 @@ namespace SM.Reports.ViewModels
         {
             try
             {
-                // Each tool has its own key, made from the shared prefix plus the tool name, for
-                // example "<prefix>:" followed by the ToolEnum name.
-                string key = Settings.UserData.CreditHideToolExpiryDate + ":" +
-                toolId.ToString();
+                // Each tool has its own key, made from the shared prefix plus the tool id, the
+                // form Utils.HideTool writes: "<prefix>_" followed by the ToolEnum number.
+                string key = Settings.UserData.CreditHideToolExpiryDate + "_" +
+                ((int)toolId).ToString();
                 string expiryDate = Settings.UserData.GetProperty<string>(key, string.Empty);
                 if (!string.IsNullOrEmpty(expiryDate))
                 {
@@ -300,7 +301,7 @@ namespace SM.Reports.ViewModels
                     // key.
                     if ((remainingCreditTime - Utils.DateTimeNow).TotalSeconds > 0)
                     {
-                        Settings.UserData.SetProperty(key, Utils.DateTimeNow.Ticks.ToString());
+                        Settings.UserData.SetProperty(Utils.DateTimeNow.Ticks.ToString(), key);
                     }
                 }
             }
@@ -319,6 +320,8 @@ namespace SM.Reports.ViewModels
             public string ToolName { get; }
 
             public string TimeStamp { get; }
+
+            public string Key { get; set; }
 
             public string Source { get; }
 

@@ -1,7 +1,6 @@
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Logging;
-using SMCommon.Tools;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -124,15 +123,17 @@ namespace SM.Reports.ViewModels
         string _actionDescr;
         string _displayName;
         string _toolId;
+        string _undoKey;
         public HistoryToolResult(string toolID, string toolName, string itemsCount, string type, string timeStamp, string actionDescr)
         {
             _toolId = toolID;
             _displayName = toolName;
             _itemsCount = itemsCount;
             _type = type;
-            // The timestamp is stored already formatted, and both TimeStamp and IsEnabled use this
-            // formatted form.
+            // TimeStamp shows the formatted form; IsEnabled looks up the stored form, the way
+            // UndoData keys are kept.
             _timeStamp = talnenia.Controller.Utils.GetDateAndTimeString(timeStamp);
+            _undoKey = timeStamp;
             _actionDescr = actionDescr;
 
         }
@@ -184,9 +185,9 @@ namespace SM.Reports.ViewModels
         {
             get
             {
-                // This is checked on every read against the formatted timestamp, and no change
+                // This is checked on every read against the stored timestamp, and no change
                 // notification is raised when UndoData changes.
-                return talnenia.Common.Settings.UndoData.Contains(_timeStamp);
+                return talnenia.Common.Settings.UndoData.Contains(_undoKey);
             }
         }
     }

@@ -5,17 +5,12 @@ using System.Windows.Interop;
 using System.Windows.Threading;
 using System.Windows.Media.Animation;
 
-using NETSCAN;
 
 using SMCommon;
-using SMCommon.Model;
 
 using SM.Tools.Wizards.ViewModels;
-using SM.Tools.Wizards.Views;
 
 
-using SM.ControlLibrary;
-using SM.Wizards.Models;
 namespace SM.Tools.Wizards
 {
     /// <summary>

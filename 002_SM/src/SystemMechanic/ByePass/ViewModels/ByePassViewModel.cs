@@ -73,7 +73,7 @@ namespace SystemMechanic.ByePass.ViewModels
             installedBrowsers = CommonUtil.GetInstalledBrowsers();
 
             // Create dashboard alert 
-            DashboardAlertButton = new AlertButton(command: new DelegateCommand(DashboardAlertClick), text: "", showAlert: false);
+            DashboardAlertButton = new AlertButton(command: new DelegateCommand(DashboardAlertClick), tooltip: "", visible: false);
             // Created empty. The expiry data is filled in only through Update on an entitlement
             // update.
             ServiceExpiry = new ServiceExpiryInfo();
@@ -135,32 +135,32 @@ namespace SystemMechanic.ByePass.ViewModels
         /// </summary>
         public bool IsCromeInstalled
         {
-            get { return installedBrowsers.Contains(WebBrowsers.kGoogleChrome); }
+            get { return installedBrowsers.Contains(WebBrowsers.Chrome); }
         }
 
         public bool IsFireFoxInstalled
         {
-            get { return installedBrowsers.Contains(WebBrowsers.kFirefox); }
+            get { return installedBrowsers.Contains(WebBrowsers.FireFox); }
         }
 
         public bool IsIExploreInstalled
         {
-            get { return installedBrowsers.Contains(WebBrowsers.kInternetExplorer); }
+            get { return installedBrowsers.Contains(WebBrowsers.IExplore); }
         }
 
         public bool IsEdgeInstalled
         {
-            get { return installedBrowsers.Contains(WebBrowsers.kEdge); }
+            get { return installedBrowsers.Contains(WebBrowsers.MicrosoftEdge); }
         }
 
         public bool IsOperaInstalled
         {
-            get { return installedBrowsers.Contains(WebBrowsers.kOpera); }
+            get { return installedBrowsers.Contains(WebBrowsers.Opera); }
         }
 
         public bool IsSafariInstalled
         {
-            get { return installedBrowsers.Contains(WebBrowsers.kSafari); }
+            get { return installedBrowsers.Contains(WebBrowsers.Safari); }
         }
 
         /// <summary>
@@ -169,27 +169,27 @@ namespace SystemMechanic.ByePass.ViewModels
         /// </summary>
         public bool IsInstalledOnChrome
         {
-            get { return CommonUtil.IsByePassInstalled(WebBrowsers.kGoogleChrome); }
+            get { return CommonUtil.IsByePassInstalled(WebBrowsers.Chrome); }
         }
 
         public bool IsInstalledOnFireFox
         {
-            get { return CommonUtil.IsByePassInstalled(WebBrowsers.kFirefox); }
+            get { return CommonUtil.IsByePassInstalled(WebBrowsers.FireFox); }
         }
 
         public bool IsInstalledOnIExplore
         {
-            get { return CommonUtil.IsByePassInstalled(WebBrowsers.kInternetExplorer); }
+            get { return CommonUtil.IsByePassInstalled(WebBrowsers.IExplore); }
         }
 
         public bool IsInstalledOnEdge
         {
-            get { return CommonUtil.IsByePassInstalled(WebBrowsers.kEdge); }
+            get { return CommonUtil.IsByePassInstalled(WebBrowsers.MicrosoftEdge); }
         }
 
         public bool IsInstalledOnOpera
         {
-            get { return CommonUtil.IsByePassInstalled(WebBrowsers.kOpera); }
+            get { return CommonUtil.IsByePassInstalled(WebBrowsers.Opera); }
         }
 
 		public ServiceExpiryInfo ServiceExpiry
@@ -237,7 +237,7 @@ namespace SystemMechanic.ByePass.ViewModels
 
         public void InstallOnChrome()
         {
-            InstallByePass(WebBrowsers.kGoogleChrome);
+            InstallByePass(WebBrowsers.Chrome);
         }
 
         /// <summary>
@@ -246,12 +246,12 @@ namespace SystemMechanic.ByePass.ViewModels
         /// </summary>
         public void RunOnChrome()
         {
-            CommonUtil.StartBrowserProcess(CommonUtil.BrowsersConstants.ByePassChromeLandingPage, WebBrowsers.kGoogleChrome);
+            CommonUtil.StartBrowserProcess(CommonUtil.BrowsersConstants.ByePassChromeLandingPage, WebBrowsers.Chrome);
         }
 
         public void InstallOnFirefox()
         {
-            InstallByePass(WebBrowsers.kFirefox);
+            InstallByePass(WebBrowsers.FireFox);
         }
 
         /// <summary>
@@ -260,26 +260,26 @@ namespace SystemMechanic.ByePass.ViewModels
         /// </summary>
         public void RunOnFirefox()
         {
-            CommonUtil.StartBrowserProcess(CommonUtil.BrowsersConstants.ByePassFFLandingPage, WebBrowsers.kFirefox);
+            CommonUtil.StartBrowserProcess(CommonUtil.BrowsersConstants.ByePassFFLandingPage, WebBrowsers.FireFox);
         }
 
         public void InstallOnIExplore()
         {
-            InstallByePass(WebBrowsers.kInternetExplorer);
+            InstallByePass(WebBrowsers.IExplore);
         }
         public void RunOnIExplore()
         {
         }
         public void InstallOnEdge()
         {
-            InstallByePass(WebBrowsers.kEdge);
+            InstallByePass(WebBrowsers.MicrosoftEdge);
         }
         public void RunOnEdge()
         {
         }
         public void InstallOnOpera()
         {
-            InstallByePass(WebBrowsers.kOpera);
+            InstallByePass(WebBrowsers.Opera);
         }
         public void RunOnOpera()
         {

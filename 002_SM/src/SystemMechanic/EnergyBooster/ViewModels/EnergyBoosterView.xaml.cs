@@ -2,15 +2,11 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using System.Windows.Controls;
 using SMCommon;
-using SMCommon.Controls.Attributes;
-using SMCommon.Infrastructure;
 using System.ComponentModel.Composition;
-using SMCommon.Infrastructure.Common;
 using System.Windows.Input;
 using talnenia.Infrastructure;
 using talnenia.SDKModels;
 using System.Linq;
-using Telemetry;
 using talnenia.Common.Settings;
 
 namespace SystemMechanic.EnergyBooster.ViewModels

@@ -10,7 +10,6 @@ namespace SystemMechanic.OneSearch.ViewModels
     using Microsoft.Practices.Prism.Events;
     using Microsoft.Practices.Prism.Commands;  
     using SMCommon;
-    using SMInfrastructure;
 
     /// <summary>
     /// Shared means every imported view gets this one instance and its single subscription.
@@ -88,7 +87,7 @@ namespace SystemMechanic.OneSearch.ViewModels
         {
             get
             {
-                return installedBrowsers.Contains(WebBrowsers.MSEdge);
+                return installedBrowsers.Contains(WebBrowsers.MicrosoftEdge);
             }
         }
 
@@ -116,7 +115,7 @@ namespace SystemMechanic.OneSearch.ViewModels
         {
             get
             {
-                return CommonUtil.IsOneSearchInstalled(WebBrowsers.MSEdge);
+                return CommonUtil.IsOneSearchInstalled(WebBrowsers.MicrosoftEdge);
             }
         }
 
@@ -153,7 +152,7 @@ namespace SystemMechanic.OneSearch.ViewModels
 
         public void InstallOnEdge()
         {           
-            InstallOneSearch(WebBrowsers.MSEdge);            
+            InstallOneSearch(WebBrowsers.MicrosoftEdge);            
         }
 
         public void RunOnEdge()

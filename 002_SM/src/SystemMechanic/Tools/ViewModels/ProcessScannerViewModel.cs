@@ -10,6 +10,7 @@ using Microsoft.Practices.Prism.Logging;
 using SMCommon;
 using SM.Tools.Wizards.ViewModels;
 using talnenia.Common;
+using Settings = talnenia.Common.Settings;
 using talnenia.Infrastructure;
 using talnenia.SDKModels;
 

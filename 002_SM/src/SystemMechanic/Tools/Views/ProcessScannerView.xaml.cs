@@ -81,7 +81,7 @@ namespace SystemMechanic.Tools.Views
         void TerminateButtonClick(object sender, RoutedEventArgs e)
         {
             var button = (Button) sender;
-            // Tag is bound to ProcessId in the row template, so the unboxing cast assumes that
+            // Tag is bound to ProcessID in the row template, so the unboxing cast assumes that
             // property is an int; a null or other type throws here.
             var procID = (int) button.Tag;
             ViewModel.TerminateProcessClicked(procID);

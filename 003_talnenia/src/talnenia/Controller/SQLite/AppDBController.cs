@@ -5,7 +5,6 @@ using System.Threading;
 using Newtonsoft.Json;
 using talnenia.Common;
 using talnenia.Controller.EntitlementLib;
-using talnenia.Controller.IPMLib;
 
 namespace talnenia.Controller.SQLite
 {

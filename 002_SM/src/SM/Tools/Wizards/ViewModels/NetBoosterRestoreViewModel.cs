@@ -88,7 +88,7 @@ namespace SM.Tools.Wizards.ViewModels
 
         private void ExitButtonClicked()
         {
-            AppContext.DisplayPreviousView();
+            talnenia.Infrastructure.AppContext.DisplayPreviousView();
         }
 
         private void ToolModel_ActionEnd(object sender, ActionEventArgs e)

@@ -346,7 +346,7 @@ namespace SM.Tools.Wizards.ViewModels
                 UNNECESSARY_WINDOWS_NET_SERICES_idx = String.IsNullOrEmpty(resultModel.OptionalNetworkServicesList) ? 1 : 0;
                 TCP_FAST_OPEN_idx = resultModel.CurrentTCP.FastOpen == 2 ? 0 : 1;
                 TCP_FAST_OPEN_FALLBACK_idx = resultModel.CurrentTCP.FastOpenFallback == 2 ? 0 : 1;
-                if (resultModel.CurrentTCP.HyStart == 0 || resultModel.CurrentTCP.HyStart == 1)
+                if (resultModel.CurrentTCP.HyStart == 1 || resultModel.CurrentTCP.HyStart == 2)
                     TCP_HYSTART_idx = resultModel.CurrentTCP.HyStart == 2 ? 0 : 1;
                 TCP_PACING_PROFILE_idx = PacingProfileValueIdx(resultModel.CurrentTCP.PacingProfile);
                 // These settings have no Windows default read from the model, so fixed localized
@@ -435,7 +435,7 @@ namespace SM.Tools.Wizards.ViewModels
                     // GetValueOrDefault turns an unknown (null) autoplay state into false.
                     VAP_FireFox.Enabled = resultModel.AutoPlayFirefox.GetValueOrDefault();
                     VAP_FireFox.EnabledOriginal = resultModel.AutoPlayFirefoxOriginal.GetValueOrDefault();
-                    VAP_FireFox.Installed = browsers.Contains(WebBrowsers.Firefox);
+                    VAP_FireFox.Installed = browsers.Contains(WebBrowsers.FireFox);
                     if (!VAP_FireFox.Installed)
                         VAP_FireFox.Supported = false;
 
@@ -447,7 +447,7 @@ namespace SM.Tools.Wizards.ViewModels
 
                     VAP_Edge.Enabled = resultModel.AutoPlayEdge.GetValueOrDefault();
                     VAP_Edge.EnabledOriginal = resultModel.AutoPlayEdgeOriginal.GetValueOrDefault();
-                    VAP_Edge.Installed = browsers.Contains(WebBrowsers.Edge);
+                    VAP_Edge.Installed = browsers.Contains(WebBrowsers.MicrosoftEdge);
                     if (!VAP_Edge.Installed)
                         VAP_Edge.Supported = false;
 
@@ -1526,7 +1526,6 @@ namespace SM.Tools.Wizards.ViewModels
                 if (_DNS_idx != value)
                 {
                     OKButtonCommandEnabled = true;
-                    _DNS_idx = value;
                     this.SetProperty(ref _DNS_idx, value, "DNS_idx");
                 }
             }
@@ -1588,7 +1587,6 @@ namespace SM.Tools.Wizards.ViewModels
             get { return _VAP_FireFox; }
             set
             {
-                _VAP_FireFox = value;
                 this.SetProperty(ref _VAP_FireFox, value, "VAP_FireFox");
             }
         }
@@ -1599,7 +1597,6 @@ namespace SM.Tools.Wizards.ViewModels
             get { return _VAP_Chrome; }
             set
             {
-                _VAP_Chrome = value;
                 this.SetProperty(ref _VAP_Chrome, value, "VAP_Chrome");
             }
         }
@@ -1610,7 +1607,6 @@ namespace SM.Tools.Wizards.ViewModels
             get { return _VAP_Edge; }
             set
             {
-                _VAP_Edge = value;
                 this.SetProperty(ref _VAP_Edge, value, "VAP_Edge");
             }
         }
@@ -1654,20 +1650,20 @@ namespace SM.Tools.Wizards.ViewModels
          #region VAP
         private void OnVAP_PropertyChanged(Object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            // Only a change of Enabled counts as a user edit. Installed and Supported changes made
+            // Only a change of Enabled (its SelectedIndex) counts as a user edit. Installed and Supported changes made
             // by UpdateView do not enable OK.
-            if (e.PropertyName.Equals("Enabled"))
+            if (e.PropertyName.Equals("SelectedIndex"))
                 OKButtonCommandEnabled = true;
         }
 
         private void OnVAP_FireFox_PropertyChanged(Object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            if (e.PropertyName.Equals("Enabled"))
+            if (e.PropertyName.Equals("SelectedIndex"))
             {
 
                 // The warning only informs the user. The change is still accepted and OK is still
                 // enabled.
-                if (CommonUtil.IsBrowserRunning(talnenia.Common.WebBrowsers.Firefox))
+                if (CommonUtil.IsBrowserRunning(talnenia.Common.WebBrowsers.FireFox))
                 {
                     AttentionDialogMessage = String.Format(Resources.close_before_change_setting, "Firefox");
                     IsAttentionDialogVisible = true;

@@ -16,6 +16,7 @@ using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Logging;
 using Newtonsoft.Json.Linq;
 using SMCommon;
+using Settings = talnenia.Common.Settings;
 
 namespace SM.Tools.Wizards.ViewModels
 {
@@ -146,11 +147,6 @@ namespace SM.Tools.Wizards.ViewModels
 			this._handDynamicDictionary = new bool?(true);
 			this._voiceActivationApps = new bool?(true);
 			this._accountInfo = new bool?(true);
-			// Applies the flags before the indexes are updated. The worker reads both the flags
-			// and TelemetryIdx, LocationServicesIdx and FeedbackIdx, so it can run while those
-			// indexes still hold their old values.
-			if (!this._isFirstIntialize)
-				this.StartToolActionThread();
 			this._cortanaIdx = 1;
 			this._cameraAccessIdx = 1;
 			this._microphoneAccessIdx = 1;
@@ -167,6 +163,10 @@ namespace SM.Tools.Wizards.ViewModels
 			this._inkPersonIdx = 1;
 			this._voiceActivationIdx = 1;
 			this._accountAccessIdx = 1;
+			// The worker reads TelemetryIdx, LocationServicesIdx and FeedbackIdx and the status
+			// indexes, so the flags are applied only once the indexes hold the new values.
+			if (!this._isFirstIntialize)
+				this.StartToolActionThread();
 			this.UpdateIndexProperties();
 		}
 
@@ -248,8 +248,6 @@ namespace SM.Tools.Wizards.ViewModels
 			{
 				return;
 			}
-			if (!this._isFirstIntialize)
-				this.StartToolActionThread();
 			// A true flag (feature switched off) gives index 1, and false gives 0. These are the
 			// same values SaveOriginalSettings writes as "Idx == 1".
 			this._cortanaIdx = Convert.ToInt16((object)this._cortona);
@@ -279,6 +277,8 @@ namespace SM.Tools.Wizards.ViewModels
 					this._smartScreenIdx = 2;
 					break;
 			}
+			if (!this._isFirstIntialize)
+				this.StartToolActionThread();
 			this.UpdateIndexProperties();
 		}
 
@@ -404,8 +404,8 @@ namespace SM.Tools.Wizards.ViewModels
 			this.HasFullAccess = EntitlementController.LicenseState
 				.In(new LicenseState[2]
 				{
-					LicenseState.Licensed,
-					LicenseState.Pro_Edition
+					LicenseState.Active,
+					LicenseState.Trial
 				});
 		}
 
@@ -1038,14 +1038,15 @@ namespace SM.Tools.Wizards.ViewModels
 		/// <summary>
 		/// Counts how many features are switched off. SmartScreen counts as off only when its index
 		/// is 2 ("deny"). The 11 features that are always shown make up the base count, and each
-		/// supported optional feature adds one. If every feature is off the status is On, if none
-		/// is off it is Off, and anything in between is Partial. For example, on a supported build
-		/// there are 15 features, so 15 off gives On and 7 off gives Partial.
+		/// supported optional feature adds one. If every feature is off the status is FullProtection, if none
+		/// is off it is NeedsReview, and anything in between is PartialProtection. For example, on a
+		/// supported build there are 15 features, so 15 off gives FullProtection and 7 off gives
+		/// PartialProtection.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void UpdateStatus()
 		{
-			PrivacyShieldTool.Status status = PrivacyShieldTool.Status.Partial;
+			PrivacyShieldTool.Status status = PrivacyShieldTool.Status.PartialProtection;
 			int num = this.SmartScreenIdx == 2 ? 1 : 0;
 			int totalCount = 11;
 			int num2 = num + this.LocationServicesIdx + this.FeedbackIdx + this.TelemetryIdx + this.LangAccessIdx + this.WinStartTrackIdx +
@@ -1071,9 +1072,9 @@ namespace SM.Tools.Wizards.ViewModels
 				++totalCount;
 			}
 			if (num2 == totalCount)
-				status = PrivacyShieldTool.Status.On;
+				status = PrivacyShieldTool.Status.FullProtection;
 			else if (num2 == 0)
-				status = PrivacyShieldTool.Status.Off;
+				status = PrivacyShieldTool.Status.NeedsReview;
 			Settings.ToolData.PrivacyShieldStatus = (int)status;
 		}
 

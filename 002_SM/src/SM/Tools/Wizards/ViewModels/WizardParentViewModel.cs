@@ -19,6 +19,7 @@ using Microsoft.Practices.Prism.Events;
 using SM.Common.Plugins;
 using SMCommon;
 using Microsoft.Practices.Prism.Logging;
+using Settings = talnenia.Common.Settings;
 
 namespace SM.Tools.Wizards.ViewModels
 {
@@ -110,7 +111,7 @@ namespace SM.Tools.Wizards.ViewModels
             {
                 // The value is reread from UserData on every get, so the checkbox always shows the
                 // stored "don't prompt again" choice rather than the cached field.
-                _internetJunkCannotCleanOverlayDontPromptAgainChecked = UserData.InternetJunkCannotCleanOverlayDontPromptAgain;
+                _internetJunkCannotCleanOverlayDontPromptAgainChecked = Settings.UserData.InternetJunkCannotCleanOverlayDontPromptAgain;
                 return _internetJunkCannotCleanOverlayDontPromptAgainChecked;
             }
 
@@ -119,7 +120,7 @@ namespace SM.Tools.Wizards.ViewModels
                 _internetJunkCannotCleanOverlayDontPromptAgainChecked = value;
                 // The setter writes straight through to UserData, so ticking the box persists
                 // immediately.
-                UserData.InternetJunkCannotCleanOverlayDontPromptAgain = value;
+                Settings.UserData.InternetJunkCannotCleanOverlayDontPromptAgain = value;
                 OnPropertyChanged(() => InternetJunkCannotCleanOverlayDontPromptAgainChecked);
             }
         }
@@ -370,7 +371,7 @@ namespace SM.Tools.Wizards.ViewModels
         {
             // The current tool id is passed to the options page, so the options opened are for
             // this tool.
-            talnenia.Infrastructure.AppContext.DisplayView(new ViewContext("OptionsPage", "", _eventAggregator.GetEvent<OptionsSelectedEvent>(), (int)ToolId));
+            talnenia.Infrastructure.AppContext.DisplayView(new ViewContext(talnenia.Infrastructure.AppContext.ViewIds.OPTIONS, "", _eventAggregator.GetEvent<OptionsSelectedEvent>(), (int)ToolId));
         }
 
         private void CancelClickEvent()
@@ -808,7 +809,7 @@ namespace SM.Tools.Wizards.ViewModels
                 {
                     if(tool?.ItemsFound > 0)
                     {
-                        tool.ResultsOutputText = string.Format(talnenia.Resources.Resources.Resources.ResultsOutputText_PCCleanup, tool.ItemsFound);
+                        tool.ResultsOutputText = string.Format(talnenia.Resources.Resources.Resources.ResultsOutputText_PCCleanup, tool.ItemsFound, string.Empty);
                     }
                     FilterToolsAndItems(tool);
                 }

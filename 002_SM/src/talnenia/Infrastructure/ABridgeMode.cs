@@ -1,0 +1,19 @@
+namespace talnenia.Infrastructure
+{
+    /// <summary>
+    /// The mode the activation/about bridge is asked to open in. The screen it opens is not part
+    /// of this repository; RunMode reads the flags set before it and opens nothing.
+    /// </summary>
+    public static class ABridgeMode
+    {
+        public static bool ShowAboutScreen { get; set; }
+
+        public static bool ShowActivationScreen { get; set; }
+
+        public static bool IsFree { get; set; }
+
+        public static void RunMode()
+        {
+        }
+    }
+}

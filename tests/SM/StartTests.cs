@@ -1,0 +1,178 @@
+using System;
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
+using System.IO;
+using System.Reflection;
+using Microsoft.Practices.Prism.Events;
+using Microsoft.Practices.Prism.MefExtensions;
+using Microsoft.Practices.Prism.Regions;
+using Microsoft.Practices.ServiceLocation;
+using Microsoft.Win32;
+using SystemMechanic;
+using talnenia.Common;
+using talnenia.Infrastructure;
+using Xunit;
+using AppContext = talnenia.Infrastructure.AppContext;
+using MainUserControlViewModel = SM.SystemMechanic.MainUserControlViewModel;
+
+namespace tests.SM
+{
+    /// <summary>
+    /// Temp folders for the settings stores and logs (unless the Talnenia fixture already set
+    /// them), removed afterwards.
+    /// </summary>
+    public class StartEnvironment : IDisposable
+    {
+        readonly string root;
+
+        public StartEnvironment()
+        {
+            if (TalneniaFolderPaths.LogsFolder.StartsWith(Path.GetTempPath()))
+                return;
+            root = Path.Combine(Path.GetTempPath(), "sm-start-tests-" + Guid.NewGuid().ToString("N"));
+            TalneniaFolderPaths.AppDataFolder = Path.Combine(root, "AppData");
+            TalneniaFolderPaths.AppDataProductFolder = Path.Combine(root, "AppData", "SystemMechanic");
+            TalneniaFolderPaths.LogsFolder = Path.Combine(root, "Logs");
+            Directory.CreateDirectory(TalneniaFolderPaths.AppDataProductFolder);
+        }
+
+        public void Dispose()
+        {
+            if (root != null)
+                try { Directory.Delete(root, true); } catch { }
+        }
+    }
+
+    // Shares the Talnenia collection: both parts change the same static controller and settings.
+    [Collection("Talnenia")]
+    public class StartTests : IClassFixture<StartEnvironment>
+    {
+        [Fact]
+        public void CommandWordsGiveTheStartItsDecisions()
+        {
+            var activate = new AppCommandLine();
+            Assert.True(activate.Validate(new[] { "ACTIVATE", "AAAA-BBBB" }));
+            Assert.True(activate.IsActivate);
+            Assert.Equal("AAAA-BBBB", activate.GetParameter(CommandConstants.Activate).Value);
+
+            // ACTIVECARE relaunches with CommandConstants.ActiveCare2; the relaunched start must read it as ActiveCare2.
+            var activeCare = new AppCommandLine();
+            Assert.True(activeCare.Validate(new[] { "ACTIVECARE" }));
+            Assert.True(activeCare.IsActiveCare);
+            var relaunched = new AppCommandLine();
+            Assert.True(relaunched.Validate(new[] { CommandConstants.ActiveCare2 }));
+            Assert.True(relaunched.IsActiveCare2);
+            Assert.False(relaunched.IsActiveCare);
+
+            var debug = new AppCommandLine();
+            Assert.True(debug.Validate(new[] { "DEBUGLOG" }));
+            Assert.True(debug.IsDebugLog);
+            var machine = new AppCommandLine();
+            Assert.True(machine.Validate(new[] { "MACHINEID", "M-1" }));
+            Assert.Equal("M-1", machine.MachineID);
+        }
+
+        [Fact]
+        public void RebootFlagInTheRegistryStopsTheStart()
+        {
+            MethodInfo check = typeof(AppUtils).GetMethod("MessageIfRebootRequired", BindingFlags.NonPublic | BindingFlags.Static);
+            string path = ApplicationConstants.AppRegistryRootPath + EncodedStrings.Get(1060);
+            Assert.False((bool)check.Invoke(null, null));
+            using (RegistryKey hklm = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Default))
+            {
+                try
+                {
+                    using (RegistryKey key = hklm.CreateSubKey(path))
+                        key.SetValue(EncodedStrings.Get(1104), "1");
+                    Assert.True((bool)check.Invoke(null, null));
+                    using (RegistryKey key = hklm.CreateSubKey(path))
+                        key.SetValue(EncodedStrings.Get(1104), "not a number");
+                    Assert.False((bool)check.Invoke(null, null));
+                }
+                finally
+                {
+                    hklm.DeleteSubKeyTree(path, false);
+                }
+            }
+        }
+
+        [Fact]
+        public void CrashIsWrittenToTheLogFile()
+        {
+            var logger = new LoggerAdapter();
+            Logging.Logger = logger;
+            try
+            {
+                AppUtils.HandleException(new InvalidOperationException("engine gone"), "while starting", "App");
+                string log = File.ReadAllText(logger.LogFile);
+                Assert.Contains("while starting", log);
+                Assert.Contains("engine gone", log);
+            }
+            finally
+            {
+                Logging.Logger = null;
+            }
+        }
+
+        [Fact]
+        public void DisplayViewShowsTheExportedViewAndGoesBack()
+        {
+            var container = new CompositionContainer();
+            var aggregator = new EventAggregator();
+            container.ComposeExportedValue<IEventAggregator>(aggregator);
+            container.ComposeExportedValue<CompositionContainer>(container);
+            object overview = new object();
+            object options = new object();
+            container.ComposeExportedValue<object>("Overview", overview);
+            container.ComposeExportedValue<object>("SMOptionsControl", options);
+            var locator = new MefServiceLocatorAdapter(container);
+            ServiceLocator.SetLocatorProvider(() => locator);
+            object overviewParameter = null;
+            ViewContext changed = null;
+            aggregator.GetEvent<OverviewSelectedEvent>().Subscribe(p => overviewParameter = p);
+            aggregator.GetEvent<ViewChangedEvent>().Subscribe(c => changed = c);
+            Region main = RegionManager.Regions[AppContext.MainRegion];
+
+            AppContext.DisplayView(new ViewContext(Constants.OVERVIEW_VIEW, "", aggregator.GetEvent<OverviewSelectedEvent>(), 1), true);
+            Assert.Same(overview, main.ActiveView);
+            Assert.Equal(1, overviewParameter);
+
+            // The shell's options command names the view "OptionsView".
+            AppContext.DisplayView(new ViewContext("OptionsView", "", aggregator.GetEvent<OptionsSelectedEvent>(), 0), true);
+            Assert.Same(options, main.ActiveView);
+            Assert.Equal("OptionsView", changed.ViewName);
+
+            overviewParameter = null;
+            AppContext.DisplayPreviousView();
+            Assert.Same(overview, main.ActiveView);
+            Assert.Equal(1, overviewParameter);
+        }
+
+        [Fact]
+        public void MainScreenPromptsFollowTheirEvents()
+        {
+            var aggregator = new EventAggregator();
+            var main = new MainUserControlViewModel(aggregator, null);
+            bool? hintsHidden = null;
+            aggregator.GetEvent<HideHintsEvent>().Subscribe(h => hintsHidden = h);
+
+            aggregator.GetEvent<InstallSystemShieldEvent>().Publish(0);
+            Assert.True(main.InstallingAVEngine);
+            aggregator.GetEvent<SystemShieldInstalledEvent>().Publish(0);
+            Assert.False(main.InstallingAVEngine);
+
+            aggregator.GetEvent<InstallOnAnotherComputerSelectedEvent>().Publish(0);
+            Assert.True(main.InstallOnAnotherComputer);
+            Assert.NotNull(main.InstallOnAnotherComputerVM);
+            main.CloseButtonCommand.Execute(null);
+            Assert.False(main.InstallOnAnotherComputer);
+
+            aggregator.GetEvent<FistTimeSystemShieldInstallEvent>().Publish(0);
+            Assert.True(main.IsFirstProRunPrompt);
+            Assert.False(talnenia.Common.Settings.UserData.ShowInstallSystemShieldDialog);
+
+            main.RestartRequired = true;
+            Assert.True(hintsHidden);
+        }
+    }
+}

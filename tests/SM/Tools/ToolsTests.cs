@@ -1,0 +1,164 @@
+// Compiled once tests.csproj references 002_SM (the guard goes when that reference is in).
+#if SM_REFERENCED
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using Microsoft.Practices.Prism.Events;
+using Newtonsoft.Json.Linq;
+using SM.Tools;
+using SM.Tools.Wizards.ViewModels;
+using talnenia.Common;
+using talnenia.Infrastructure;
+using talnenia.SDK.Interop;
+using talnenia.SDKModels;
+using Xunit;
+using Resources = talnenia.Resources.Resources.Resources;
+using Settings = talnenia.Common.Settings;
+
+namespace tests.SM
+{
+    /// <summary>
+    /// A temp app-data folder for the settings stores, unless the Talnenia tests of this run have
+    /// set one already (the stores are per-process singletons, so the class shares their collection).
+    /// </summary>
+    public class ToolsFolders : IDisposable
+    {
+        readonly string root;
+
+        public ToolsFolders()
+        {
+            if (TalneniaFolderPaths.AppDataProductFolder.StartsWith(Path.GetTempPath()))
+                return;
+            root = Path.Combine(Path.GetTempPath(), "sm-tools-tests-" + Guid.NewGuid().ToString("N"));
+            TalneniaFolderPaths.AppDataFolder = Path.Combine(root, "AppData");
+            TalneniaFolderPaths.AppDataProductFolder = Path.Combine(root, "AppData", "SystemMechanic");
+            TalneniaFolderPaths.LogsFolder = Path.Combine(root, "Logs");
+            Directory.CreateDirectory(TalneniaFolderPaths.AppDataProductFolder);
+        }
+
+        public void Dispose()
+        {
+            if (root != null)
+                try { Directory.Delete(root, true); } catch { }
+        }
+    }
+
+    [Collection("Talnenia")]
+    public class ToolsTests : IClassFixture<ToolsFolders>
+    {
+        static bool Wait(Func<bool> condition)
+        {
+            return SpinWait.SpinUntil(condition, 10000);
+        }
+
+        /// <summary>A6: the wizard analyses with the tool of the chosen id, shows its result and repairs it.</summary>
+        [Fact]
+        public void WizardAnalysesThenRepairsTheChosenTool()
+        {
+            var ea = new EventAggregator();
+            var locks = new List<bool>();
+            var repaired = new List<int>();
+            ea.GetEvent<MenuLockUnlockEvent>().Subscribe(locks.Add);
+            ea.GetEvent<HomePageToolRepairedEvent>().Subscribe(repaired.Add);
+            var wizard = new WizardParentViewModel(ea, null);
+
+            wizard.Init(ToolEnum.INTERNET_JUNK, false);
+            Assert.True(wizard.IsAnalyzeState);
+            wizard.AnalyzeCommand.Execute(null);
+            Assert.True(Wait(() => wizard.IsResultState));
+            Assert.Equal(string.Format(Resources.ResultsOutputText_PCCleanup, 0, string.Empty), wizard.ResultsOutputText);
+            Assert.Equal(ToolEnum.INTERNET_JUNK, wizard.ResultTabList[0].ToolID);
+            Assert.Equal(new[] { true, false }, locks);
+
+            wizard.CleanSelectedCommand.Execute(null);
+            Assert.True(Wait(() => wizard.IsCleanCompleted));
+            Assert.Equal(new[] { (int)ToolEnum.INTERNET_JUNK }, repaired);
+        }
+
+        /// <summary>A7: NetTuner turns the edited indexes back into the values the tool writes.</summary>
+        [Fact]
+        public void NetTunerWritesEditedIndexesBackAsValues()
+        {
+            var ea = new EventAggregator();
+            var tuner = new NetTunerViewModel(null, ea);
+            ea.GetEvent<NetTunerSelectedEvent>().Publish(0);
+            Assert.True(Wait(() => !tuner.Grid_AnalysisInProgressVisibility));
+
+            tuner.TCP_MTU_Value = 1400;
+            tuner.TCP_HYSTART_idx = 0;
+            tuner.TCP_FAST_OPEN_idx = 1;
+            tuner.TCP_PACING_PROFILE_idx = 2;
+            tuner.WINDOWS_UPDATE_DELIVERY_OPTIMIZATION_idx = 2;
+            tuner.NETWORK_RESERVABLE_BANDWIDTH_LIMIT_idx = 1;
+            tuner.ApplyButtonCommand.Execute(null);
+            Assert.True(tuner.NetBoosterConfirm);
+            tuner.OptimizeOKButtonCommand.Execute(null);
+            Assert.True(Wait(() => !tuner.Grid_AnalysisInProgressVisibility));
+
+            NetBoosterToolResult written = new NetBoosterTool("test").ReadSettings();
+            Assert.Equal(1400, written.CurrentTCP.MTU_Value);
+            Assert.Equal(2, written.CurrentTCP.HyStart);
+            Assert.Equal(1, written.CurrentTCP.FastOpen);
+            Assert.Equal("slowstart", written.CurrentTCP.PacingProfile);
+            Assert.Equal(3, written.WindowsUpdatesDeliveryOptimizationMode);
+            Assert.False(written.NetworkRvrBandwidthLimited);
+        }
+
+        /// <summary>A7: a restore shows its working state, then its result state, and reports tool 400.</summary>
+        [Fact]
+        public void NetBoosterRestoreDefaultEndsInItsResultState()
+        {
+            var ea = new EventAggregator();
+            var repaired = new List<int>();
+            ea.GetEvent<HomePageToolRepairedEvent>().Subscribe(repaired.Add);
+            var booster = new NetBoosterOptimizeViewModel(null, ea);
+            ea.GetEvent<NetBoosterOptimizeSelectedEvent>().Publish(0);
+            Assert.True(booster.InitialState);
+
+            booster.RestoreDefaultButtonCommand.Execute(null);
+            Assert.True(Wait(() => booster.RestoreResultsWindowsState));
+            Assert.False(booster.InitialState || booster.RestoringWindowsState || booster.OptimizeResultsState);
+            Assert.Equal(new[] { 400 }, repaired);
+        }
+
+        /// <summary>
+        /// A8: the first analysis saves the originals, a toggle applies one feature, restore puts the
+        /// originals back, and each step writes the status its readers use.
+        /// </summary>
+        [Fact]
+        public void PrivacyShieldSavesTogglesAndRestores()
+        {
+            Settings.ToolData.PrivacyShieldSettings = "";
+            Settings.ToolData.PrivacyShieldStatus = (int)PrivacyShieldTool.Status.FullProtection;
+            var ea = new EventAggregator();
+            var shield = new PrivacyShieldViewModel(null, ea);
+            ea.GetEvent<PrivacyShieldSelectedEvent>().Publish(1);
+            Assert.True(Wait(() => Settings.ToolData.PrivacyShieldStatus == (int)PrivacyShieldTool.Status.NeedsReview));
+            string originals = Settings.ToolData.PrivacyShieldSettings;
+            Assert.False((bool)JObject.Parse(originals)["DataCollection"]);
+
+            shield.TelemetryIdx = 1;
+            Assert.True(Wait(() => Settings.ToolData.PrivacyShieldStatus == (int)PrivacyShieldTool.Status.PartialProtection));
+            var applied = (PrivacyShieldToolResult)new PrivacyShieldTool("test").Analyze(false);
+            Assert.False(applied.telemetry_enabled);
+            Assert.True(applied.location_enabled != false);
+
+            shield.RestoreSettingsCommand.Execute(null);
+            Assert.True(Wait(() => Settings.ToolData.PrivacyShieldStatus == (int)PrivacyShieldTool.Status.NeedsReview));
+            Assert.Equal(0, shield.TelemetryIdx);
+            Assert.True(((PrivacyShieldToolResult)new PrivacyShieldTool("test").Analyze(false)).telemetry_enabled);
+            Assert.Equal(originals, Settings.ToolData.PrivacyShieldSettings);
+        }
+
+        /// <summary>A9: the Incinerator is only switched on once its shell extension is installed.</summary>
+        [Fact]
+        public void IncineratorStaysOffWhileNotInstalled()
+        {
+            ToolIncinerator.SetIncinEnabled(true);
+            Assert.False(ToolIncinerator.IsIncinInstalled());
+            Assert.False(ToolIncinerator.IsIncinEnabled());
+        }
+    }
+}
+#endif
