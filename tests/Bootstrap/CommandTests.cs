@@ -32,6 +32,10 @@ namespace tests.Bootstrap
             {
                 foreach (var key in new[] { Uninstall + "Selsarex Utilities", Uninstall + "SM 2020", Uninstall + "Other Tool", Control.EntinfKey })
                     lm.DeleteSubKeyTree(key, false);
+                // Drop the parents the tests created, when nothing else is in them.
+                foreach (var key in new[] { @"SOFTWARE\Selsarex\SelsarexUtility", @"SOFTWARE\Selsarex", Uninstall.TrimEnd('\\'), @"SOFTWARE\Microsoft\Windows\CurrentVersion", @"SOFTWARE\Microsoft\Windows", @"SOFTWARE\Microsoft" })
+                    using (var k = lm.OpenSubKey(key))
+                        if (k != null && k.SubKeyCount == 0 && k.ValueCount == 0) { k.Close(); lm.DeleteSubKey(key); }
             }
             Directory.Delete(temp, true);
         }
@@ -101,8 +105,7 @@ namespace tests.Bootstrap
 
             Run(() => new Command(new[] { "-a" }), out _);
             var p = Assert.Single(Command.DetectedProductsList);
-            Assert.Equal("SM 2020", p.Name);
-            Assert.Equal("Selsarex SM", p.DisplayName);
+            Assert.Equal("Selsarex SM", p.Name);
             Assert.Equal("20.1.0.5", p.Version.ToString());
             Assert.Null(p.InstallLocation);
             Assert.Contains("20.1.0.5", p.RegistryXML);

@@ -80,6 +80,9 @@ namespace tests.SM
             Assert.False((bool)check.Invoke(null, null));
             using (RegistryKey hklm = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Default))
             {
+                bool rootExisted;
+                using (RegistryKey root = hklm.OpenSubKey(@"SOFTWARE\talnenia"))
+                    rootExisted = root != null;
                 try
                 {
                     using (RegistryKey key = hklm.CreateSubKey(path))
@@ -91,7 +94,7 @@ namespace tests.SM
                 }
                 finally
                 {
-                    hklm.DeleteSubKeyTree(path, false);
+                    hklm.DeleteSubKeyTree(rootExisted ? path : @"SOFTWARE\talnenia", false);
                 }
             }
         }

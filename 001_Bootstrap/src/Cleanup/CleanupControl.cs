@@ -39,10 +39,11 @@ namespace Cleanup
                             continue;
                         }
 
+                        String displayName = entry.GetValue("DisplayName") as String ?? name;
                         products.Add(new Product
                         {
-                            Name = name,
-                            DisplayName = entry.GetValue("DisplayName") as String ?? name,
+                            Name = displayName,
+                            DisplayName = displayName,
                             Version = new ProductVersion(entry.GetValue("DisplayVersion") as String ?? ""),
                             InstallLocation = entry.GetValue("InstallLocation") as String,
                             InstallLanguage = entry.GetValue("InstallLanguage") as String,

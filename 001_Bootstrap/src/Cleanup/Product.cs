@@ -3,8 +3,9 @@ using System;
 namespace Cleanup
 {
     /// <summary>
-    /// A product found by the audit. Name is its uninstall entry's key name, DisplayName and the
-    /// other fields come from that entry's values, RegistryXML holds the whole entry.
+    /// A product found by the audit, from its uninstall entry's values (Name and DisplayName are
+    /// its DisplayName; key names are not used because the registry need not keep their case).
+    /// RegistryXML holds the whole entry.
     /// </summary>
     public class Product
     {

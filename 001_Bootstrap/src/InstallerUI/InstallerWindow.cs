@@ -19,6 +19,7 @@ namespace InstallerUI
     public class InstallerWindow
     {
         private readonly InstallerView view = new InstallerView();
+
         public delegate void LogCallback(String text);
         public delegate void ClosedCallback(Object sender, EventArgs args);
         public delegate Boolean InstallCallback(Boolean upgrade, String target);

@@ -119,7 +119,7 @@ namespace tests.SM
 
             Utils.HideTool((int)ToolEnum.PCCleanupInternet, 5, true);
             Assert.True((bool)Call(toaster, "UseSavedToolResult", ToolEnum.PCCleanupInternet));
-            Assert.False((bool)Call(toaster, "UseSavedToolResult", ToolEnum.OptimizeSystemDrive));
+            Assert.False((bool)Call(toaster, "UseSavedToolResult", ToolEnum.StartupOptimizer));
 
             Utils.HideTool((int)ToolEnum.PCCleanupInternet, 0, true);
             Assert.False((bool)Call(toaster, "UseSavedToolResult", ToolEnum.PCCleanupInternet));

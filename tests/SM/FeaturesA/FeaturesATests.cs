@@ -1,5 +1,3 @@
-// Compiled once tests.csproj references 002_SM (the guard goes when that reference is in).
-#if SM_REFERENCED
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -27,7 +25,7 @@ namespace tests.SM
     /// stubs/; the PG engine is one per process, so every test that uses it runs in one collection.
     /// </summary>
     [Collection("Talnenia")]
-    public class FeaturesATests
+    public class FeaturesATests : IClassFixture<StartEnvironment>
     {
         const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
@@ -75,6 +73,35 @@ namespace tests.SM
             Assert.True(google.IsEnabled);
             Assert.False(vm.Websites.ContainsWebsite("google.com"));
             Assert.DoesNotContain("google.com", PGEngine.Instance.GetWhitelist());
+        }
+
+        /// <summary>
+        /// A10: a scheduled browser is cleared automatically, not by hand, and the auto-clear setting
+        /// stays on while any browser keeps its schedule.
+        /// </summary>
+        [Fact]
+        public void TracksScheduledClearingReplacesManualCleaningAndKeepsAutoClearWhileAnyIsScheduled()
+        {
+            EntitlementController.PrivacyGuardian = NewComponent(ApplicationConstants.ComponentType.PrivacyGuardian);
+            EntitlementController.ActiveComponent = NewComponent(ApplicationConstants.ComponentType.SystemMechanic);
+            var vm = new PGTracksViewModel(new EventAggregator());
+            try
+            {
+                vm.EnableAllCommand.Execute(null);
+                Assert.Equal(ScheduleStatus.Enabled, PGEngine.Instance.GetClearingScheduleStatus());
+                Assert.False(vm.ManualCleanChrome);
+
+                vm.ScheduleCleanOpera = false;
+                Assert.Equal(ScheduleStatus.NeedsAttention, PGEngine.Instance.GetClearingScheduleStatus());
+                Assert.True(vm.ManualCleanOpera);
+                Assert.True(talnenia.Common.Settings.UserData.IsPrivacyGuardianAC);
+            }
+            finally
+            {
+                vm.DisableAllCommand.Execute(null);
+            }
+            Assert.Equal(ScheduleStatus.Disabled, PGEngine.Instance.GetClearingScheduleStatus());
+            Assert.False(talnenia.Common.Settings.UserData.IsPrivacyGuardianAC);
         }
 
         /// <summary>
@@ -215,4 +242,3 @@ namespace tests.SM
         }
     }
 }
-#endif

@@ -131,24 +131,26 @@ namespace tests.SM
         {
             Settings.ToolData.PrivacyShieldSettings = "";
             Settings.ToolData.PrivacyShieldStatus = (int)PrivacyShieldTool.Status.FullProtection;
+            // The worker writes through the shared store; this one only reads the file.
+            var stored = new talnenia.Common.ToolData();
             var ea = new EventAggregator();
             var shield = new PrivacyShieldViewModel(null, ea);
             ea.GetEvent<PrivacyShieldSelectedEvent>().Publish(1);
-            Assert.True(Wait(() => Settings.ToolData.PrivacyShieldStatus == (int)PrivacyShieldTool.Status.NeedsReview));
-            string originals = Settings.ToolData.PrivacyShieldSettings;
+            Assert.True(Wait(() => stored.PrivacyShieldStatus == (int)PrivacyShieldTool.Status.NeedsReview));
+            string originals = stored.PrivacyShieldSettings;
             Assert.False((bool)JObject.Parse(originals)["DataCollection"]);
 
             shield.TelemetryIdx = 1;
-            Assert.True(Wait(() => Settings.ToolData.PrivacyShieldStatus == (int)PrivacyShieldTool.Status.PartialProtection));
+            Assert.True(Wait(() => stored.PrivacyShieldStatus == (int)PrivacyShieldTool.Status.PartialProtection));
             var applied = (PrivacyShieldToolResult)new PrivacyShieldTool("test").Analyze(false);
             Assert.False(applied.telemetry_enabled);
             Assert.True(applied.location_enabled != false);
 
             shield.RestoreSettingsCommand.Execute(null);
-            Assert.True(Wait(() => Settings.ToolData.PrivacyShieldStatus == (int)PrivacyShieldTool.Status.NeedsReview));
+            Assert.True(Wait(() => stored.PrivacyShieldStatus == (int)PrivacyShieldTool.Status.NeedsReview));
             Assert.Equal(0, shield.TelemetryIdx);
             Assert.True(((PrivacyShieldToolResult)new PrivacyShieldTool("test").Analyze(false)).telemetry_enabled);
-            Assert.Equal(originals, Settings.ToolData.PrivacyShieldSettings);
+            Assert.Equal(originals, stored.PrivacyShieldSettings);
         }
 
         /// <summary>A9: the Incinerator is only switched on once its shell extension is installed.</summary>
