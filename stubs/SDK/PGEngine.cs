@@ -107,11 +107,8 @@ namespace talnenia.SDKModels
 
     public class PrivacyGuardianToolModel
     {
-        private readonly string actionKey;
-
         public PrivacyGuardianToolModel(string actionKey)
         {
-            this.actionKey = actionKey;
         }
 
         /// <summary>

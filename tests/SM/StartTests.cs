@@ -152,6 +152,31 @@ namespace tests.SM
         }
 
         [Fact]
+        public void ChosenLanguageIsStoredForTheNextStartOrPutBack()
+        {
+            var previous = System.Threading.Thread.CurrentThread.CurrentUICulture;
+            string saved = talnenia.Common.Settings.AppData.Language;
+            try
+            {
+                talnenia.Common.Settings.AppData.Language = "fr";
+                var languages = new talnenia.Infrastructure.Utils.LanguageManager();
+                languages.Init();
+                Assert.Equal("fr", talnenia.Resources.CultureManager.UICulture.Name);
+
+                languages.Locale = "de";
+                Assert.Equal("de", talnenia.Common.Settings.AppData.Language);
+                // Declining the restart keeps the language in effect.
+                languages.Reset();
+                Assert.Equal("fr", talnenia.Common.Settings.AppData.Language);
+            }
+            finally
+            {
+                talnenia.Common.Settings.AppData.Language = saved;
+                talnenia.Resources.CultureManager.UICulture = previous;
+            }
+        }
+
+        [Fact]
         public void MainScreenPromptsFollowTheirEvents()
         {
             var aggregator = new EventAggregator();

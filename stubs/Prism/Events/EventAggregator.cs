@@ -30,42 +30,34 @@ namespace Microsoft.Practices.Prism.Events
         }
     }
 
+    /// <summary>Base of the events the aggregator holds.</summary>
     public abstract class EventBase
     {
-        private readonly List<Delegate> subscriptions = new List<Delegate>();
-
-        protected SubscriptionToken InternalSubscribe(Delegate action)
-        {
-            lock (subscriptions)
-                subscriptions.Add(action);
-            return new SubscriptionToken();
-        }
-
-        /// <summary>Calls every subscriber on the publisher's thread, in subscription order.</summary>
-        protected void InternalPublish(params object[] arguments)
-        {
-            Delegate[] current;
-            lock (subscriptions)
-                current = subscriptions.ToArray();
-            foreach (Delegate subscriber in current)
-                subscriber.DynamicInvoke(arguments);
-        }
     }
 
     public class SubscriptionToken
     {
     }
 
+    /// <summary>Calls every subscriber on the publisher's thread, in subscription order.</summary>
     public class CompositePresentationEvent<TPayload> : EventBase
     {
+        private readonly List<Action<TPayload>> subscriptions = new List<Action<TPayload>>();
+
         public virtual SubscriptionToken Subscribe(Action<TPayload> action)
         {
-            return InternalSubscribe(action);
+            lock (subscriptions)
+                subscriptions.Add(action);
+            return new SubscriptionToken();
         }
 
         public virtual void Publish(TPayload payload)
         {
-            InternalPublish(payload);
+            Action<TPayload>[] current;
+            lock (subscriptions)
+                current = subscriptions.ToArray();
+            foreach (Action<TPayload> subscriber in current)
+                subscriber(payload);
         }
     }
 }

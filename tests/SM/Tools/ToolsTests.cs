@@ -1,5 +1,3 @@
-// Compiled once tests.csproj references 002_SM (the guard goes when that reference is in).
-#if SM_REFERENCED
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -163,4 +161,3 @@ namespace tests.SM
         }
     }
 }
-#endif

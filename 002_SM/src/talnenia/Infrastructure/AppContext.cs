@@ -129,7 +129,9 @@ namespace talnenia.Infrastructure
         static void Show(ViewContext context)
         {
             currentView = context;
-            IsPGShown = context.ViewName == Constants.ModuleNames.PrivacyGuardianModuleName;
+            // Once a Privacy Guardian screen has been shown, the dashboard stops recommending it.
+            if (context.ViewName == Constants.ModuleNames.PrivacyGuardianModuleName || context.ViewName == "loPGDashboard")
+                IsPGShown = true;
             object view = FindView(context.ViewControlPath) ?? FindView(context.ViewName);
             if (view != null)
                 RegionManager.Regions[MainRegion].Activate(view);
