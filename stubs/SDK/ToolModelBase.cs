@@ -183,7 +183,6 @@ namespace talnenia.SDKModels
                 ToolResultModelBase subResult = sub.NewResult();
                 Fill(sub, subResult);
                 subResult.Action = ActionEnum.Analyze;
-                subResult.Parent = result;
                 result.Tools.Add(subResult);
             }
         }

@@ -4,7 +4,12 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
 using Microsoft.Practices.Prism.Events;
+using Microsoft.Practices.Prism.MefExtensions;
+using Microsoft.Practices.Prism.Regions;
+using Microsoft.Practices.ServiceLocation;
 using Microsoft.Win32;
 using SM.InternetSecurity.ViewModels;
 using SM.Reports.ViewModels;
@@ -20,18 +25,41 @@ using talnenia.SDKModels.EventHandlers;
 using Xunit;
 using Resources = talnenia.Resources.Resources.Resources;
 using Settings = talnenia.Common.Settings;
+using AppContext = talnenia.Infrastructure.AppContext;
 
 namespace tests.SM
 {
-    // The settings stores are per-process singletons over temp folders (StartEnvironment); the
-    // registry and PATH are shared too, so these run with the other tests that change them.
-    [Collection("Talnenia")]
-    public class FeaturesBTests : IClassFixture<StartEnvironment>
+    /// <summary>
+    /// A temp app-data folder, unless a temp one is already there (another fixture's), removed
+    /// afterwards.
+    /// </summary>
+    public class FeaturesBEnvironment : IDisposable
     {
-        public FeaturesBTests()
+        readonly string root;
+
+        public FeaturesBEnvironment()
         {
+            if (TalneniaFolderPaths.AppDataProductFolder.StartsWith(Path.GetTempPath()) && Directory.Exists(TalneniaFolderPaths.AppDataProductFolder))
+                return;
+            root = Path.Combine(Path.GetTempPath(), "sm-featuresb-tests-" + Guid.NewGuid().ToString("N"));
+            TalneniaFolderPaths.AppDataFolder = Path.Combine(root, "AppData");
+            TalneniaFolderPaths.AppDataProductFolder = Path.Combine(root, "AppData", "SystemMechanic");
+            TalneniaFolderPaths.LogsFolder = Path.Combine(root, "Logs");
             Directory.CreateDirectory(TalneniaFolderPaths.AppDataProductFolder);
         }
+
+        public void Dispose()
+        {
+            if (root != null)
+                try { Directory.Delete(root, true); } catch { }
+        }
+    }
+
+    // The settings stores are per-process singletons; the registry and PATH are shared too, so
+    // these run with the other tests that change them.
+    [Collection("Talnenia")]
+    public class FeaturesBTests : IClassFixture<FeaturesBEnvironment>
+    {
 
         // The shortest part of the path that is not there yet: deleting it takes away all a test adds.
         static string Missing(RegistryKey root, string path)
@@ -79,7 +107,7 @@ namespace tests.SM
         }
 
         [Fact]
-        public void SafetyNet_SelectsTheEntryOfTheClickedTimeThenDeletesAndUnhides()
+        public void SafetyNet_OpensFromHistoryOnTheRowsEntryThenDeletesAndUnhides()
         {
             string key = new DateTime(2024, 3, 4, 5, 6, 7).Ticks.ToString();
             string hideKey = Settings.UserData.CreditHideToolExpiryDate + "_110";
@@ -88,9 +116,18 @@ namespace tests.SM
             try
             {
                 var events = new EventAggregator();
+                var container = new CompositionContainer();
+                container.ComposeExportedValue<IEventAggregator>(events);
+                container.ComposeExportedValue<CompositionContainer>(container);
+                object safetyNetView = new object();
+                container.ComposeExportedValue<object>(AppContext.ViewIds.SAFETYNET, safetyNetView);
+                var locator = new MefServiceLocatorAdapter(container);
+                ServiceLocator.SetLocatorProvider(() => locator);
                 var safetyNet = new SafetyNetViewModel(events);
-                // The history screen passes the entry's time as it shows it.
-                events.GetEvent<SafetyNetSelectedEvent>().Publish(Utils.GetDateAndTimeString(key));
+
+                // A history row's undo button passes the row's time as it shows it.
+                new HistoryViewModel(events).SafetyNetButtonCommand.Execute(Utils.GetDateAndTimeString(key));
+                Assert.Same(safetyNetView, RegionManager.Regions[AppContext.MainRegion].ActiveView);
                 Assert.Equal(110, safetyNet.SelectedResultModel.ToolID);
 
                 // Delete and the end of an undo dispatch RemoveSelectedItem through WPF; called here.

@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Threading;
 using Microsoft.Practices.Prism.Events;
 using Newtonsoft.Json.Linq;
 using SM.Tools;
 using SM.Tools.Wizards.ViewModels;
 using talnenia.Common;
+using talnenia.Controller;
+using talnenia.EntitlementDefinitions.Entitlements;
 using talnenia.Infrastructure;
 using talnenia.SDK.Interop;
 using talnenia.SDKModels;
@@ -50,6 +53,56 @@ namespace tests.SM
             return SpinWait.SpinUntil(condition, 10000);
         }
 
+        static Component NewComponent(ApplicationConstants.ComponentType type, bool nuPlus)
+        {
+            var entitlements = new JArray
+            {
+                new JObject { ["Feature"] = (int)EntitlementFeatureType.IsNetBooster, ["Value"] = "true" },
+                new JObject { ["Feature"] = (int)EntitlementFeatureType.IsRegistryCleanup, ["Value"] = "true" },
+            };
+            var component = (Component)FormatterServices.GetUninitializedObject(typeof(Component));
+            component.Type = type;
+            component.State = ComponentState.Full;
+            component.Product = new Product(new JObject { ["LicenseState"] = (int)LicenseState.Active, ["IsNUPlus"] = nuPlus, ["Entitlements"] = entitlements });
+            return component;
+        }
+
+        /// <summary>
+        /// A6: the toolbox offers a tool by its entitlement, some only with NU Plus as well; an
+        /// entitlement update re-reads them and a repair selection switches SafetyNet.
+        /// </summary>
+        [Fact]
+        public void ToolboxOffersToolsByEntitlementAndNUPlus()
+        {
+            Component active = EntitlementController.ActiveComponent, ss = EntitlementController.SystemShield,
+                sr = EntitlementController.SearchAndRecover, ds = EntitlementController.DriveScrubber;
+            try
+            {
+                EntitlementController.SystemShield = NewComponent(ApplicationConstants.ComponentType.SystemShield, false);
+                EntitlementController.SearchAndRecover = NewComponent(ApplicationConstants.ComponentType.SearchAndRecover, false);
+                EntitlementController.DriveScrubber = NewComponent(ApplicationConstants.ComponentType.DriveScrubber, false);
+                EntitlementController.ActiveComponent = NewComponent(ApplicationConstants.ComponentType.SystemMechanic, false);
+                var ea = new EventAggregator();
+                var tools = new ToolsViewModel(ea, null, null, null);
+                Assert.False(tools.IsNetBoosterToolExist || tools.IsRegistryCleanupToolExist || tools.IsPrivacyShieldToolExist);
+                Assert.True(tools.SafetyNetEnabled && tools.SSActivated && tools.Btn_InstallIncineratorVisibility);
+
+                EntitlementController.ActiveComponent = NewComponent(ApplicationConstants.ComponentType.SystemMechanic, true);
+                ea.GetEvent<EntitlementUpdatedEvent>().Publish(0);
+                Assert.True(tools.IsNetBoosterToolExist && tools.IsRegistryCleanupToolExist && tools.IsPrivacyShieldToolExist);
+                Assert.False(tools.IsAdvanceduninstallerToolExist || tools.IsSecurityOptimizerToolExist);
+                ea.GetEvent<RepairSelectedEvent>().Publish(false);
+                Assert.False(tools.SafetyNetEnabled);
+            }
+            finally
+            {
+                EntitlementController.ActiveComponent = active;
+                EntitlementController.SystemShield = ss;
+                EntitlementController.SearchAndRecover = sr;
+                EntitlementController.DriveScrubber = ds;
+            }
+        }
+
         /// <summary>A6: the wizard analyses with the tool of the chosen id, shows its result and repairs it.</summary>
         [Fact]
         public void WizardAnalysesThenRepairsTheChosenTool()
@@ -60,6 +113,8 @@ namespace tests.SM
             ea.GetEvent<MenuLockUnlockEvent>().Subscribe(locks.Add);
             ea.GetEvent<HomePageToolRepairedEvent>().Subscribe(repaired.Add);
             var wizard = new WizardParentViewModel(ea, null);
+            // No saved home page analysis: the wizard builds the tool and analyses it itself.
+            SDKModel.ReleaseInstance();
 
             wizard.Init(ToolEnum.INTERNET_JUNK, false);
             Assert.True(wizard.IsAnalyzeState);
