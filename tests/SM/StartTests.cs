@@ -17,35 +17,9 @@ using MainUserControlViewModel = SM.SystemMechanic.MainUserControlViewModel;
 
 namespace tests.SM
 {
-    /// <summary>
-    /// Temp folders for the settings stores and logs (unless the Talnenia fixture already set
-    /// them), removed afterwards.
-    /// </summary>
-    public class StartEnvironment : IDisposable
-    {
-        readonly string root;
-
-        public StartEnvironment()
-        {
-            if (TalneniaFolderPaths.LogsFolder.StartsWith(Path.GetTempPath()))
-                return;
-            root = Path.Combine(Path.GetTempPath(), "sm-start-tests-" + Guid.NewGuid().ToString("N"));
-            TalneniaFolderPaths.AppDataFolder = Path.Combine(root, "AppData");
-            TalneniaFolderPaths.AppDataProductFolder = Path.Combine(root, "AppData", "SystemMechanic");
-            TalneniaFolderPaths.LogsFolder = Path.Combine(root, "Logs");
-            Directory.CreateDirectory(TalneniaFolderPaths.AppDataProductFolder);
-        }
-
-        public void Dispose()
-        {
-            if (root != null)
-                try { Directory.Delete(root, true); } catch { }
-        }
-    }
-
     // Shares the Talnenia collection: both parts change the same static controller and settings.
     [Collection("Talnenia")]
-    public class StartTests : IClassFixture<StartEnvironment>
+    public class StartTests
     {
         [Fact]
         public void CommandWordsGiveTheStartItsDecisions()

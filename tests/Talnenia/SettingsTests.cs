@@ -14,41 +14,24 @@ namespace tests.Talnenia
     public class SettingsTests
     {
         [Fact]
-        public void UserDataSavesToItsFile()
+        public void EachStoreSavesToItsFile()
         {
             Settings.UserData.WakeACCheckbox = true;
             Assert.True(new talnenia.Common.UserData().WakeACCheckbox);
-        }
 
-        [Fact]
-        public void AppDataSavesToItsFile()
-        {
             Settings.AppData.Language = "de";
             Assert.Equal("de", new talnenia.Common.AppData().Language);
-        }
 
-        [Fact]
-        public void ToolDataSavesToItsFile()
-        {
             Settings.ToolData.SOSnapshot = "snapshot-1";
             Assert.Equal("snapshot-1", new talnenia.Common.ToolData().SOSnapshot);
-        }
 
-        [Fact]
-        public void UndoDataSavesToItsFile()
-        {
-            Settings.UndoData.Add("635000000000000000", "undo-1");
-            var fresh = new talnenia.Common.UndoData();
-            Assert.True(fresh.Contains("635000000000000000"));
-            Assert.True(Settings.UndoData.Remove("635000000000000000"));
-            Assert.False(new talnenia.Common.UndoData().Contains("635000000000000000"));
-        }
-
-        [Fact]
-        public void MKDataSavesToItsFile()
-        {
             Settings.MKData.QuarantinedFiles = "a.exe";
             Assert.Equal("a.exe", new talnenia.Common.MKData().QuarantinedFiles);
+
+            Settings.UndoData.Add("635000000000000000", "undo-1");
+            Assert.True(new talnenia.Common.UndoData().Contains("635000000000000000"));
+            Assert.True(Settings.UndoData.Remove("635000000000000000"));
+            Assert.False(new talnenia.Common.UndoData().Contains("635000000000000000"));
         }
 
         [Fact]

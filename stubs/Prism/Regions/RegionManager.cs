@@ -67,11 +67,6 @@ namespace Microsoft.Practices.Prism.Regions
                 return region;
             }
         }
-
-        public bool ContainsRegionWithName(string regionName)
-        {
-            return regions.ContainsKey(regionName);
-        }
     }
 
     public class Region

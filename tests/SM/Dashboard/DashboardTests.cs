@@ -22,7 +22,7 @@ namespace tests.SM
     /// WPF-free rules are called as the program calls them.
     /// </summary>
     [Collection("Talnenia")]
-    public class DashboardTests : IClassFixture<StartEnvironment>
+    public class DashboardTests
     {
         const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 

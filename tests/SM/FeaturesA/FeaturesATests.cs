@@ -25,7 +25,7 @@ namespace tests.SM
     /// stubs/; the PG engine is one per process, so every test that uses it runs in one collection.
     /// </summary>
     [Collection("Talnenia")]
-    public class FeaturesATests : IClassFixture<StartEnvironment>
+    public class FeaturesATests
     {
         const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 

@@ -29,36 +29,10 @@ using AppContext = talnenia.Infrastructure.AppContext;
 
 namespace tests.SM
 {
-    /// <summary>
-    /// A temp app-data folder, unless a temp one is already there (another fixture's), removed
-    /// afterwards.
-    /// </summary>
-    public class FeaturesBEnvironment : IDisposable
-    {
-        readonly string root;
-
-        public FeaturesBEnvironment()
-        {
-            if (TalneniaFolderPaths.AppDataProductFolder.StartsWith(Path.GetTempPath()) && Directory.Exists(TalneniaFolderPaths.AppDataProductFolder))
-                return;
-            root = Path.Combine(Path.GetTempPath(), "sm-featuresb-tests-" + Guid.NewGuid().ToString("N"));
-            TalneniaFolderPaths.AppDataFolder = Path.Combine(root, "AppData");
-            TalneniaFolderPaths.AppDataProductFolder = Path.Combine(root, "AppData", "SystemMechanic");
-            TalneniaFolderPaths.LogsFolder = Path.Combine(root, "Logs");
-            Directory.CreateDirectory(TalneniaFolderPaths.AppDataProductFolder);
-        }
-
-        public void Dispose()
-        {
-            if (root != null)
-                try { Directory.Delete(root, true); } catch { }
-        }
-    }
-
     // The settings stores are per-process singletons; the registry and PATH are shared too, so
     // these run with the other tests that change them.
     [Collection("Talnenia")]
-    public class FeaturesBTests : IClassFixture<FeaturesBEnvironment>
+    public class FeaturesBTests
     {
 
         // The shortest part of the path that is not there yet: deleting it takes away all a test adds.

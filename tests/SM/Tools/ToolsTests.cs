@@ -19,34 +19,8 @@ using Settings = talnenia.Common.Settings;
 
 namespace tests.SM
 {
-    /// <summary>
-    /// A temp app-data folder for the settings stores, unless the Talnenia tests of this run have
-    /// set one already (the stores are per-process singletons, so the class shares their collection).
-    /// </summary>
-    public class ToolsFolders : IDisposable
-    {
-        readonly string root;
-
-        public ToolsFolders()
-        {
-            if (TalneniaFolderPaths.AppDataProductFolder.StartsWith(Path.GetTempPath()))
-                return;
-            root = Path.Combine(Path.GetTempPath(), "sm-tools-tests-" + Guid.NewGuid().ToString("N"));
-            TalneniaFolderPaths.AppDataFolder = Path.Combine(root, "AppData");
-            TalneniaFolderPaths.AppDataProductFolder = Path.Combine(root, "AppData", "SystemMechanic");
-            TalneniaFolderPaths.LogsFolder = Path.Combine(root, "Logs");
-            Directory.CreateDirectory(TalneniaFolderPaths.AppDataProductFolder);
-        }
-
-        public void Dispose()
-        {
-            if (root != null)
-                try { Directory.Delete(root, true); } catch { }
-        }
-    }
-
     [Collection("Talnenia")]
-    public class ToolsTests : IClassFixture<ToolsFolders>
+    public class ToolsTests
     {
         static bool Wait(Func<bool> condition)
         {

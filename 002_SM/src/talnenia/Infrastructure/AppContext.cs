@@ -70,11 +70,6 @@ namespace talnenia.Infrastructure
 
         public static bool IsPGShown { get; set; }
 
-        public static ViewContext CurrentView
-        {
-            get { return currentView; }
-        }
-
         public static void DisplayView(ViewContext context, bool isDashboardView = false)
         {
             if (currentView != null)
