@@ -12,11 +12,8 @@ namespace Bootstrap
     /// </summary>
     class BootstrapPlugin
     {
-        public String Name { get; private set; }
-
         public BootstrapPlugin(String name)
         {
-            Name = name;
         }
 
         public List<Cleanup.Product> invoke_Cleanup_auditSystem(Boolean allProducts)

@@ -103,7 +103,6 @@ namespace Bootstrap
                     entry.SetValue("Publisher", talnenia.Common.CommonConstants.CompanyName);
                     entry.SetValue("InstallLocation", target);
                     entry.SetValue("InstallLanguage", locale.RegistryCode);
-                    entry.SetValue("UninstallString", String.Format("\"{0}\" --uninstall", Assembly.GetExecutingAssembly().Location));
                 }
 
                 if (!upgrade)

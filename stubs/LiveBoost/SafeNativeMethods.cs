@@ -13,8 +13,6 @@ namespace SM.LiveBoost
         private static bool proBalanceEnabled;
         private static bool memMechanicEnabled;
         private static bool energyBoosterEnabled;
-        private static bool energySaverEnabled;
-        private static int energySaverIdleTimeoutMS;
         private static string energyBoosterProfile = "";
 
         public static bool IsProBalanceEnabled() { lock (sync) return proBalanceEnabled; }
@@ -34,9 +32,10 @@ namespace SM.LiveBoost
             return true;
         }
 
-        public static void SetEnergySaverEnabled(bool enabled) { lock (sync) energySaverEnabled = enabled; }
+        /// <summary>The energy saver is the governor's, which is not here, and nothing reads it back: nothing is kept.</summary>
+        public static void SetEnergySaverEnabled(bool enabled) { }
 
-        public static void SetEnergySaverIdleTimeoutMS(int timeout) { lock (sync) energySaverIdleTimeoutMS = timeout; }
+        public static void SetEnergySaverIdleTimeoutMS(int timeout) { }
 
         public static void EngageEnergyBoosterProfile(string profile) { lock (sync) energyBoosterProfile = profile ?? ""; }
 

@@ -1,9 +1,8 @@
 // Stand-in for the engine SDK's DriveScrubber tool (talnenia.SDKModels.DriveScrubberTool and its result), the
 // managed side of the native engine that wipes drives and writes the bootable DriveScrubber USB drive, which is
-// not available here. Analysis lists the removable drives the system reports; the stand-in has no boot image
-// and writes nothing to any drive: a repair reports only that it began and ended.
+// not available here. It looks at no drive and writes nothing to any drive: an analysis finds no USB drive and
+// no boot image, and a repair reports only that it began and ended.
 using System.Collections.Generic;
-using System.IO;
 
 namespace talnenia.SDKModels
 {
@@ -43,16 +42,11 @@ namespace talnenia.SDKModels
         public event ToolActionEventHandler OnActionEnd;
         public event ToolProgressEventHandler OnActionProgress;
 
-        /// <summary>Lists the removable drives that are ready; no boot image is held here.</summary>
+        /// <summary>Finds no USB drive and no boot image.</summary>
         public object Analyze(bool showProgress)
         {
             OnActionBegin?.Invoke(this, new ActionEventArgs(DriveScrubberActionType.Analyze));
             var result = new DriveScrubberToolResult();
-            foreach (DriveInfo drive in DriveInfo.GetDrives())
-            {
-                if (drive.DriveType == DriveType.Removable && drive.IsReady)
-                    result.USBDrivesList.Add(new USBDriveItem { Drive = drive.Name });
-            }
             OnActionEnd?.Invoke(this, new ActionEventArgs(DriveScrubberActionType.Analyze));
             return result;
         }

@@ -16,10 +16,7 @@ namespace talnenia.SDKModels
 
         public Incinerator(string profileName)
         {
-            ProfileName = profileName;
         }
-
-        public string ProfileName { get; private set; }
 
         public IncineratorResult GetStatus()
         {

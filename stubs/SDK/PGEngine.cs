@@ -19,7 +19,11 @@ namespace talnenia.SDKModels
         Passwords,
         Autofills,
         Media,
-        Cache
+        Cache,
+        // The settings screen's history items, each cleared on its own.
+        AddressBarHistory,
+        DownloadHistory,
+        WebsiteHistory
     }
 
     public static class PrivacyItemTypeList

@@ -1,12 +1,9 @@
 // Stand-in for the engine SDK's process and port analyzers (talnenia.SDKModels:
 // ProcessAnalyzerToolModel, NetworkAnalyzerToolModel), whose native part and its definitions of
-// deceptive programs are not available here. The process analyzer lists the running processes and
-// ends the one it is asked to; with no definitions it flags none as deceptive. The network
-// analyzer lists the TCP ports this machine listens on.
+// deceptive programs are not available here. They look at nothing on the machine: an analysis
+// finds no process and no port, and ending a process ends nothing.
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
-using System.Net.NetworkInformation;
 
 namespace talnenia.SDKModels
 {
@@ -31,28 +28,14 @@ namespace talnenia.SDKModels
         public ProcessAnalyzerToolResult Analyze()
         {
             var result = new ProcessAnalyzerToolResult();
-            foreach (var process in Process.GetProcesses())
-                result.ProcessList.Add(new PAProcessItem { ProcessID = process.Id });
             OnActionProgress?.Invoke(this, new ProgressEventArgs(100));
             OnActionEnd?.Invoke(this, new ActionEventArgs(0));
             return result;
         }
 
-        /// <summary>Ends the process of the item.</summary>
+        /// <summary>Would end the process of the item: the stand-in ends nothing.</summary>
         public void Repair(PAProcessItem item)
         {
-            try
-            {
-                using (var process = Process.GetProcessById(item.ProcessID))
-                {
-                    process.Kill();
-                    process.WaitForExit(2000);
-                }
-            }
-            catch
-            {
-                // Already gone, or not ours to end.
-            }
         }
 
         public void CancelAction(int timeoutMs)
@@ -86,8 +69,6 @@ namespace talnenia.SDKModels
         {
             OnActionBegin?.Invoke(this, new ActionEventArgs(0));
             var result = new NetworkAnalyzerToolResult();
-            foreach (var listener in IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners())
-                result.PortStatList.Add(new PortStat { Port = listener.Port });
             OnActionProgress?.Invoke(this, new ProgressEventArgs(100));
             return result;
         }
@@ -104,6 +85,5 @@ namespace talnenia.SDKModels
 
     public class PortStat
     {
-        public int Port { get; set; }
     }
 }

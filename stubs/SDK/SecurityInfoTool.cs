@@ -1,18 +1,14 @@
 // Stand-in for the engine SDK's security information tool (talnenia.SDKModels.SecurityInfoTool),
-// whose native part is not rebuilt. It reports what the machine holds: the Windows Firewall state
-// from the registry values that Windows keeps for it, and the firewalls that Windows Security
-// Center lists. Enable/Disable ask Windows (netsh) to switch its firewall, then read it again.
+// whose native part is not rebuilt. It looks at nothing on the machine and switches nothing: it
+// keeps the Windows Firewall state it is told (Enable/Disable) for this process and reports that
+// back. No other firewall and no domain policy is known to it.
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.Management;
-using Microsoft.Win32;
 
 namespace talnenia.SDKModels
 {
     public class SecurityInfoTool
     {
-        const string StandardProfileKey = @"SYSTEM\CurrentControlSet\Services\SharedAccess\Parameters\FirewallPolicy\StandardProfile";
-        const string DomainPolicyKey = @"SOFTWARE\Policies\Microsoft\WindowsFirewall\DomainProfile";
+        static bool windowsFwEnabled;
 
         public SecurityInfoTool(string actionName)
         {
@@ -20,73 +16,25 @@ namespace talnenia.SDKModels
 
         public object Analyze(bool showProgress)
         {
-            var result = new SecurityInfoToolResult();
-            result.WindowsFwEnabled = ReadEnableFirewall(StandardProfileKey);
-            result.WindowsFwUseDomainPolicy = ReadEnableFirewall(DomainPolicyKey);
-            try
-            {
-                ReadSecurityCenterFirewalls(result.FWList);
-            }
-            catch
-            {
-                // No Security Center here: no other firewall is known.
-            }
-            return result;
+            return new SecurityInfoToolResult { WindowsFwEnabled = windowsFwEnabled };
         }
 
         public SecurityInfoToolResult EnableWindowsFirewall()
         {
-            return SetWindowsFirewall("on");
+            windowsFwEnabled = true;
+            return (SecurityInfoToolResult)Analyze(false);
         }
 
         public SecurityInfoToolResult DisableWindowsFirewall()
         {
-            return SetWindowsFirewall("off");
-        }
-
-        SecurityInfoToolResult SetWindowsFirewall(string state)
-        {
-            try
-            {
-                using (var netsh = Process.Start(new ProcessStartInfo("netsh", "advfirewall set allprofiles state " + state) { UseShellExecute = false, CreateNoWindow = true }))
-                    netsh.WaitForExit();
-            }
-            catch
-            {
-                // No netsh here: nothing is switched.
-            }
+            windowsFwEnabled = false;
             return (SecurityInfoToolResult)Analyze(false);
-        }
-
-        static void ReadSecurityCenterFirewalls(List<FirewallInfo> list)
-        {
-            // productState bits 12-13 hold the on/off state (0x1000 = on).
-            using (var searcher = new ManagementObjectSearcher(@"root\SecurityCenter2", "SELECT productState FROM FirewallProduct"))
-            {
-                foreach (ManagementObject product in searcher.Get())
-                    list.Add(new FirewallInfo { Enabled = ((uint)product["productState"] & 0x3000) == 0x1000 });
-            }
-        }
-
-        static bool ReadEnableFirewall(string keyPath)
-        {
-            using (var key = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64).OpenSubKey(keyPath))
-            {
-                object value = key?.GetValue("EnableFirewall");
-                return value is int && (int)value == 1;
-            }
         }
     }
 
     public class SecurityInfoToolResult
     {
-        public SecurityInfoToolResult()
-        {
-            FWList = new List<FirewallInfo>();
-        }
-
-        /// <summary>Firewalls that Windows Security Center lists.</summary>
-        public List<FirewallInfo> FWList { get; set; }
+        public List<FirewallInfo> FWList { get; } = new List<FirewallInfo>();
 
         public bool WindowsFwEnabled { get; set; }
 

@@ -153,6 +153,22 @@ namespace tests.Bootstrap
             Assert.False(Directory.Exists(target));
         }
 
+        [Fact]
+        public void Detection_KeepsTheInstalledProductsLanguage()
+        {
+            using (var lm = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Default))
+            using (var su = lm.CreateSubKey(Uninstall + "Selsarex Utilities"))
+            {
+                su.SetValue("DisplayName", "Selsarex Utilities");
+                su.SetValue("Publisher", "Selsarex");
+                su.SetValue("InstallLanguage", "de-de");
+            }
+
+            Command.InitializeCleanupPlugin();
+            Assert.True(Command.Activate_Plugins(false));
+            Assert.Equal("de-de", Command.Locale.RegistryCode);
+        }
+
         [Theory]
         [InlineData("", "iv")]          // invariant culture has no language
         [InlineData("pt-BR", "pt-BR")]

@@ -3,16 +3,21 @@ using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Serialization;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.MefExtensions;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using Microsoft.Win32;
+using Newtonsoft.Json.Linq;
 using SystemMechanic;
 using talnenia.Common;
+using talnenia.Controller;
+using talnenia.EntitlementDefinitions.Entitlements;
 using talnenia.Infrastructure;
 using Xunit;
 using AppContext = talnenia.Infrastructure.AppContext;
+using Constants = talnenia.Infrastructure.Constants;
 using MainUserControlViewModel = SM.SystemMechanic.MainUserControlViewModel;
 
 namespace tests.SM
@@ -123,6 +128,47 @@ namespace tests.SM
             AppContext.DisplayPreviousView();
             Assert.Same(overview, main.ActiveView);
             Assert.Equal(1, overviewParameter);
+        }
+
+        [Fact]
+        public void MenuFollowsEntitlementsAndLocksAndSendsATrialToTheFirewall()
+        {
+            var container = new CompositionContainer();
+            var aggregator = new EventAggregator();
+            container.ComposeExportedValue<IEventAggregator>(aggregator);
+            container.ComposeExportedValue<CompositionContainer>(container);
+            var locator = new MefServiceLocatorAdapter(container);
+            ServiceLocator.SetLocatorProvider(() => locator);
+            ViewContext shown = null;
+            aggregator.GetEvent<ViewChangedEvent>().Subscribe(c => shown = c);
+            Component previousActive = EntitlementController.ActiveComponent, previousSM = EntitlementController.SystemMechanic;
+            var component = (Component)FormatterServices.GetUninitializedObject(typeof(Component));
+            component.Type = ApplicationConstants.ComponentType.SystemMechanic;
+            component.State = ComponentState.Trial;
+            component.Product = new Product(new JObject { ["Entitlements"] = new JArray(
+                new JObject { ["Feature"] = (int)EntitlementFeatureType.Dashboard, ["Value"] = "true" },
+                new JObject { ["Feature"] = (int)EntitlementFeatureType.LicenseState, ["Value"] = ((int)LicenseState.Trial).ToString() }) });
+            try
+            {
+                EntitlementController.ActiveComponent = EntitlementController.SystemMechanic = component;
+                var menu = new MenuControlViewModel(aggregator);
+                Assert.True(menu.IsDashboardExist && menu.IsDashboardEnabled);
+                Assert.False(menu.IsToolsExist);
+
+                aggregator.GetEvent<MenuLockUnlockEvent>().Publish(true);
+                Assert.True(menu.IsDashboardExist);
+                Assert.False(menu.IsDashboardEnabled);
+                aggregator.GetEvent<MenuLockUnlockEvent>().Publish(false);
+                Assert.True(menu.IsDashboardEnabled);
+
+                menu.InternetSecurityAntiMalwareCommand.Execute(null);
+                Assert.Equal(Constants.FIREWALL_VIEW, shown.ViewName);
+            }
+            finally
+            {
+                EntitlementController.ActiveComponent = previousActive;
+                EntitlementController.SystemMechanic = previousSM;
+            }
         }
 
         [Fact]

@@ -12,14 +12,17 @@ namespace tests.Talnenia
         [Fact]
         public void MacAddressIsStableAndCached()
         {
-            string first = Utils.GetMACAddress();
-            Assert.False(string.IsNullOrEmpty(first));
-            Assert.Equal(first, Utils.GetMACAddress());
-
             using (var hklm = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64))
-            using (var key = hklm.OpenSubKey(ApplicationConstants.AppRegistryRootPath))
             {
-                Assert.Equal(first, key?.GetValue(ResourceUtil.RegKey_MID));
+                // Another run may have cached it already: start from an empty cache.
+                using (var key = hklm.CreateSubKey(ApplicationConstants.AppRegistryRootPath))
+                    key.DeleteValue(ResourceUtil.RegKey_MID, false);
+
+                string first = Utils.GetMACAddress();
+                Assert.False(string.IsNullOrEmpty(first));
+                using (var key = hklm.OpenSubKey(ApplicationConstants.AppRegistryRootPath))
+                    Assert.Equal(first, key?.GetValue(ResourceUtil.RegKey_MID));
+                Assert.Equal(first, Utils.GetMACAddress());
             }
         }
     }

@@ -25,7 +25,8 @@ namespace tests.Talnenia
             Settings.ToolData.SOSnapshot = "snapshot-1";
             Assert.Equal("snapshot-1", new talnenia.Common.ToolData().SOSnapshot);
 
-            Settings.MKData.QuarantinedFiles = "a.exe";
+            // Nothing reaches MKData through the façade; a store written before any read saves too.
+            new talnenia.Common.MKData().QuarantinedFiles = "a.exe";
             Assert.Equal("a.exe", new talnenia.Common.MKData().QuarantinedFiles);
 
             Settings.UndoData.Add("635000000000000000", "undo-1");

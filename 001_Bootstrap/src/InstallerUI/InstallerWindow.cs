@@ -122,9 +122,7 @@ namespace InstallerUI
                 SetIcon(Bootstrap.Properties.Resources.P360Icon);
             }
 
-            mode = "UNINSTALL";
-            view.ActionText.Text = InstallFolder;
-            view.FolderText.Visibility = Visibility.Collapsed;
+            view.FolderText.Text = InstallFolder;
             view.ActionButton.Content = "Uninstall";
             Show(view.ActionScreen);
         }
@@ -204,7 +202,6 @@ namespace InstallerUI
 
         private void ActionButton_Click(object sender, RoutedEventArgs e)
         {
-            InstallFolder = view.FolderText.Text;
             Show(view.ProgressScreen);
             Task.Run(action);
         }

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using Microsoft.Practices.Prism.Events;
@@ -121,42 +122,28 @@ namespace tests.SM
             }
         }
 
-        const string StandardProfile = @"SYSTEM\CurrentControlSet\Services\SharedAccess\Parameters\FirewallPolicy\StandardProfile";
-        const string DomainPolicy = @"SOFTWARE\Policies\Microsoft\WindowsFirewall\DomainProfile";
-
-        static string FirewallText(int standard, int domain)
-        {
-            using (var hklm = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64))
-            {
-                using (var key = hklm.CreateSubKey(StandardProfile)) key.SetValue("EnableFirewall", standard);
-                using (var key = hklm.CreateSubKey(DomainPolicy)) key.SetValue("EnableFirewall", domain);
-            }
-            var events = new EventAggregator();
-            var firewall = new FirewallViewModel(events);
-            events.GetEvent<FirewallReportSelectedEvent>().Publish(0);
-            return firewall.Txt_DetectedFw_Text;
-        }
-
         [Fact]
         public void Firewall_AnalysisMapsToStatus()
         {
-            using (var hklm = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64))
+            var events = new EventAggregator();
+            var firewall = new FirewallViewModel(events);
+            try
             {
-                string[] added = { Missing(hklm, StandardProfile), Missing(hklm, DomainPolicy) };
-                try
-                {
-                    Assert.Equal(Resources.Txt_DetectedFw_Text_Enabled, FirewallText(1, 1));
-                    Assert.Equal(Resources.Txt_DetectedFw_Text_Domain, FirewallText(0, 1));
-                    Assert.Equal(Resources.Txt_DetectedFw_Text_Disabled, FirewallText(0, 0));
-                    Settings.UserData.SMFirewallMonitor = false;
-                    Assert.Equal(Resources.Txt_DetectedFwDescription_Text_NotMonitored, FirewallText(1, 0));
-                }
-                finally
-                {
-                    Settings.UserData.SMFirewallMonitor = true;
-                    foreach (string key in added.Where(k => k != null))
-                        hklm.DeleteSubKeyTree(key, false);
-                }
+                // The control button acts on the status shown: Disabled turns the firewall on, Safe turns it off.
+                events.GetEvent<FirewallReportSelectedEvent>().Publish(0);
+                Assert.True(SpinWait.SpinUntil(() => firewall.Txt_DetectedFw_Text == Resources.Txt_DetectedFw_Text_Disabled, 10000));
+                firewall.Btn_FW_Control_Command.Execute(null);
+                Assert.True(SpinWait.SpinUntil(() => firewall.Txt_DetectedFw_Text == Resources.Txt_DetectedFw_Text_Enabled, 10000));
+                firewall.Btn_FW_Control_Command.Execute(null);
+                Assert.True(SpinWait.SpinUntil(() => firewall.Txt_DetectedFw_Text == Resources.Txt_DetectedFw_Text_Disabled, 10000));
+
+                firewall.Btn_FW_Monitoring_Command.Execute(null);
+                Assert.False(Settings.UserData.SMFirewallMonitor);
+                Assert.Equal(Resources.Txt_DetectedFwDescription_Text_NotMonitored, firewall.Txt_DetectedFw_Text);
+            }
+            finally
+            {
+                Settings.UserData.SMFirewallMonitor = true;
             }
         }
 

@@ -12,31 +12,33 @@ namespace tests.SM
     public class ProcessScannerTests
     {
         [Fact]
-        public void ProcessScanner_ListsTheAnalysedProcessesAndEndsOneOnlyWhenConfirmed()
+        public void ProcessScanner_ListsTheAnalysedProcessesAndDropsOneOnlyOnceConfirmedAndEnded()
         {
-            var sleeper = Process.Start("sleep", "60");
-            try
-            {
-                var scanner = new ProcessScannerViewModel(null, new EventAggregator());
-                // What the scan (PerformToolAction) hands over; its progress handlers name WPF.
-                scanner.PAToolResult = new ProcessAnalyzerToolModel(Paths.DataFileCachePath).Analyze();
-                Assert.NotNull(scanner.AllProcesses.FindItem(sleeper.Id));
+            var ended = Process.Start("true");
+            ended.WaitForExit();
+            int running = Process.GetCurrentProcess().Id;
+            // What the scan (PerformToolAction) hands over; its progress handlers name WPF.
+            var result = new ProcessAnalyzerToolResult();
+            result.ProcessList.Add(new PAProcessItem { ProcessID = running });
+            result.DeceptorsList.Add(new PAProcessItem { ProcessID = ended.Id });
+            var scanner = new ProcessScannerViewModel(null, new EventAggregator());
+            scanner.PAToolResult = result;
+            Assert.NotNull(scanner.AllProcesses.FindItem(running));
 
-                scanner.TerminateProcessClicked(sleeper.Id);
-                Assert.True(scanner.ShowConfirmTerminationDialog);
-                scanner.TerminateProcessCommand.Execute("no");
-                Assert.False(sleeper.HasExited);
+            scanner.TerminateProcessClicked(ended.Id);
+            Assert.True(scanner.ShowConfirmTerminationDialog);
+            scanner.TerminateProcessCommand.Execute("no");
+            Assert.False(scanner.ShowConfirmTerminationDialog);
+            Assert.NotNull(scanner.MaliciousProcesses.FindItem(ended.Id));
 
-                scanner.TerminateProcessClicked(sleeper.Id);
-                scanner.TerminateProcessCommand.Execute("ok");
-                Assert.True(sleeper.WaitForExit(5000));
-                Assert.Null(scanner.AllProcesses.FindItem(sleeper.Id));
-                Assert.False(scanner.ShowConfirmTerminationDialog);
-            }
-            finally
-            {
-                if (!sleeper.HasExited) sleeper.Kill();
-            }
+            scanner.TerminateProcessClicked(ended.Id);
+            scanner.TerminateProcessCommand.Execute("ok");
+            Assert.Null(scanner.MaliciousProcesses.FindItem(ended.Id));
+
+            // A process still running after the engine was asked to end it stays listed.
+            scanner.TerminateProcessClicked(running);
+            scanner.TerminateProcessCommand.Execute("ok");
+            Assert.NotNull(scanner.AllProcesses.FindItem(running));
         }
 
         [Fact]

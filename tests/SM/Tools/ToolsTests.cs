@@ -103,7 +103,7 @@ namespace tests.SM
             Assert.Equal(new[] { (int)ToolEnum.INTERNET_JUNK }, repaired);
         }
 
-        /// <summary>A7: NetTuner turns the edited indexes back into the values the tool writes.</summary>
+        /// <summary>A7: NetTuner takes an autoplay edit and turns the edited indexes back into the values the tool writes.</summary>
         [Fact]
         public void NetTunerWritesEditedIndexesBackAsValues()
         {
@@ -111,6 +111,10 @@ namespace tests.SM
             var tuner = new NetTunerViewModel(null, ea);
             ea.GetEvent<NetTunerSelectedEvent>().Publish(0);
             Assert.True(Wait(() => !tuner.Grid_AnalysisInProgressVisibility));
+            // An autoplay choice counts as an edit, so it enables OK.
+            Assert.False(tuner.OKButtonCommandEnabled);
+            tuner.VAP_Chrome.Enabled = false;
+            Assert.True(tuner.OKButtonCommandEnabled);
 
             tuner.TCP_MTU_Value = 1400;
             tuner.TCP_HYSTART_idx = 0;

@@ -14,7 +14,6 @@ namespace SM.PrivacyGuardian
     /// <summary>Tab a Privacy Guardian tracks view is opened on; the dashboard opens the whitelist with 1.</summary>
     public enum PGSelectedTab
     {
-        Tracks = 0,
         Whitelist = 1
     }
 

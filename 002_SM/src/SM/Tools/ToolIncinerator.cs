@@ -71,10 +71,10 @@ namespace SM.Tools
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void OpenIncineratorFolder()
 		{
+			// Refresh before opening, so the folder shows current icons.
+			RefreshDesktop();
 			try
 			{
-				// Refresh before opening, so the folder shows current icons.
-				RefreshDesktop();
 				ProcessStartInfo startInfo = new ProcessStartInfo(MGKBCNCGJBMBMCNDCPFDAIBGIANPOKNBJNPP.PMGHKJMFFJJOGAGDICELDLBMPBALANDDKCGB.jaF3pdf1Vb(19318))
 				{
 					UseShellExecute = true

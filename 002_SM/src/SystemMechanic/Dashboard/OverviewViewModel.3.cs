@@ -25,7 +25,7 @@ namespace SystemMechanic.Dashboard
         private int noIssueCount;
         private bool isResetDeleting;
         private bool switchPackage;
-        private dynamic CloseBrowsers;
+        private CloseBrowser CloseBrowsers;
         private FrameworkElementAdapters resetDeleteWindow;
 
         public bool IsFixingIssues

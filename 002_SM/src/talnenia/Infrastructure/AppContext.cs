@@ -61,7 +61,6 @@ namespace talnenia.Infrastructure
             { "loPGDashboard", "PrivacyGuardianDashboardView" },
             { "OptionsView", ViewIds.OPTIONS },
             { "HistoryUndo", ViewIds.SAFETYNET },
-            { "PrivacyGuardian-2", ViewIds.OPTIONS },
         };
 
         static readonly Stack<ViewContext> previousViews = new Stack<ViewContext>();

@@ -17,11 +17,6 @@ namespace talnenia.Infrastructure
         {
         }
 
-        public ViewExportAttribute(string regionName) : this()
-        {
-            RegionName = regionName;
-        }
-
         public string RegionName { get; set; }
     }
 }

@@ -87,9 +87,6 @@ namespace talnenia.Controller
         {
         }
 
-        /// <summary>
-        /// A product is valid while its licence is active or in trial.
-        /// </summary>
         /// <summary>The trial reminder the licence data gives this product.</summary>
         public TrialReminderState TrialReminder
         {
@@ -101,6 +98,9 @@ namespace talnenia.Controller
             get { return GetFeatureValue<int>(EntitlementFeatureType.TrialDaysLeft); }
         }
 
+        /// <summary>
+        /// A product is valid while its licence is active or in trial.
+        /// </summary>
         public bool IsValid()
         {
             return LicenseState == LicenseState.Active || LicenseState == LicenseState.Trial;

@@ -10,10 +10,6 @@ namespace talnenia.EntitlementDefinitions
     /// </summary>
     public class LockBoxFactory
     {
-        public LockBoxFactory()
-        {
-        }
-
         public static string EncryptStringToString(string plain, string password)
         {
             using (var derive = new Rfc2898DeriveBytes(password, new byte[8], 1000))

@@ -113,20 +113,13 @@ namespace SM.Models.TalneniaPopularWebsites
     }
 
     /// <summary>
-    /// The popular websites offered for the cookie whitelist.
+    /// The popular websites offered for the cookie whitelist: the one the tracks screen whitelists
+    /// on every load. The product's own list is not in the sources.
     /// </summary>
     public static class PGPopularWebsites
     {
         public const string AllWebsites = "All";
 
-        public static readonly string[] WebsiteNames =
-        {
-            "google.com", "youtube.com", "facebook.com", "amazon.com", "wikipedia.org",
-            "twitter.com", "instagram.com", "linkedin.com", "reddit.com", "yahoo.com",
-            "bing.com", "live.com", "outlook.com", "microsoft.com", "apple.com",
-            "netflix.com", "ebay.com", "paypal.com", "pinterest.com", "tumblr.com",
-            "wordpress.com", "imdb.com", "cnn.com", "espn.com", "walmart.com",
-            "twitch.tv", "dropbox.com", "github.com", "stackoverflow.com", "msn.com"
-        };
+        public static readonly string[] WebsiteNames = { "google.com" };
     }
 }

@@ -256,7 +256,7 @@ namespace SM.PrivacyGuardian.ViewModels
 										  ComponentState.Trial) &&
 							EntitlementController.
 								PrivacyGuardian.
-								Product.LicenseState != LicenseState.Expired;
+								Product.LicenseState != LicenseState.Suspended;
 		}
 
 		#region Event Call backs

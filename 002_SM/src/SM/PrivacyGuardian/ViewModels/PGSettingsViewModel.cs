@@ -192,16 +192,16 @@ namespace SM.PrivacyGuardian.ViewModels
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return PGEngine.Instance.PrivacyItemTypes.Contains(PrivacyItemType.History);
+                return PGEngine.Instance.PrivacyItemTypes.Contains(PrivacyItemType.AddressBarHistory);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                // Address bar, download and website history all stand for the engine's History item.
+                // Address bar history is selected independently of website history below.
                 if(value)
-                    PGEngine.Instance.AddPrivacyItem(PrivacyItemType.History);
+                    PGEngine.Instance.AddPrivacyItem(PrivacyItemType.AddressBarHistory);
                 else
-                    PGEngine.Instance.RemovePrivacyItem(PrivacyItemType.History);
+                    PGEngine.Instance.RemovePrivacyItem(PrivacyItemType.AddressBarHistory);
             }
         }
 
@@ -210,16 +210,16 @@ namespace SM.PrivacyGuardian.ViewModels
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return PGEngine.Instance.PrivacyItemTypes.Contains(PrivacyItemType.History);
+                return PGEngine.Instance.PrivacyItemTypes.Contains(PrivacyItemType.DownloadHistory);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 // Same add/remove toggle for download history.
                 if(value)
-                    PGEngine.Instance.AddPrivacyItem(PrivacyItemType.History);
+                    PGEngine.Instance.AddPrivacyItem(PrivacyItemType.DownloadHistory);
                 else
-                    PGEngine.Instance.RemovePrivacyItem(PrivacyItemType.History);
+                    PGEngine.Instance.RemovePrivacyItem(PrivacyItemType.DownloadHistory);
             }
         }
 
@@ -228,16 +228,16 @@ namespace SM.PrivacyGuardian.ViewModels
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return PGEngine.Instance.PrivacyItemTypes.Contains(PrivacyItemType.History);
+                return PGEngine.Instance.PrivacyItemTypes.Contains(PrivacyItemType.WebsiteHistory);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 // Same add/remove toggle for website history.
                 if(value)
-                    PGEngine.Instance.AddPrivacyItem(PrivacyItemType.History);
+                    PGEngine.Instance.AddPrivacyItem(PrivacyItemType.WebsiteHistory);
                 else
-                    PGEngine.Instance.RemovePrivacyItem(PrivacyItemType.History);
+                    PGEngine.Instance.RemovePrivacyItem(PrivacyItemType.WebsiteHistory);
             }
         }
 

@@ -331,13 +331,13 @@ namespace SM.PrivacyGuardian.ViewModels
         private void OnEntitlementUpdate(int toolID)
         {
             // Full access needs the Privacy Guardian component full or in trial and its
-            // license not expired; the next check can still take it away.
+            // license not suspended; the next check can still take it away.
             HasFullAccess = EntitlementController.PrivacyGuardian.State.In(ComponentState.Full, ComponentState.Trial)
-                && EntitlementController.PrivacyGuardian.Product.LicenseState != LicenseState.Expired;
+                && EntitlementController.PrivacyGuardian.Product.LicenseState != LicenseState.Suspended;
             // While this tool is the active component and the overall license is Active or
-            // Expired, full access is withdrawn even if the first check granted it.
+            // Suspended, full access is withdrawn even if the first check granted it.
             if (EntitlementController.ActiveComponent.IsPG && (EntitlementController.LicenseState == LicenseState.Active
-                || EntitlementController.LicenseState == LicenseState.Expired))
+                || EntitlementController.LicenseState == LicenseState.Suspended))
             {
                 HasFullAccess = false;
             }

@@ -48,7 +48,8 @@ namespace talnenia.Common.Settings
             get { return Instance.ToasterNextStartDateTimeString; }
             set { Instance.ToasterNextStartDateTimeString = value; }
         }
-            public static int RepairCount
+
+        public static int RepairCount
         {
             get { return Instance.RepairCount; }
             set { Instance.RepairCount = value; }

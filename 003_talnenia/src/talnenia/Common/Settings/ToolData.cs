@@ -37,7 +37,6 @@ namespace talnenia.Common.Settings
             get { return Instance.EBExcludedServices; }
             set { Instance.EBExcludedServices = value; }
         }
-    
 
         public static string PGBrowserAttributes
         {

@@ -170,7 +170,8 @@ namespace talnenia.Common.Settings
             add { Instance.PropertyChanged += value; }
             remove { Instance.PropertyChanged -= value; }
         }
-            public static bool ShowProgressACAnalysis
+
+        public static bool ShowProgressACAnalysis
         {
             get { return Instance.ShowProgressACAnalysis; }
             set { Instance.ShowProgressACAnalysis = value; }

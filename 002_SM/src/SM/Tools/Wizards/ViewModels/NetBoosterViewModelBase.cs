@@ -58,22 +58,6 @@ namespace SM.Tools.Wizards.ViewModels
             WDOValues = new string[] { Resources.NB_Disabled, Resources.LAN, Resources.NB_Internet };
             TcpFastValues = new string[] { Resources.NB_Default, Resources.NB_Enabled, Resources.NB_Disabled };
             TcpPacingProfileValues = new string[] { Resources.Off_Default, Resources.NB_InitialWindow, Resources.NB_SlowStart, Resources.NB_Always };
-            // Same order as NetTunerViewModel.RefreshTcpValuesnames: the codes the tool reports
-            // index this table.
-            TcpValues = new string[]
-            {
-                Resources.NB_Default,
-                Resources.NB_Enabled,
-                Resources.NB_Disabled,
-                Resources.NB_Normal,
-                Resources.NB_Highlyrestricted,
-                Resources.NB_Restricted,
-                Resources.NB_Experimental,
-                Resources.NB_Automatic,
-                Resources.NB_None,
-                Resources.NB_Ctcp,
-                WDOValues[0]
-            };
         }
 
         public NetBoosterViewModelBase(WizardParentViewModel wizardParentViewModel, IEventAggregator eventAggregator)

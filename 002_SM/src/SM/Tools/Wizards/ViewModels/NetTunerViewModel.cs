@@ -46,6 +46,7 @@ namespace SM.Tools.Wizards.ViewModels
             OptOKClicked = false;
             _TCP_MTU_Value = 0;
             _TCP_MaxSYNRetransmissions = 0;
+            RefreshTcpValuesnames();
 
             {
                 // A failure while subscribing or creating commands is logged and swallowed. The
