@@ -740,7 +740,7 @@ namespace Bootstrap
                                 CliOperation.Install(false, InstallationTarget);
                                 if (AutoLaunch)
                                 {
-                                    Process proc = CliOperation.InstallTools.ExecuteProcess(Path.Combine(InstallationTarget, @"NUP.exe"),
+                                    Process proc = CliOperation.InstallTools.ExecuteProcess(Path.Combine(InstallationTarget, talnenia.Common.TalneniaFolderPaths.SystemMechanicExecutableName),
                                         string.Empty, false, 8, true, ProcessWindowStyle.Hidden);
 
                                     // Gives the new process a second to create its window before
@@ -782,7 +782,7 @@ namespace Bootstrap
 
                                 if (AutoLaunch)
                                 {
-                                    string workingDirectory = Path.Combine(InstallationTarget, @"NUP.exe");
+                                    string workingDirectory = Path.Combine(InstallationTarget, talnenia.Common.TalneniaFolderPaths.SystemMechanicExecutableName);
                                     Process proc = CliOperation.InstallTools.ExecuteProcess(workingDirectory,
                                         string.Empty, false, 8, true, ProcessWindowStyle.Hidden);
                                     Thread.Sleep(1000);
@@ -1242,8 +1242,8 @@ namespace Bootstrap
         }
 
         /// <summary>
-        /// Starts NUP.exe from InstallationTarget with no arguments. Failures are only logged, so
-        /// closing the window still goes on.
+        /// Starts the app's exe (SystemMechanicExecutableName) from InstallationTarget with no
+        /// arguments. Failures are only logged, so closing the window still goes on.
         /// </summary>
         private static void Launch()
         {
@@ -1251,7 +1251,7 @@ namespace Bootstrap
             {
                 var args = "";
 
-                String workingDirectory = Path.Combine(InstallationTarget, @"NUP.exe");
+                String workingDirectory = Path.Combine(InstallationTarget, talnenia.Common.TalneniaFolderPaths.SystemMechanicExecutableName);
 
                 Control Cshell = new Control();
                 Cshell.ControlEvent += new EventHandler<InstallerCommon.ControlEventArgs>(

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Microsoft.Win32;
 
@@ -142,8 +143,9 @@ namespace Bootstrap
         }
 
         /// <summary>
-        /// Removes the installed files and the product's uninstall entry, and the brand unless
-        /// keepBrand. Files that cannot be deleted now go to InstallTools.DeleteFilesList.
+        /// Removes the installed files (the payload's files under the target) and the folders this
+        /// leaves empty, the product's uninstall entry, and the brand unless keepBrand. Files that
+        /// cannot be deleted now go to InstallTools.DeleteFilesList.
         /// </summary>
         public Boolean Uninstall(Boolean keepBrand)
         {
@@ -152,7 +154,8 @@ namespace Bootstrap
 
             if (target != null && Directory.Exists(target))
             {
-                foreach (String file in Directory.GetFiles(target, "*", SearchOption.AllDirectories))
+                String payload = Path.GetFullPath(PayloadFolder).TrimEnd(Path.DirectorySeparatorChar);
+                foreach (String file in Directory.GetFiles(payload, "*", SearchOption.AllDirectories).Select(f => Path.Combine(target, f.Substring(payload.Length + 1))).Where(File.Exists))
                 {
                     try
                     {
@@ -164,9 +167,13 @@ namespace Bootstrap
                     }
                 }
 
-                if (InstallerCommon.InstallTools.DeleteFilesList.Count == 0)
+                // The payload's folders, deepest first, then the target itself.
+                foreach (String folder in Directory.GetDirectories(payload, "*", SearchOption.AllDirectories).Select(d => Path.Combine(target, d.Substring(payload.Length + 1))).OrderByDescending(d => d.Length).Concat(new[] { target }))
                 {
-                    Directory.Delete(target, true);
+                    if (Directory.Exists(folder) && Directory.GetFileSystemEntries(folder).Length == 0)
+                    {
+                        Directory.Delete(folder);
+                    }
                 }
             }
 

@@ -9,6 +9,7 @@ using Command = Bootstrap.Command;
 using Control = Bootstrap.Control;
 using BootstrapPlugin = Bootstrap.BootstrapPlugin;
 using TelemetryController = talnenia.Controller.TelemetryController;
+using talnenia.Common;
 
 namespace tests.Bootstrap
 {
@@ -151,6 +152,47 @@ namespace tests.Bootstrap
             Assert.DoesNotContain(Command.DetectedProductsList, p => p.Name.Contains("Selsarex Utilities"));
             Assert.False(new Control().Upgrade(true));   // Not installed: nothing to upgrade
             Assert.False(Directory.Exists(target));
+        }
+
+        [Fact]
+        public void SilentInstallWithLaunch_PutsTheAppsExeWhereTheLaunchLooks()
+        {
+            // The payload is the app's build output; -r starts SystemMechanicExecutableName from the target.
+            var payload = Directory.CreateDirectory(Path.Combine(temp, "Payload")).FullName;
+            var app = typeof(global::SystemMechanic.AppUtils).Assembly.Location;
+            File.Copy(app, Path.Combine(payload, Path.GetFileName(app)));
+            Control.PayloadFolder = payload;
+            Command.Brand = new BootstrapPlugin("Branding").invoke_Branding_Initialize();
+
+            Run(() => new Command(new[] { "-t", Path.Combine(temp, "Selsarex Utilities"), "-r" }), out _);
+            Assert.True(Command.AutoLaunchOverride);
+            Assert.True(new Control().Install(false, Command.InstallationTarget));
+
+            var launched = Path.Combine(Command.InstallationTarget, TalneniaFolderPaths.SystemMechanicExecutableName);
+            Assert.True(File.Exists(launched));
+            // The started app finds its running instance by this process name (AppUtils).
+            Assert.Equal(CommonConstants.ApplicationName, Path.GetFileNameWithoutExtension(launched));
+        }
+
+        [Fact]
+        public void SilentUninstall_KeepsAFileTheInstallDidNotPutThere()
+        {
+            var payload = Directory.CreateDirectory(Path.Combine(temp, "Payload")).FullName;
+            File.WriteAllText(Path.Combine(payload, "app.exe"), "app");
+            Directory.CreateDirectory(Path.Combine(payload, "data"));
+            File.WriteAllText(Path.Combine(payload, "data", "x.db"), "db");
+            Control.PayloadFolder = payload;
+            var target = Directory.CreateDirectory(Path.Combine(temp, "mine")).FullName;
+            File.WriteAllText(Path.Combine(target, "notes.txt"), "mine");
+            Command.Brand = new BootstrapPlugin("Branding").invoke_Branding_Initialize();
+
+            Run(() => new Command(new[] { "-t", target }), out _);
+            Assert.True(new Control().Install(false, Command.InstallationTarget));
+            Run(() => new Command(new[] { "-x" }), out _);
+            Assert.True(new Control().Uninstall(false));
+
+            Assert.Equal("mine", File.ReadAllText(Path.Combine(target, "notes.txt")));
+            Assert.Equal(new[] { Path.Combine(target, "notes.txt") }, Directory.GetFileSystemEntries(target));
         }
 
         [Fact]

@@ -29,7 +29,7 @@ namespace talnenia.Common
             SDKFolderPath = Path.Combine(AppLocation, "SDK");
             UpdaterFolder = Path.Combine(AppDataFolder, "Updater");
             LogsFolder = Path.Combine(AppDataProductFolder, "Logs");
-            SystemMechanicExecutableName = "SystemMechanic.exe";
+            SystemMechanicExecutableName = CommonConstants.ApplicationName + ".exe";
             DSLinuxISOFile = Path.Combine(AppDataProductFolder, "DriveScrubberLinux.iso");
         }
     }
