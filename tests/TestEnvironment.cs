@@ -17,8 +17,9 @@ namespace tests.Talnenia
 
         static TalneniaEnvironment()
         {
-            TalneniaFolderPaths.AppDataFolder = Path.Combine(Root, "AppData");
-            TalneniaFolderPaths.AppDataProductFolder = Path.Combine(Root, "AppData", "SystemMechanic");
+            // The program's folders, moved from the machine's app-data folder to Root.
+            TalneniaFolderPaths.AppDataFolder = TalneniaFolderPaths.AppDataFolder.Replace(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), Path.Combine(Root, "AppData"));
+            TalneniaFolderPaths.AppDataProductFolder = Path.Combine(TalneniaFolderPaths.AppDataFolder, "SystemMechanic");
             TalneniaFolderPaths.LogsFolder = Path.Combine(Root, "Logs");
             TalneniaFolderPaths.UpdaterFolder = Path.Combine(Root, "Updater");
             Directory.CreateDirectory(TalneniaFolderPaths.AppDataProductFolder);

@@ -30,6 +30,7 @@ namespace tests.Talnenia
             Assert.Equal("?", SizeFormatter.Format(double.PositiveInfinity));
 
             Assert.Equal("1.5 KB", Utils.FormatBytes(1536));
+            Assert.Equal("500 Bytes", Utils.FormatBytes(500));
             Assert.Equal("1 Byte", Utils.FormatBytes(1));
             Assert.Equal("", Utils.FormatBytes(0));
             Assert.Equal("", Utils.FormatBytes(null));

@@ -15,7 +15,8 @@ namespace tests.Talnenia
         [Fact]
         public void AppDBControllerRoundTrip()
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(TalneniaFolderPaths.AppDataFolder, ControllerConstants.AppDatabaseName)));
+            // On a fresh machine the data folder is not there yet: the save creates it.
+            Assert.False(Directory.Exists(Path.GetDirectoryName(Path.Combine(TalneniaFolderPaths.AppDataFolder, ControllerConstants.AppDatabaseName))));
             AppDBController.Instance.SaveEntitlementData(new { Serial = "S-1", Features = new[] { 1, 2 } });
 
             var read = (JObject)AppDBController.Instance.GetEntitlementData();

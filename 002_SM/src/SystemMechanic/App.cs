@@ -206,7 +206,10 @@ namespace SystemMechanic
             }
             CommonUtil.DiagLog("After Windows Startup");
 
-            RunInReleaseMode();
+            if (Commands.IsAutomation)
+                RunInDebugMode();
+            else
+                RunInReleaseMode();
         }
 
         [DebuggerStepThrough]

@@ -22,7 +22,7 @@ namespace talnenia.Common
 
         static TalneniaFolderPaths()
         {
-            AppDataFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "talnenia");
+            AppDataFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "talnenia") + Path.DirectorySeparatorChar;
             AppDataProductFolder = Path.Combine(AppDataFolder, "SystemMechanic");
             AppLocation = AppDomain.CurrentDomain.BaseDirectory;
             ExecutableFullName = Assembly.GetEntryAssembly()?.Location ?? string.Empty;

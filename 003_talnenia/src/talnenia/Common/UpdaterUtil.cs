@@ -154,6 +154,7 @@ namespace talnenia.Common
                 {
                     if (resp.LastModified.ToUniversalTime() > OldDateTime) // it means we need to download
                     {
+                        Directory.CreateDirectory(Path.GetDirectoryName(FileName));
                         using (WebClient wb = new WebClient())
                         {
                             for (int retry = 0; retry < 3; retry++)

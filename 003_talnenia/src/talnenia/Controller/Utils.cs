@@ -39,8 +39,8 @@ namespace talnenia.Controller
 
         /// <summary>
         /// Thresholds are in descending order, and the first one size reaches wins. The trailing 2
-        /// and 1 entries split plural and singular byte labels. ResourceUtil.ByteStringFormats must
-        /// line up index for index with these seven entries.
+        /// and 1 entries split plural and singular byte labels; a byte count is divided by 1, not by
+        /// them. ResourceUtil.ByteStringFormats must line up index for index with these seven entries.
         /// </summary>
         static Int64[] ByteFormat = { OnePetabyte, OneTerabyte, OneGigabyte, OneMegabyte, OneKilobyte, 2, 1 };
         public static DateTime DateTimeNow
@@ -578,7 +578,7 @@ namespace talnenia.Controller
             {
                 if (size >= ByteFormat[i])
                 {
-                    var formattedSize = Math.Round((double)size / ByteFormat[i], 2);
+                    var formattedSize = Math.Round((double)size / (ByteFormat[i] < OneKilobyte ? 1 : ByteFormat[i]), 2);
                     result = string.Format("{0} {1}", formattedSize, ResourceUtil.ByteStringFormats[i]);
                     break;
                 }
@@ -671,12 +671,16 @@ namespace talnenia.Controller
 
         #region Machine ID
         /// <summary>
-        /// Generates the DeviceID and stores it, protected, in the registry
+        /// Generates the DeviceID and stores it, protected, in the registry; a machine ID given on
+        /// the command line (Controller.MachineID) is used as it is and not stored.
         /// </summary>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static string GetMachineID()
         {
+            if (!string.IsNullOrEmpty(Controller.MachineID))
+                return Controller.MachineID;
+
             // placeholder entropy
             byte[] salt = new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, };
 

@@ -90,6 +90,7 @@ namespace talnenia.Controller.SQLite
                           ControllerConstants.AppDatabaseName);
       try
       {
+        Directory.CreateDirectory(Path.GetDirectoryName(sFilename));
         Utils.SaveJSONToFile(sFilename, raw);
       }
       finally
@@ -116,6 +117,7 @@ namespace talnenia.Controller.SQLite
                           ControllerConstants.AppDatabaseName);
       try
       {
+        Directory.CreateDirectory(Path.GetDirectoryName(sFilename));
         File.WriteAllBytes (sFilename, raw);
       }
       finally
