@@ -33,7 +33,10 @@ namespace SystemMechanic
         protected override void ConfigureContainer()
         {
             base.ConfigureContainer();
-            Container.ComposeExportedValue<IEventAggregator>(new EventAggregator());
+            IEventAggregator eventAggregator = new EventAggregator();
+            Container.ComposeExportedValue<IEventAggregator>(eventAggregator);
+            // The screens learn a licence change through the aggregator.
+            talnenia.Controller.EntitlementController.EntitlementUpdated += () => eventAggregator.GetEvent<EntitlementUpdatedEvent>().Publish(0);
         }
 
         protected override DependencyObject CreateShell()

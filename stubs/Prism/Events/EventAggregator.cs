@@ -39,25 +39,67 @@ namespace Microsoft.Practices.Prism.Events
     {
     }
 
-    /// <summary>Calls every subscriber on the publisher's thread, in subscription order.</summary>
+    /// <summary>
+    /// Calls every subscriber on the publisher's thread, in subscription order. As in Prism 4, a
+    /// subscriber is held weakly (its target by a WeakReference, with the method) unless
+    /// keepSubscriberReferenceAlive is asked for; one whose target was collected is dropped.
+    /// </summary>
     public class CompositePresentationEvent<TPayload> : EventBase
     {
-        private readonly List<Action<TPayload>> subscriptions = new List<Action<TPayload>>();
+        private readonly List<DelegateReference> subscriptions = new List<DelegateReference>();
 
-        public virtual SubscriptionToken Subscribe(Action<TPayload> action)
+        public virtual SubscriptionToken Subscribe(Action<TPayload> action, bool keepSubscriberReferenceAlive = false)
         {
             lock (subscriptions)
-                subscriptions.Add(action);
+                subscriptions.Add(new DelegateReference(action, keepSubscriberReferenceAlive));
             return new SubscriptionToken();
         }
 
         public virtual void Publish(TPayload payload)
         {
-            Action<TPayload>[] current;
+            List<Action<TPayload>> current = new List<Action<TPayload>>();
             lock (subscriptions)
-                current = subscriptions.ToArray();
+            {
+                subscriptions.RemoveAll(reference => reference.Target == null);
+                foreach (DelegateReference reference in subscriptions)
+                {
+                    Action<TPayload> subscriber = reference.Target;
+                    if (subscriber != null)
+                        current.Add(subscriber);
+                }
+            }
             foreach (Action<TPayload> subscriber in current)
                 subscriber(payload);
+        }
+
+        /// <summary>The subscriber: the delegate itself, or its target weakly with its method (null once collected).</summary>
+        private class DelegateReference
+        {
+            private readonly Action<TPayload> strong;
+            private readonly WeakReference weakTarget;
+            private readonly System.Reflection.MethodInfo method;
+
+            public DelegateReference(Action<TPayload> action, bool keepAlive)
+            {
+                if (keepAlive || action.Target == null)
+                    strong = action;
+                else
+                {
+                    weakTarget = new WeakReference(action.Target);
+                    method = action.Method;
+                }
+            }
+
+            public Action<TPayload> Target
+            {
+                get
+                {
+                    if (strong != null)
+                        return strong;
+                    object target = weakTarget.Target;
+                    return target == null ? null : (Action<TPayload>)Delegate.CreateDelegate(typeof(Action<TPayload>), target, method);
+                }
+            }
         }
     }
 }

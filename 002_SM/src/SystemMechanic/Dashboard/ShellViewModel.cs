@@ -129,16 +129,16 @@ namespace SystemMechanic.Dashboard
             DSModeVisible = EntitlementController.DriveScrubber.IsVisible;
             PGModeVisible = EntitlementController.PrivacyGuardian.IsVisible;
 
-            // The filter narrows visibility to Installed or Activated components. SystemMechanic
-            // is deliberately left out, so it keeps its IsVisible value.
+            // The filter narrows visibility to Installed, Activated or Full components.
+            // SystemMechanic is deliberately left out, so it keeps its IsVisible value.
             if (HideTrialProducts)
             {
-                PGModeVisible = EntitlementController.PrivacyGuardian.State.In(ComponentState.Installed, ComponentState.Activated);
-                BPModeVisible = EntitlementController.ByePass.State.In(ComponentState.Installed, ComponentState.Activated);
-                MKModeVisible = EntitlementController.MalwareKiller.State.In(ComponentState.Installed, ComponentState.Activated);
-                SSModeVisible = EntitlementController.SystemShield.State.In(ComponentState.Installed, ComponentState.Activated);
-                SRModeVisible = EntitlementController.SearchAndRecover.State.In(ComponentState.Installed, ComponentState.Activated);
-                DSModeVisible = EntitlementController.DriveScrubber.State.In(ComponentState.Installed, ComponentState.Activated);
+                PGModeVisible = EntitlementController.PrivacyGuardian.State.In(ComponentState.Installed, ComponentState.Activated, ComponentState.Full);
+                BPModeVisible = EntitlementController.ByePass.State.In(ComponentState.Installed, ComponentState.Activated, ComponentState.Full);
+                MKModeVisible = EntitlementController.MalwareKiller.State.In(ComponentState.Installed, ComponentState.Activated, ComponentState.Full);
+                SSModeVisible = EntitlementController.SystemShield.State.In(ComponentState.Installed, ComponentState.Activated, ComponentState.Full);
+                SRModeVisible = EntitlementController.SearchAndRecover.State.In(ComponentState.Installed, ComponentState.Activated, ComponentState.Full);
+                DSModeVisible = EntitlementController.DriveScrubber.State.In(ComponentState.Installed, ComponentState.Activated, ComponentState.Full);
             }
         }
 

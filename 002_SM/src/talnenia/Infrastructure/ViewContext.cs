@@ -12,7 +12,7 @@ namespace talnenia.Infrastructure
             ViewName = appViewName;
             ViewControlPath = viewControlPath;
             ActivateEvent = activateEvent;
-            Parameter = parameter;
+            Parameter = parameter ?? 0;
         }
 
         public string ViewName { get; private set; }

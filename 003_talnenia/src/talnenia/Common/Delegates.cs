@@ -18,11 +18,12 @@ namespace talnenia.Controller
         Free = 20,
         Trial = 40,
         Full = 50,
-        // The shell's and menu's names for the same states; Corrupted has no other name.
+        // The shell's and menu's names for the same states; Corrupted and Activated have no other
+        // name, and no entitlement here produces Activated.
         Corrupted = 5,
         Disabled = NotActivated,
         Installed = Free,
-        Activated = Full,
+        Activated = 55,
         // The dashboard's names: a registered (owned) component, one with no serial number yet,
         // and two states no entitlement here produces.
         Registered = Full,

@@ -1,3 +1,6 @@
+// Stand-in for the separate activation program (the activation/about bridge, not part of this
+// repository; it raises the licensing event that EntitlementController waits on): the mode flags
+// the app sets before asking it to open, and RunMode, which opens nothing here.
 namespace talnenia.Infrastructure
 {
     /// <summary>

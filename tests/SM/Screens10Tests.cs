@@ -1,0 +1,139 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition.Hosting;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.Serialization;
+using Microsoft.Practices.Prism.Events;
+using Microsoft.Practices.Prism.MefExtensions;
+using Microsoft.Practices.ServiceLocation;
+using Newtonsoft.Json.Linq;
+using SM.InternetSecurity.ViewModels;
+using SM.PrivacyGuardian.ViewModels;
+using SM.Tools.Wizards.ViewModels;
+using SystemMechanic;
+using SystemMechanic.Dashboard;
+using talnenia.Common;
+using talnenia.Controller;
+using talnenia.EntitlementDefinitions.Entitlements;
+using talnenia.Infrastructure;
+using Xunit;
+using AppContext = talnenia.Infrastructure.AppContext;
+using Constants = talnenia.Infrastructure.Constants;
+
+namespace tests.SM
+{
+    /// <summary>
+    /// The shell's plumbing under the screens: licence changes reach the screens, a view shown
+    /// without a parameter gets 0, a replaced view model stops answering events, and a paid
+    /// licence opens Privacy Guardian.
+    /// </summary>
+    [Collection("Talnenia")]
+    public class Screens10Tests
+    {
+        const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
+
+        static object Call(object target, string name)
+        {
+            return target.GetType().GetMethod(name, Any).Invoke(target, null);
+        }
+
+        static Component NewComponent(ApplicationConstants.ComponentType type, ComponentState state)
+        {
+            var component = (Component)FormatterServices.GetUninitializedObject(typeof(Component));
+            component.Type = type;
+            component.State = state;
+            component.Product = new Product(new JObject { ["Entitlements"] = new JArray(
+                new JObject { ["Feature"] = (int)EntitlementFeatureType.LicenseState, ["Value"] = ((int)LicenseState.Active).ToString() }) });
+            return component;
+        }
+
+        /// <summary>The container as the bootstrapper wires it (logger, container, aggregator, locator), without the shell.</summary>
+        static CompositionContainer BootstrapperContainer()
+        {
+            var bootstrapper = new Bootstrapper();
+            Type mef = typeof(MefBootstrapper);
+            mef.GetProperty("Logger", Any).SetValue(bootstrapper, Call(bootstrapper, "CreateLogger"));
+            // The app's catalog is its whole assembly, which Mono cannot read (WPF types): the view models used here.
+            mef.GetProperty("AggregateCatalog", Any).SetValue(bootstrapper, new AggregateCatalog(new TypeCatalog(typeof(FirewallViewModel))));
+            mef.GetProperty("Container", Any).SetValue(bootstrapper, Call(bootstrapper, "CreateContainer"));
+            Call(bootstrapper, "ConfigureContainer");
+            Call(bootstrapper, "ConfigureServiceLocator");
+            return (CompositionContainer)mef.GetProperty("Container", Any).GetValue(bootstrapper);
+        }
+
+        [Fact]
+        public void LicenceChangeReachesTheScreensThroughTheBootstrappersAggregator()
+        {
+            CompositionContainer container = BootstrapperContainer();
+            var browsers = new PGBrowsersViewModel(container.GetExportedValue<IEventAggregator>());
+            Component previous = EntitlementController.PrivacyGuardian;
+            try
+            {
+                EntitlementController.PrivacyGuardian = NewComponent(ApplicationConstants.ComponentType.PrivacyGuardian, ComponentState.Full);
+                Assert.False(browsers.HasFullAccess);
+                // The controller raises EntitlementUpdated when the licence changes.
+                var updated = (Delegate)typeof(EntitlementController).GetField("EntitlementUpdated", Any).GetValue(null);
+                updated.DynamicInvoke();
+                Assert.True(browsers.HasFullAccess);
+            }
+            finally
+            {
+                EntitlementController.PrivacyGuardian = previous;
+            }
+        }
+
+        [Fact]
+        public void ViewShownWithoutParameterGivesItsViewModelZero()
+        {
+            CompositionContainer container = BootstrapperContainer();
+            IEventAggregator aggregator = container.GetExportedValue<IEventAggregator>();
+            var shield = new PrivacyShieldViewModel(null, aggregator);
+            var reanalysed = new List<int>();
+            aggregator.GetEvent<ReanalyzeSelectedToolEvent>().Subscribe(reanalysed.Add);
+            // As the Privacy Guardian dashboard opens Privacy Shield: no parameter, so not its action screen.
+            AppContext.DisplayView(new ViewContext(Constants.ModuleNames.PrivacyGuardianModuleName, Constants.XMLViewFiles.PrivacyShield, aggregator.GetEvent<PrivacyShieldSelectedEvent>()));
+            shield.ExitButtonCommand.Execute(null);
+            Assert.Empty(reanalysed);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static WeakReference ShowFirewall(CompositionContainer container)
+        {
+            return new WeakReference(container.GetExportedValue<FirewallViewModel>());
+        }
+
+        [Fact]
+        public void ReplacedViewModelStopsAnsweringItsEvent()
+        {
+            CompositionContainer container = BootstrapperContainer();
+            IEventAggregator aggregator = container.GetExportedValue<IEventAggregator>();
+            WeakReference old = ShowFirewall(container);
+            var current = container.GetExportedValue<FirewallViewModel>();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+            Assert.False(old.IsAlive);
+
+            // The one on screen still answers.
+            Assert.True(current.FirewallScanningControl_Visibility);
+            aggregator.GetEvent<FirewallReportSelectedEvent>().Publish(0);
+            Assert.False(current.FirewallScanningControl_Visibility);
+        }
+
+        /// <summary>
+        /// The shell's Privacy Guardian and ByePass tabs send an Activated component back to the
+        /// previous one (ShellViewModel.NavigatePrivacyGuardian/NavigateByePass). ShellViewModel
+        /// cannot be loaded under Mono (its commands are typed DelegateCommand&lt;Window&gt;), so
+        /// the rule is checked on a paid component.
+        /// </summary>
+        [Fact]
+        public void PaidLicenceIsNotSentBackByTheShell()
+        {
+            Component paid = NewComponent(ApplicationConstants.ComponentType.PrivacyGuardian, ComponentState.Full);
+            paid.Product.IsActivePaidVersion = true;
+            Assert.True(paid.IsLicensed);
+            Assert.False(paid.State.In(ComponentState.Activated));
+        }
+    }
+}
