@@ -6,13 +6,11 @@ using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.MefExtensions;
-using Microsoft.Practices.ServiceLocation;
 using Newtonsoft.Json.Linq;
 using SM.InternetSecurity.ViewModels;
 using SM.PrivacyGuardian.ViewModels;
 using SM.Tools.Wizards.ViewModels;
 using SystemMechanic;
-using SystemMechanic.Dashboard;
 using talnenia.Common;
 using talnenia.Controller;
 using talnenia.EntitlementDefinitions.Entitlements;
@@ -25,8 +23,8 @@ namespace tests.SM
 {
     /// <summary>
     /// The shell's plumbing under the screens: licence changes reach the screens, a view shown
-    /// without a parameter gets 0, a replaced view model stops answering events, and a paid
-    /// licence opens Privacy Guardian.
+    /// without a parameter gets 0, a replaced view model stops answering events, and the shell
+    /// does not send a paid component back.
     /// </summary>
     [Collection("Talnenia")]
     public class Screens10Tests
