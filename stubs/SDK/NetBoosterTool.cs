@@ -2,8 +2,8 @@
 // engine that reads and writes the Windows TCP/IP, delivery optimization, DNS and browser autoplay
 // settings is not rebuilt. The stand-in touches nothing on the machine: it keeps the settings of
 // this run in memory. They start unknown (all 0, the "default" code), change only by what a caller
-// writes, restore copies the original or default set back, and optimize changes nothing, as the
-// stand-in knows no recommended values.
+// writes, restore copies the original or default set back, and optimize keeps the settings it finds
+// as the original and changes nothing else, as the stand-in knows no recommended values.
 using System.Collections.Generic;
 using talnenia.SDK.Interop;
 
@@ -87,10 +87,16 @@ namespace talnenia.SDKModels
             return Run(() => { });
         }
 
-        /// <summary>The stand-in knows no recommended values, so nothing changes.</summary>
+        /// <summary>Keeps the settings found as the original; the stand-in knows no recommended values, so nothing changes.</summary>
         public NetBoosterToolResult Optimize()
         {
-            return Run(() => { });
+            return Run(() =>
+            {
+                State.OriginalTCP = State.CurrentTCP.Copy();
+                State.OriginalWindowsUpdatesDeliveryOptimizationMode = State.WindowsUpdatesDeliveryOptimizationMode;
+                State.OriginalNetworkRvrBandwidthLimited = State.NetworkRvrBandwidthLimited;
+                State.OriginalDNSServer = State.CurrentDNSServer;
+            });
         }
 
         public NetBoosterToolResult RestoreOriginal()

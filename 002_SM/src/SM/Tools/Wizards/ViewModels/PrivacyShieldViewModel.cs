@@ -308,7 +308,7 @@ namespace SM.Tools.Wizards.ViewModels
 
 		/// <summary>
 		/// Each boolean feature is saved as "switched off" (Idx == 1), which is also the flag sense
-		/// used by PerformPrivacyShieldAction. SmartScreen is saved as its string. The key names,
+		/// used by PerformPrivacyShieldAction. SmartScreen is saved as the string its index stands for. The key names,
 		/// including "Cortona" and "OnlineSpecchRecog", must match those read in
 		/// RestoreSettingsClicked.
 		/// </summary>
@@ -347,7 +347,7 @@ namespace SM.Tools.Wizards.ViewModels
 				},
 				{
 					"SmartScreenHelpProtect",
-					(JToken) this._smartScreen
+					(JToken) (this._smartScreenIdx == 0 ? "optout" : this._smartScreenIdx == 1 ? "allow" : this._smartScreenIdx == 2 ? "deny" : null)
 				},
 				{
 					"BrowserLanguageAccess",
