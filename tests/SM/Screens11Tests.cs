@@ -2,15 +2,22 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
+using System.IO;
+using System.Linq;
+using System.Reflection.Metadata;
+using System.Reflection.PortableExecutable;
 using System.Threading;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Logging;
+using SM.Tools;
 using SM.Tools.Wizards.ViewModels;
 using SystemMechanic;
 using talnenia.Infrastructure;
 using talnenia.SDK.Interop;
 using talnenia.SDKModels;
 using Xunit;
+using AppContext = talnenia.Infrastructure.AppContext;
+using Constants = talnenia.Infrastructure.Constants;
 using Settings = talnenia.Common.Settings;
 
 namespace tests.SM
@@ -34,6 +41,63 @@ namespace tests.SM
             container.ComposeExportedValue<ILoggerFacade>(new LoggerAdapter());
             container.ComposeExportedValue<CompositionContainer>(container);
             return container;
+        }
+
+        /// <summary>
+        /// The view the menu (Protect, Recover, Manage) or the toolbox (the wizard) navigates to is
+        /// exported under that name, non-shared, with its view model imported. The views are WPF
+        /// types that Mono cannot load, so their attributes are read from the assembly's metadata.
+        /// </summary>
+        [Theory]
+        [InlineData(Constants.TRACKINGCLEANER_VIEW, typeof(ToolsViewModel))]
+        [InlineData(Constants.UNDELETE_VIEW, typeof(ToolsViewModel))]
+        [InlineData(Constants.JUNKCLEANER_VIEW, typeof(ToolsViewModel))]
+        [InlineData(AppContext.ViewIds.WIZARD_PARENT, typeof(WizardParentViewModel))]
+        public void ViewIsExportedUnderTheNameItIsShownBy(string viewName, Type viewModel)
+        {
+            using (var pe = new PEReader(File.OpenRead(typeof(ToolsViewModel).Assembly.Location)))
+            {
+                MetadataReader md = pe.GetMetadataReader();
+                var views = md.TypeDefinitions.Select(md.GetTypeDefinition)
+                    .Where(t => Attributes(md, t.GetCustomAttributes()).Contains("ExportAttribute:" + viewName)).ToList();
+                Assert.Single(views);
+                Assert.Contains("PartCreationPolicyAttribute:2", Attributes(md, views[0].GetCustomAttributes()));
+                Assert.Contains(views[0].GetProperties().Select(md.GetPropertyDefinition), p =>
+                    Attributes(md, p.GetCustomAttributes()).Contains("ImportAttribute:") && PropertyType(md, p) == viewModel.FullName);
+            }
+        }
+
+        /// <summary>The MEF attributes as "Name:first constructor argument" (a string, or the creation policy as its number).</summary>
+        static List<string> Attributes(MetadataReader md, CustomAttributeHandleCollection handles)
+        {
+            var found = new List<string>();
+            foreach (CustomAttribute attribute in handles.Select(md.GetCustomAttribute))
+            {
+                if (attribute.Constructor.Kind != HandleKind.MemberReference)
+                    continue;
+                var type = md.GetTypeReference((TypeReferenceHandle)md.GetMemberReference((MemberReferenceHandle)attribute.Constructor).Parent);
+                string name = md.GetString(type.Name);
+                if (name != "ExportAttribute" && name != "ImportAttribute" && name != "PartCreationPolicyAttribute")
+                    continue;
+                BlobReader value = md.GetBlobReader(attribute.Value);
+                value.ReadUInt16();
+                string argument = value.RemainingBytes == 2 ? "" : name == "PartCreationPolicyAttribute" ? value.ReadInt32().ToString() : value.ReadSerializedString();
+                found.Add(name + ":" + argument);
+            }
+            return found;
+        }
+
+        static string PropertyType(MetadataReader md, PropertyDefinition property)
+        {
+            BlobReader signature = md.GetBlobReader(property.Signature);
+            signature.ReadSignatureHeader();
+            signature.ReadCompressedInteger();
+            signature.ReadSignatureTypeCode();
+            EntityHandle handle = signature.ReadTypeHandle();
+            if (handle.Kind != HandleKind.TypeDefinition)
+                return null;
+            TypeDefinition type = md.GetTypeDefinition((TypeDefinitionHandle)handle);
+            return md.GetString(type.Namespace) + "." + md.GetString(type.Name);
         }
 
         /// <summary>Privacy Shield: Restore puts SmartScreen back to the mode found on the first run.</summary>
