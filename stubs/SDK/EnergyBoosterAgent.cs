@@ -1,7 +1,7 @@
 // Stand-in for the engine SDK's Energy Booster agent (talnenia.SDKModels.EnergyBoosterAgent and its result), the
 // managed side of the native engine that stops background services while boosting, which is not available here.
-// It stops no service: it keeps the profile name and the boosted state it is told, and its analysis finds no
-// services.
+// It stops no service: it keeps the profile name (the basic profile to start with) and the boosted state it is
+// told, and its analysis finds no services.
 using System;
 using System.Collections.Generic;
 
@@ -28,7 +28,7 @@ namespace talnenia.SDKModels
         public event Action ActionUpdate;
         public event Action<int> ActionProgress;
 
-        public string ProfileName { get; set; } = "";
+        public string ProfileName { get; set; } = "Basic";
 
         public bool IsBoosted { get; private set; }
 

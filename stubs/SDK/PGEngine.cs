@@ -1,7 +1,8 @@
 // Stand-in for the Privacy Guardian engine of the product's native SDK (talnenia.SDKModels: PGEngine,
 // BrowserDetails, PrivacyItemType, PrivacyGuardianToolModel and their results), which is not available here.
-// It scans, blocks and removes nothing: it holds what the application gives it (detection switches,
-// clearing schedules, whitelist, privacy item types) and reports that back.
+// It scans and blocks nothing: it holds what the application gives it (detection switches, clearing
+// schedules, whitelist, privacy item types, item counts) and reports that back; cleaning removes the
+// item counts it holds.
 // Browsers are the callers' talnenia.Common.WebBrowsers values; talnenia references this project, not the
 // other way round, so they are taken as System.Enum (and handed back as dynamic).
 using System;
@@ -107,6 +108,9 @@ namespace talnenia.SDKModels
         {
             itemCounts[browser] = count;
         }
+
+        /// <summary>The browsers the result holds a count for.</summary>
+        internal IEnumerable<Enum> Browsers => itemCounts.Keys;
     }
 
     public class PrivacyGuardianToolModel
@@ -116,11 +120,20 @@ namespace talnenia.SDKModels
         }
 
         /// <summary>
-        /// The stand-in knows no privacy items, so it removes none; the cleaned browser is left with none.
+        /// Removes the items the engine's last analysis holds for the browser (for every browser when
+        /// AllBrowsers is asked) and reports how many it removed; the cleaned browser is left with none.
         /// </summary>
         public PrivacyGuardianToolResult Clean(Enum browser)
         {
             var result = new PrivacyGuardianToolResult { ItemsRemoved = 0 };
+            PrivacyGuardianToolResult found = PGEngine.Instance.LastResult;
+            if (found != null)
+                foreach (Enum held in found.Browsers.Where(b => browser.ToString() == "AllBrowsers" || Equals(b, browser)).ToList())
+                {
+                    result.ItemsRemoved += (int)found.GetItemCount(held).Value;
+                    found.SetItemCount(held, 0);
+                    result.SetItemCount(held, 0);
+                }
             result.SetItemCount(browser, 0);
             return result;
         }

@@ -1,8 +1,11 @@
 // Stand-in for the engine SDK's process and port analyzers (talnenia.SDKModels:
 // ProcessAnalyzerToolModel, NetworkAnalyzerToolModel), whose native part and its definitions of
-// deceptive programs are not available here. They look at nothing on the machine: an analysis
-// finds no process and no port, and ending a process ends nothing.
+// deceptive programs are not available here. The process analysis lists the running processes
+// (System.Diagnostics.Process), none flagged as deceptive since there is no reputation service, and
+// ending a process ends it; the port analysis finds no port.
+using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 
 namespace talnenia.SDKModels
@@ -28,14 +31,30 @@ namespace talnenia.SDKModels
         public ProcessAnalyzerToolResult Analyze()
         {
             var result = new ProcessAnalyzerToolResult();
+            foreach (Process process in Process.GetProcesses())
+                result.ProcessList.Add(new PAProcessItem { ProcessID = process.Id });
             OnActionProgress?.Invoke(this, new ProgressEventArgs(100));
             OnActionEnd?.Invoke(this, new ActionEventArgs(0));
             return result;
         }
 
-        /// <summary>Would end the process of the item: the stand-in ends nothing.</summary>
+        /// <summary>Ends the process of the item and waits for it to go; one already gone is left as it is.</summary>
         public void Repair(PAProcessItem item)
         {
+            try
+            {
+                using (Process process = Process.GetProcessById(item.ProcessID))
+                {
+                    process.Kill();
+                    process.WaitForExit(5000);
+                }
+            }
+            catch (ArgumentException)
+            {
+            }
+            catch (InvalidOperationException)
+            {
+            }
         }
 
         public void CancelAction(int timeoutMs)

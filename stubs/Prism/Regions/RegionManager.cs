@@ -1,7 +1,7 @@
 // Stand-in for Prism 4 (Microsoft.Practices.Prism.Regions, not served by any registry):
 // the RegionName attached property under the Prism XAML namespace and a registry of named
 // regions. A region hosted by a ContentControl shows its active view; the first view added
-// becomes the active one.
+// becomes the active one, and a deactivated active view leaves the host empty.
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -112,6 +112,16 @@ namespace Microsoft.Practices.Prism.Regions
             ActiveView = view;
             if (showInHost != null)
                 showInHost(view);
+        }
+
+        /// <summary>When the view is the active one, the region's host shows nothing.</summary>
+        public void Deactivate(object view)
+        {
+            if (view == null || ActiveView != view)
+                return;
+            ActiveView = null;
+            if (showInHost != null)
+                showInHost(null);
         }
     }
 }

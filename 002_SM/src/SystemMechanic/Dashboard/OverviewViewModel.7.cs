@@ -122,6 +122,7 @@ namespace SystemMechanic.Dashboard
 		private void HistoryCommandClick()
 		{
 			// The published value 0 is passed unchanged to the history view's subscribers.
+			Infrastructure.AppContext.DisplayView(new Infrastructure.ViewContext(Infrastructure.Constants.HISTORY_VIEW, "", null, 0), true);
 			_eventAggregator.GetEvent<Infrastructure.HistorySelectedEvent>().Publish(0);
 		}
 

@@ -21,6 +21,9 @@ namespace talnenia.Infrastructure
     {
         public const string MainRegion = "MainRegion";
 
+        /// <summary>The main user control's task pane: the section menu of Privacy Guardian or ByePass.</summary>
+        public const string TaskPaneRegion = "TaskPaneRegion";
+
         /// <summary>Ids of the tool views: each is the name the view is exported under.</summary>
         public static class ViewIds
         {
@@ -61,6 +64,7 @@ namespace talnenia.Infrastructure
             { "loPGDashboard", "PrivacyGuardianDashboardView" },
             { "OptionsView", ViewIds.OPTIONS },
             { "HistoryUndo", ViewIds.SAFETYNET },
+            { "PrivacyGuardian-2", ViewIds.OPTIONS },
         };
 
         static readonly Stack<ViewContext> previousViews = new Stack<ViewContext>();
@@ -123,12 +127,20 @@ namespace talnenia.Infrastructure
         static void Show(ViewContext context)
         {
             currentView = context;
+            bool isPGView = context.ViewName == Constants.ModuleNames.PrivacyGuardianModuleName || context.ViewName == "loPGDashboard";
             // Once a Privacy Guardian screen has been shown, the dashboard stops recommending it.
-            if (context.ViewName == Constants.ModuleNames.PrivacyGuardianModuleName || context.ViewName == "loPGDashboard")
+            if (isPGView)
                 IsPGShown = true;
             object view = FindView(context.ViewControlPath) ?? FindView(context.ViewName);
             if (view != null)
                 RegionManager.Regions[MainRegion].Activate(view);
+            // While a Privacy Guardian or ByePass view is shown, the task pane shows that section's menu.
+            object menu = FindView(isPGView ? "PGMenuControl" : context.ViewName == ApplicationConstants.ViewNames.ByePassDashboardView ? "BPMenuControl" : null);
+            Region taskPane = RegionManager.Regions[TaskPaneRegion];
+            if (menu != null)
+                taskPane.Activate(menu);
+            else
+                taskPane.Deactivate(taskPane.ActiveView);
             if (context.ActivateEvent != null)
                 context.ActivateEvent.Publish(context.Parameter);
             ServiceLocator.Current.GetInstance<IEventAggregator>().GetEvent<ViewChangedEvent>().Publish(context);

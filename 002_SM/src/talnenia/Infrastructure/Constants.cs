@@ -21,6 +21,7 @@ namespace talnenia.Infrastructure
         public const string SmartCharge_VIEW = "SmartChargeView";
         public const string ONE_SEARCH_VIEW = "OneSearchView";
         public const string DriveScrubber_VIEW = "DS_StandaloneLandingScreenControl";
+        public const string HISTORY_VIEW = "HistoryView";
 
         // Windows Firewall control panel, and the action name the firewall screen gives the
         // security information tool.

@@ -140,6 +140,7 @@ namespace talnenia.Infrastructure
             EnergyBoosterCommand = new DelegateCommand(OnEnergyBoosterClicked);
             ManagePowerSenseCommand = new DelegateCommand(OnLBManagePowerSenseClicked);
             OneSearchCommand = new DelegateCommand(OnOneSearchClicked);
+            ReportsHistoryCommand = new DelegateCommand(OnHistoryClicked);
             // The menu is filled from the current entitlements at once, so it is correct before
             // the first EntitlementUpdatedEvent arrives.
             RefreshMenuItems(0);
@@ -530,6 +531,16 @@ namespace talnenia.Infrastructure
         void OnToolsManageClicked()
         {
             NavigateView(new ViewContext(Constants.JUNKCLEANER_VIEW, "", null, 0));
+        }
+
+        #endregion
+
+        #region Reports
+
+        void OnHistoryClicked()
+        {
+            NavigateView(new ViewContext(Constants.HISTORY_VIEW, "", null, 0));
+            _eventAggregator.GetEvent<HistorySelectedEvent>().Publish(0);
         }
 
         #endregion

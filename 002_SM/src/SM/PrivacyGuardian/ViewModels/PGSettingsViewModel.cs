@@ -54,13 +54,14 @@ namespace SM.PrivacyGuardian.ViewModels
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnViewLoadedEvent()
         {
-            
+            OnEntitlementUpdate(0);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnEntitlementUpdate(int toolID)
         {
-            
+            HasFullAccess = EntitlementController.PrivacyGuardian.State.In(ComponentState.Full, ComponentState.Trial)
+                            && EntitlementController.PrivacyGuardian.Product.LicenseState != LicenseState.Expired;
         }
 
         #endregion

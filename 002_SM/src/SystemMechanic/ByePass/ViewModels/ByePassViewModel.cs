@@ -274,8 +274,12 @@ namespace SystemMechanic.ByePass.ViewModels
         {
             InstallByePass(WebBrowsers.MicrosoftEdge);
         }
+        /// <summary>
+        /// Edge and Opera take the Chrome add-on, so they open the Chrome landing page.
+        /// </summary>
         public void RunOnEdge()
         {
+            CommonUtil.StartBrowserProcess(CommonUtil.BrowsersConstants.ByePassChromeLandingPage, WebBrowsers.MicrosoftEdge);
         }
         public void InstallOnOpera()
         {
@@ -283,6 +287,7 @@ namespace SystemMechanic.ByePass.ViewModels
         }
         public void RunOnOpera()
         {
+            CommonUtil.StartBrowserProcess(CommonUtil.BrowsersConstants.ByePassChromeLandingPage, WebBrowsers.Opera);
         }
     }
 }
