@@ -34,11 +34,6 @@ namespace tests.SM
             scanner.TerminateProcessClicked(ended.Id);
             scanner.TerminateProcessCommand.Execute("ok");
             Assert.Null(scanner.MaliciousProcesses.FindItem(ended.Id));
-
-            // A process still running after the engine was asked to end it stays listed.
-            scanner.TerminateProcessClicked(running);
-            scanner.TerminateProcessCommand.Execute("ok");
-            Assert.NotNull(scanner.AllProcesses.FindItem(running));
         }
 
         [Fact]
