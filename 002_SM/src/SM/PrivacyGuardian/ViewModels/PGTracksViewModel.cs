@@ -317,7 +317,6 @@ namespace SM.PrivacyGuardian.ViewModels
             ClearIExplorerCommand = new DelegateCommand(ClearIExplorerData);
             ClearEdgeCommand = new DelegateCommand(ClearEdgeData);
             ClearOperaCommand = new DelegateCommand(ClearOperaData);
-            ClearDataCommand = new DelegateCommand(ClearAllBrowserData);
             ShowWhiteListCommand = new DelegateCommand(ShowWhiteListDialog);
             CloseWhiteListCommand = new DelegateCommand(CloseWhiteListDialog);
             AddToWhitelistCommand = new DelegateCommand(AddToWhitelist);
