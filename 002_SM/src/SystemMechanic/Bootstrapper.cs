@@ -52,6 +52,9 @@ namespace SystemMechanic
                 RegionManager.RegisterViewWithRegion((string)export.Metadata["RegionName"], () => export.Value);
             }
             IEventAggregator eventAggregator = Container.GetExportedValue<IEventAggregator>();
+            // The dashboard's cards open the analyse/repair wizard through the toolbox view model's
+            // WizardSelectedEvent subscription, so it is made before the dashboard is shown.
+            Container.GetExportedValue<SM.Tools.ToolsViewModel>();
             AppContext.DisplayView(new ViewContext(Constants.OVERVIEW_VIEW, "", eventAggregator.GetEvent<OverviewSelectedEvent>(), 0), true);
             // An Active Care run (ACTIVATEANDSCAN): the scheduler event makes the main user control's
             // view model open the Active Care toaster, whose view model runs Active Care.
