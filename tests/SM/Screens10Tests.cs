@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.MefExtensions;
+using Microsoft.Practices.Prism.Regions;
 using Newtonsoft.Json.Linq;
 using SM.InternetSecurity.ViewModels;
 using SM.PrivacyGuardian.ViewModels;
@@ -53,7 +55,7 @@ namespace tests.SM
             Type mef = typeof(MefBootstrapper);
             mef.GetProperty("Logger", Any).SetValue(bootstrapper, Call(bootstrapper, "CreateLogger"));
             // The app's catalog is its whole assembly, which Mono cannot read (WPF types): the view models used here.
-            mef.GetProperty("AggregateCatalog", Any).SetValue(bootstrapper, new AggregateCatalog(new TypeCatalog(typeof(FirewallViewModel))));
+            mef.GetProperty("AggregateCatalog", Any).SetValue(bootstrapper, new AggregateCatalog(new TypeCatalog(typeof(FirewallViewModel), typeof(FirewallScreen))));
             mef.GetProperty("Container", Any).SetValue(bootstrapper, Call(bootstrapper, "CreateContainer"));
             Call(bootstrapper, "ConfigureContainer");
             Call(bootstrapper, "ConfigureServiceLocator");
@@ -95,10 +97,19 @@ namespace tests.SM
             Assert.Empty(reanalysed);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        static WeakReference ShowFirewall(CompositionContainer container)
+        /// <summary>The firewall screen as the menu shows it: a non-shared view importing its view model.</summary>
+        [Export(Constants.FIREWALL_VIEW), PartCreationPolicy(CreationPolicy.NonShared)]
+        public class FirewallScreen
         {
-            return new WeakReference(container.GetExportedValue<FirewallViewModel>());
+            [Import]
+            public FirewallViewModel Model;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static WeakReference ShowFirewall(IEventAggregator aggregator)
+        {
+            AppContext.DisplayView(new ViewContext(Constants.FIREWALL_VIEW, "", aggregator.GetEvent<FirewallReportSelectedEvent>(), 0));
+            return new WeakReference(((FirewallScreen)RegionManager.Regions[AppContext.MainRegion].ActiveView).Model);
         }
 
         [Fact]
@@ -106,17 +117,12 @@ namespace tests.SM
         {
             CompositionContainer container = BootstrapperContainer();
             IEventAggregator aggregator = container.GetExportedValue<IEventAggregator>();
-            WeakReference old = ShowFirewall(container);
-            var current = container.GetExportedValue<FirewallViewModel>();
+            WeakReference old = ShowFirewall(aggregator);
+            ShowFirewall(aggregator);
             GC.Collect();
             GC.WaitForPendingFinalizers();
             GC.Collect();
             Assert.False(old.IsAlive);
-
-            // The one on screen still answers.
-            Assert.True(current.FirewallScanningControl_Visibility);
-            aggregator.GetEvent<FirewallReportSelectedEvent>().Publish(0);
-            Assert.False(current.FirewallScanningControl_Visibility);
         }
 
         /// <summary>

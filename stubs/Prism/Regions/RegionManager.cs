@@ -114,6 +114,13 @@ namespace Microsoft.Practices.Prism.Regions
                 showInHost(view);
         }
 
+        /// <summary>Takes the view out of the region; when it was the active one, the host shows nothing.</summary>
+        public void Remove(object view)
+        {
+            views.Remove(view);
+            Deactivate(view);
+        }
+
         /// <summary>When the view is the active one, the region's host shows nothing.</summary>
         public void Deactivate(object view)
         {

@@ -133,7 +133,14 @@ namespace talnenia.Infrastructure
                 IsPGShown = true;
             object view = FindView(context.ViewControlPath) ?? FindView(context.ViewName);
             if (view != null)
-                RegionManager.Regions[MainRegion].Activate(view);
+            {
+                // The main region holds the shown view alone: a non-shared view that is replaced goes,
+                // and its view model with its subscriptions.
+                Region main = RegionManager.Regions[MainRegion];
+                foreach (object other in main.Views.Where(other => other != view).ToList())
+                    main.Remove(other);
+                main.Activate(view);
+            }
             // While a Privacy Guardian or ByePass view is shown, the task pane shows that section's menu.
             object menu = FindView(isPGView ? "PGMenuControl" : context.ViewName == ApplicationConstants.ViewNames.ByePassDashboardView ? "BPMenuControl" : null);
             Region taskPane = RegionManager.Regions[TaskPaneRegion];
