@@ -4,18 +4,15 @@ using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using System.Runtime.Serialization;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.MefExtensions;
 using Microsoft.Practices.Prism.Regions;
-using Newtonsoft.Json.Linq;
 using SM.InternetSecurity.ViewModels;
 using SM.PrivacyGuardian.ViewModels;
 using SM.Tools.Wizards.ViewModels;
 using SystemMechanic;
 using talnenia.Common;
 using talnenia.Controller;
-using talnenia.EntitlementDefinitions.Entitlements;
 using talnenia.Infrastructure;
 using Xunit;
 using AppContext = talnenia.Infrastructure.AppContext;
@@ -36,16 +33,6 @@ namespace tests.SM
         static object Call(object target, string name)
         {
             return target.GetType().GetMethod(name, Any).Invoke(target, null);
-        }
-
-        static Component NewComponent(ApplicationConstants.ComponentType type, ComponentState state)
-        {
-            var component = (Component)FormatterServices.GetUninitializedObject(typeof(Component));
-            component.Type = type;
-            component.State = state;
-            component.Product = new Product(new JObject { ["Entitlements"] = new JArray(
-                new JObject { ["Feature"] = (int)EntitlementFeatureType.LicenseState, ["Value"] = ((int)LicenseState.Active).ToString() }) });
-            return component;
         }
 
         /// <summary>The container as the bootstrapper wires it (logger, container, aggregator, locator), without the shell.</summary>
@@ -70,7 +57,7 @@ namespace tests.SM
             Component previous = EntitlementController.PrivacyGuardian;
             try
             {
-                EntitlementController.PrivacyGuardian = NewComponent(ApplicationConstants.ComponentType.PrivacyGuardian, ComponentState.Full);
+                EntitlementController.PrivacyGuardian = Screens12Tests.NewComponent(ApplicationConstants.ComponentType.PrivacyGuardian, ComponentState.Full);
                 Assert.False(browsers.HasFullAccess);
                 // The controller raises EntitlementUpdated when the licence changes.
                 var updated = (Delegate)typeof(EntitlementController).GetField("EntitlementUpdated", Any).GetValue(null);
@@ -134,7 +121,7 @@ namespace tests.SM
         [Fact]
         public void PaidLicenceIsNotSentBackByTheShell()
         {
-            Component paid = NewComponent(ApplicationConstants.ComponentType.PrivacyGuardian, ComponentState.Full);
+            Component paid = Screens12Tests.NewComponent(ApplicationConstants.ComponentType.PrivacyGuardian, ComponentState.Full);
             paid.Product.IsActivePaidVersion = true;
             Assert.True(paid.IsLicensed);
             Assert.False(paid.State.In(ComponentState.Activated));

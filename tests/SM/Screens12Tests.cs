@@ -52,7 +52,7 @@ namespace tests.SM
             return aggregator;
         }
 
-        static Component NewComponent(ApplicationConstants.ComponentType type, ComponentState state)
+        internal static Component NewComponent(ApplicationConstants.ComponentType type, ComponentState state)
         {
             var component = (Component)FormatterServices.GetUninitializedObject(typeof(Component));
             component.Type = type;
