@@ -127,6 +127,9 @@ namespace tests.SM
                 Assert.Same(bpMenu, taskPane.ActiveView);
                 AppContext.NavigateComponent(ApplicationConstants.ComponentType.SystemMechanic);
                 Assert.Null(taskPane.ActiveView);
+                // The dashboard's ByePass entry names the view by its control path.
+                AppContext.DisplayView(new ViewContext(global::SystemMechanic.Dashboard.UIConstant.BackupAndRestoreHeader, global::SystemMechanic.Dashboard.UIConstant.ByePassHome, null, 0), true);
+                Assert.Same(bpMenu, taskPane.ActiveView);
             }
             finally
             {
@@ -274,17 +277,21 @@ namespace tests.SM
         }
 
         [Fact]
-        public void EnergyBoosterStartsOnTheBasicProfileAndExitsToLiveBoost()
+        public void EnergyBoosterStartsOnTheBasicProfileAndExitsToTheViewItCameFrom()
         {
             object liveBoost = new object();
             var aggregator = Views(Constants.LB_RESULT_VIEW, liveBoost, Constants.LBENERGYBOOSTER_VIEW, new object());
             var energyBooster = new EnergyBoosterViewModel(aggregator);
+            int liveBoostShown = 0;
+            aggregator.GetEvent<LBRealTimeSelectedEvent>().Subscribe(p => liveBoostShown++, true);
 
+            AppContext.DisplayView(new ViewContext(Constants.LB_RESULT_VIEW, "", aggregator.GetEvent<LBRealTimeSelectedEvent>(), 5));
             AppContext.DisplayView(new ViewContext(Constants.LBENERGYBOOSTER_VIEW, "", aggregator.GetEvent<EnergyBoosterSelectedEvent>(), 0), true);
             Assert.True(energyBooster.BasicProfile);
 
             energyBooster.ExitButtonCommand.Execute(null);
             Assert.Same(liveBoost, RegionManager.Regions[AppContext.MainRegion].ActiveView);
+            Assert.Equal(2, liveBoostShown);
         }
     }
 }

@@ -21,18 +21,19 @@ namespace SystemMechanic.Dashboard
 	{
 		private int _optionIndex;
 		private int _hideSelect;
-		private int _internetCleanerSelectedIndex;
-		private int _windowsCleanerSelectedIndex;
-		private int _registryCleanerSelectedIndex;
-		private int _memoryDefragSelectedIndex;
-		private int _privacyShieldSelectedIndex;
-		private int _diskDefragSelectedIndex;
-		private int _repairBrokenInternetIndex;
-		private int _netBoosterSelectedIndex;
-		private int _securityOptimizerSelectedIndex;
-		private int _deceptorRemoverSelectedIndex;
-		private int _startupOptimizerSelectedIndex;
-		private int _startupOptimizerRecommendationSelectedIndex;
+		// The selection boxes start with nothing chosen (-1), as after each pick below.
+		private int _internetCleanerSelectedIndex = -1;
+		private int _windowsCleanerSelectedIndex = -1;
+		private int _registryCleanerSelectedIndex = -1;
+		private int _memoryDefragSelectedIndex = -1;
+		private int _privacyShieldSelectedIndex = -1;
+		private int _diskDefragSelectedIndex = -1;
+		private int _repairBrokenInternetIndex = -1;
+		private int _netBoosterSelectedIndex = -1;
+		private int _securityOptimizerSelectedIndex = -1;
+		private int _deceptorRemoverSelectedIndex = -1;
+		private int _startupOptimizerSelectedIndex = -1;
+		private int _startupOptimizerRecommendationSelectedIndex = -1;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void LiveBoostView()

@@ -2,15 +2,13 @@ namespace SystemMechanic.EnergyBooster
 {
     /// <summary>
     /// Names used by the Energy Booster screen: the agent's two profiles, the excluded-services value
-    /// that means every service, the landing view (LiveBoost's real-time status, whose section holds the
-    /// On-Demand Boost), and the view model's bound property names.
+    /// that means every service, and the view model's bound property names.
     /// </summary>
     public static class StringsDefinitionDictionary
     {
         public const string DefaultBasicProfile = "Basic";
         public const string DefaultAdvanceProfile = "Advanced";
         public const string All = "All";
-        public const string EnergyBoosterLandingshow = "LBRealTimeStatusView";
 
         public const string CurrentProgressProp = "CurrentProgress";
         public const string IsBoostingProp = "IsBoosting";

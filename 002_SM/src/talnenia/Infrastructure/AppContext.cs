@@ -142,7 +142,7 @@ namespace talnenia.Infrastructure
                 main.Activate(view);
             }
             // While a Privacy Guardian or ByePass view is shown, the task pane shows that section's menu.
-            object menu = FindView(isPGView ? "PGMenuControl" : context.ViewName == ApplicationConstants.ViewNames.ByePassDashboardView ? "BPMenuControl" : null);
+            object menu = FindView(isPGView ? "PGMenuControl" : (context.ViewName == ApplicationConstants.ViewNames.ByePassDashboardView || context.ViewControlPath == ApplicationConstants.ViewNames.ByePassDashboardView) ? "BPMenuControl" : null);
             Region taskPane = RegionManager.Regions[TaskPaneRegion];
             if (menu != null)
                 taskPane.Activate(menu);

@@ -113,9 +113,8 @@ namespace SystemMechanic.EnergyBooster.ViewModels
     
     private void ExitClick()
     {
-        // Leaving returns to the landing view and passes this screen's selected event so it can be
-        // raised again on return.
-        AppContext.DisplayView(new ViewContext(StringsDefinitionDictionary.EnergyBoosterLandingshow, string.Empty, _eventAggregator.GetEvent<EnergyBoosterSelectedEvent>(), 0), true);
+        // Leaving returns to the view shown before this one, whose selected event is raised again.
+        AppContext.DisplayPreviousView();
     }
 
 
