@@ -241,6 +241,9 @@ namespace SystemMechanic
         {
             try
             {
+                AutomationController.GetInstance();
+                AutomationController.Initialize();
+                AutomationController.InitializeAutomationSDK();
                 // Start bootstrapper
                 this.bootstrapper = new Bootstrapper();
                 this.bootstrapper.Run();
