@@ -346,6 +346,7 @@ namespace SM.DriveScrubber.ViewModels
 
         void FormatButtonCommandClicked()
         {
+            this.CancelProcess = false;
             this.SelectedDrive = this.EligibleDriveList[this.EligibleDriveListIdx].DriveName;
             this.SelectedDrive = this.SelectedDrive[0].ToString();
             this.SelectedDriveName = this.SelectedDrive;
