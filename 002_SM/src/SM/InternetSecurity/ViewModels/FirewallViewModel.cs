@@ -384,6 +384,7 @@ namespace SM.InternetSecurity.ViewModels
             try {
                 var pCtrl = new SecurityInfoTool(Constants.C_SECURITYINFOTOOL);
                 var pAnalyzeResult = (SecurityInfoToolResult)pCtrl.Analyze(false);
+                bool thirdParty = false;
                 
                 if (pAnalyzeResult.FWList != null) {
                    
@@ -392,13 +393,13 @@ namespace SM.InternetSecurity.ViewModels
                         // coincides with the built-in firewall being off; with the built-in one
                         // on, enabled list entries are ignored.
                         if (item.Enabled && pAnalyzeResult.WindowsFwEnabled == false) {
-                            // Once set, Isthirdparty is never reset to false in this class, so a
-                            // later analysis that finds no third-party firewall still takes the
-                            // third-party branch for the life of this instance.
-                            Isthirdparty = true;
+                            // Found per analysis and stored once below, so Isthirdparty reflects
+                            // only the latest result, even while the two analyses of a showing overlap.
+                            thirdParty = true;
                         }
                     }
                 }
+                Isthirdparty = thirdParty;
 
 
                 // Order of checks matters: an enabled built-in firewall reports Safe even under
@@ -463,13 +464,15 @@ namespace SM.InternetSecurity.ViewModels
         /// hidden.
         /// </summary>
         private void UpdateFWStatus(FirewallStatus FWStatus) {
-            // These two lines are the only visibility changes for the Enabled case; the other
-            // cases set all four visibility flags themselves.
+            // These two lines, with the Enabled case clearing the disabled and not-monitored
+            // flags, set the visibility for Enabled; the other cases set all four flags themselves.
             FirewallDetectedControl_Visibility = true;
             FirewallScanningControl_Visibility = false;
             switch (FWStatus) {
 
                 case FirewallStatus.Enabled:
+                    FirewallNotMonitoredControl_Visibility = false;
+                    FirewallDisabledControl_Visibility = false;
                     m_FirewallStatus = FirewallStatus.Enabled;
                     // Update controls
                     Btn_FW_Control_Enabled                  = false;
