@@ -447,7 +447,7 @@ namespace SM.LiveBoost
                 string profile = energyBooster;
                 string savedProfile = talnenia.Common.Settings.AppData.PowerSense;
                 // The chosen name is persisted before anything else, even when PowerSense is off.
-                if (!savedProfile.Equals(profile))
+                if (!string.Equals(savedProfile, profile))
                 {
                     talnenia.Common.Settings.AppData.PowerSense = profile;
                 }
