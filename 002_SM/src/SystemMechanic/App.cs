@@ -165,7 +165,10 @@ namespace SystemMechanic
                 notifyIcon.BalloonTipText = talnenia.Resources.Resources.Resources.Brabevia_TooClean_TipText;
                 notifyIcon.Visible = true;
                 notifyIcon.ShowBalloonTip(5000);
-                // Environment.Exit ends the process right after ShowBalloonTip is called.
+                // The balloon is left up for its timeout, then the tray icon is removed before Environment.Exit ends the process.
+                System.Threading.Thread.Sleep(5000);
+                notifyIcon.Visible = false;
+                notifyIcon.Dispose();
                 Quit(ExitCode.Normal, nameof(TaskScheduleUtils.TaskExists));
                 return;
             }
