@@ -441,8 +441,9 @@ namespace SystemMechanic.Dashboard
                             }
 
                             StartupOptimizerPotentialIssueCount = DelayStartupIssue;
-                            // The delayed-start recommendation is counted only once, while it is
-                            // not already shown and no saved result exists for that setting.
+                            // The delayed-start recommendation is raised while it is not already
+                            // shown and no saved result exists for that setting; once shown, it
+                            // stays and is counted on each pass that still finds the items.
                             if (startUpItemDelay != null && DelayStartupIssue > 0 && !IsStartupOptimizerRecommendation)
                             {
                                 bool isDelayAutostart = !UseSavedToolResult(8050);
@@ -452,6 +453,10 @@ namespace SystemMechanic.Dashboard
                                     IsStartupOptimizerRecommendation = true;
                                     TotalRecommendations++;
                                 }
+                            }
+                            else if (startUpItemDelay != null && DelayStartupIssue > 0)
+                            {
+                                TotalRecommendations++;
                             }
                             else
                             {
