@@ -30,6 +30,7 @@ namespace SystemMechanic.Tools.ViewModels
         IEventAggregator _EventAggregator;
         PAProcessItem _processItem = null;
         bool _isCanceled;
+        Task _scanWorker = Task.CompletedTask;
                                  
         #endregion Private Members
 
@@ -249,7 +250,10 @@ namespace SystemMechanic.Tools.ViewModels
                // PerformToolAction runs on a worker thread, so its property sets raise change
                // notifications off the UI thread; exceptions land in the catch below because the
                // task is awaited.
-               await Task.Run(() => PerformToolAction());
+               // A scan asked for before the previous worker has returned runs after it, so two
+               // never run at once on the same tool models.
+               _scanWorker = _scanWorker.ContinueWith(previous => PerformToolAction(), TaskScheduler.Default);
+               await _scanWorker;
             }
             catch (Exception ex)
             {
