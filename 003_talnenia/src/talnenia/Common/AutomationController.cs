@@ -288,10 +288,10 @@ namespace talnenia.Common
                 {
                     VisualElement element = new VisualElement();
                     element.Name = property.Name;
-                    // GetValue returning null makes GetType throw here, so every public property
-                    // of the view must hold a value when first listed.
+                    // When GetValue returns null, the declared property type is used instead of
+                    // the runtime type.
                     element.Type = ((object)RegisteredViews[ViewName].GetType().GetProperty(property.Name)
-                        .GetValue(RegisteredViews[ViewName])).GetType();
+                        .GetValue(RegisteredViews[ViewName]))?.GetType() ?? property.PropertyType;
                     list.Add(element);
                 }
 
@@ -305,7 +305,7 @@ namespace talnenia.Common
                         VisualElement element = new VisualElement();
                         element.Name = tprop.Name;
                         element.Type = ((object)RegisteredViews[ViewName + "View"].GetType().GetProperty(tprop.Name)
-                            .GetValue(RegisteredViews[ViewName + "View"])).GetType();
+                            .GetValue(RegisteredViews[ViewName + "View"]))?.GetType() ?? tprop.PropertyType;
                         list.Add(element);
                     }
                 }
