@@ -78,8 +78,8 @@ namespace talnenia.Common
 								deflateStream.CopyTo(memoryStream);
 							}
 						}
-						// An empty or missing file leaves the dictionary empty; any read or parse
-						// failure is swallowed and also yields an empty dictionary.
+						// An empty file leaves the dictionary empty; a missing file or any read or
+						// parse failure is swallowed and keeps the settings already loaded, if any.
 						string @string = Encoding.UTF8.GetString(memoryStream.ToArray());
 						if (@string.Length > 0)
 						{
@@ -89,6 +89,10 @@ namespace talnenia.Common
 				}
 				catch
 				{
+					if (Items != null)
+					{
+						dictionary = Items;
+					}
 				}
 				finally
 				{
@@ -101,6 +105,7 @@ namespace talnenia.Common
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void SaveData(Dictionary<string, object> items)
 		{
+			bool written = false;
 			try
 			{
 				// Same locking as ReadData: AbandonedMutexException still grants ownership.
@@ -117,7 +122,7 @@ namespace talnenia.Common
 					using (MemoryStream memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(s)))
 					{
 						// File.Create truncates first, so a failed write can leave an empty or
-						// partial file that the next read treats as empty.
+						// partial file; such a write is not signalled below.
 						using (FileStream streamTo = File.Create(FileName))
 						{
 							using (DeflateStream deflateStream = new DeflateStream(streamTo, CompressionMode.Compress))
@@ -126,6 +131,7 @@ namespace talnenia.Common
 							}
 						}
 					}
+					written = true;
 				}
 				catch
 				{
@@ -138,7 +144,7 @@ namespace talnenia.Common
 			// Signals after the mutex is released, so other processes reloading at once can take
 			// the lock.
 			SyncObject so = m_so;
-			if (so != null)
+			if (written && so != null)
 			{
 				so.Trigger();
 			}
@@ -212,7 +218,7 @@ namespace talnenia.Common
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnSyncObjectTriggered()
 		{
-			// Runs on this process's own Trigger too, so each save is followed by a reread here.
+			// Runs on this process's own Trigger too, so each written save is followed by a reread here.
 			ReloadData();
 		}
 	}
