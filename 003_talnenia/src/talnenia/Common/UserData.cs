@@ -74,9 +74,8 @@ namespace talnenia.Common
 
                 // If anything throws in this loop, the catch below swallows it and the method
                 // returns whatever was collected so far. The legacy file is then not deleted, so
-                // migration is attempted again on the next construction. Two ways to throw are a
-                // repeated name in the legacy table, which makes dict.Add fail, and a tick count
-                // outside DateTime's range.
+                // migration is attempted again on the next construction. One way to throw is a
+                // repeated name in the legacy table, which makes dict.Add fail.
                 foreach (var nvColumn in LegacyData.UserSettingsTable)
                 {
                     var propInfo = GetType().GetProperties();
@@ -90,10 +89,10 @@ namespace talnenia.Common
                             long ticks;
 
                             // See if this value is actually a date time
-                            if (long.TryParse(nvColumn.Value, out ticks))
+                            if (long.TryParse(nvColumn.Value, out ticks) && ticks >= DateTime.MinValue.Ticks && ticks <= DateTime.MaxValue.Ticks)
                             {
                                 // The legacy file stored dates as raw tick counts. Any value that
-                                // parses as a long is tried as a date first.
+                                // parses as a long within DateTime's tick range is tried as a date first.
                                 var temp = new DateTime(ticks);
 
                                 // The year cutoff separates real timestamps from small numeric
