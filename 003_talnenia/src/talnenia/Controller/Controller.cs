@@ -175,11 +175,15 @@ namespace talnenia.Controller
 				{
 					return;
 				}
-				// Each part goes through the filtered overload above, so the same priority and
-				// category rules apply.
-				Log(message, category, priority);
-				Log(ex.Message, category, priority);
-				Log(ex.StackTrace, category, priority);
+				// Each part follows the same priority and category rules as the overload above;
+				// at High priority only the single bug report below is made.
+				foreach (string part in new[] { message, ex.Message, ex.StackTrace })
+				{
+					if (priority != LogPriority.High)
+						Log(part, category, priority);
+					else if (!string.IsNullOrEmpty(part))
+						Logger.Log(part, category, priority);
+				}
 				if (priority == LogPriority.High)
 				{
 					StackTrace st = new StackTrace(ex, true);
