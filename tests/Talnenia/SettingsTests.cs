@@ -40,7 +40,7 @@ namespace tests.Talnenia
         {
             string legacy = Path.Combine(TalneniaFolderPaths.AppDataProductFolder, ControllerConstants.UserDatabaseName);
             Directory.CreateDirectory(Path.GetDirectoryName(legacy));
-            Utils.SaveJSONToFile(legacy, "{\"UserSettingsTable\":[{\"Name\":\"LastPortScanAnalyzeRunTime\",\"Value\":\"637000000000000000\"},{\"Name\":\"DontRunEndIdx\",\"Value\":\"6\"},{\"Name\":\"Unknown\",\"Value\":\"x\"}]}");
+            Utils.SaveJSONToFile(legacy, "{\"UserSettingsTable\":[{\"Name\":\"SSFirstActionComboBoxIdx\",\"Value\":\"-1\"},{\"Name\":\"LastPortScanAnalyzeRunTime\",\"Value\":\"637000000000000000\"},{\"Name\":\"DontRunEndIdx\",\"Value\":\"6\"},{\"Name\":\"Unknown\",\"Value\":\"x\"}]}");
 
             new talnenia.Common.UserData();
             Assert.False(File.Exists(legacy));
@@ -48,6 +48,19 @@ namespace tests.Talnenia
             var fresh = new talnenia.Common.UserData();
             Assert.Equal(new DateTime(637000000000000000), fresh.LastPortScanAnalyzeRunTime);
             Assert.Equal(6, fresh.DontRunEndIdx);
+            Assert.Equal(-1, fresh.SSFirstActionComboBoxIdx);
+        }
+
+        [Fact]
+        public void UnreadableFileOnReloadKeepsTheLoadedSettings()
+        {
+            var store = new talnenia.Common.MKData();
+            store.ExcludedFiles = "b.exe";
+            File.WriteAllText(Path.Combine(TalneniaFolderPaths.AppDataProductFolder, ControllerConstants.MKDataFileName), "not deflate");
+
+            store.ReloadData();
+            Assert.Equal("b.exe", store.ExcludedFiles);
+            store.Save();
         }
     }
 }
