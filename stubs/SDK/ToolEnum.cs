@@ -8,10 +8,11 @@ namespace talnenia.SDK.Interop
     {
         None = 0,
 
-        // Hide id 1 (OverviewViewModel.6 ActiveCareView, .8 ActiveCareSelectedIndex).
+        // Hide id 1 (OverviewViewModel.Commands ActiveCareView, .ToolFlags ActiveCareSelectedIndex).
         ActiveCare = 1,
 
-        // Ids from OverviewViewModel.4 HideHomePageTools and the card setters of .7/.8.
+        // Ids from OverviewViewModel.HiddenTools HideHomePageTools and the card setters of
+        // .ToolCardMenus/.ToolFlags.
         InternetCleaner = 30,
         INTERNET_JUNK = 30,
         PCCleanupInternet = 30,
@@ -36,7 +37,7 @@ namespace talnenia.SDK.Interop
         RAMJet = 480,
 
         // talnenia.Common.ToolEnumExtension: AVMissingToolId, AVDefsToolId, AVUninstallToolId. The
-        // defs and uninstall hide dialogs (.10) store LiveUpdate/UninstallAV; DisplayResult reads
+        // defs and uninstall hide dialogs (.Products) store LiveUpdate/UninstallAV; DisplayResult reads
         // SystemShieldStatus/IsMultipleAVDetected.
         MissingAV = 541,
         LiveUpdate = 542,
@@ -44,7 +45,7 @@ namespace talnenia.SDK.Interop
         UninstallAV = 543,
         IsMultipleAVDetected = 543,
 
-        // HideTool(570)/HideTool(580) (.6); the MK hide dialogs (.10) store MemoryKeeper(Free),
+        // HideTool(570)/HideTool(580) (.Commands); the MK hide dialogs (.Products) store MemoryKeeper(Free),
         // DisplayResult reads MalwareKiller(Community); the PG free dialog stores
         // PrivacyGuardianFree, DisplayResult reads PrivacyGuardianCommunity.
         PrivacyGuardian = 570,
