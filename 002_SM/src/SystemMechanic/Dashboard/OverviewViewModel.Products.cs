@@ -18,56 +18,56 @@ namespace SystemMechanic.Dashboard
 {
     public partial class OverviewViewModel : BindableBase
     {
-        private bool KDFKAMLEFJFHEBONHPNCEGPJBEFGILIHCKNO;
-        private bool GGPNGHDAHJNACMJEJCEBKFAAJMJLLBBCCDGP;
-        private bool PGEHNMFHLDNOIKLMBDHPGCGDKCLNJOBGHGJK;
-        private int AKEJOHGILGHODBDFAKGLIAGJMKMBGBNPEINM;
-        private int AAIGNGFHCGLFDMCKNCIOLPELFJOEKICPJGCH;
-        private int FNJBOMGFBHNDHEKDDNFGNOKMMMPIAPOMOIIA;
-        private int FNFEOHNBFCOOEDOBABOGBKJKLOGJHKNHMKPI;
-        private int DNJKJPLIMPJKIDOEECGHNODMLLONLGHONBPE;
-        private int MHBEBKMNLILNKAGLOCOKJHIALMIGNAFGEFJD;
-        private string JOFGCEDELFLOCAHLNNPFNMNAPACACGNAAIPE;
-        private bool IKHHBOIFIHHJCLKJKNFFCEJAECAAPBJEJBCJ;
-        private string JKMEBGNNOLKCOJHJJACPDOKKEIDEKCHLAMNP;
-        private string BGDLAJGGIMIDDACAIKFKBNFAHKGDEBNJOKIK;
-        private string FKCMALBILAKCEGDFMNAEPHLMAFBDKFJNJIHN;
-        private bool JIMHMPMALEHBOEEPDPJCPDCHCLLHCCDEMPIB;
-        private bool MJNBNGMKNCMIBDHOMGBEILGAOPGNOHNLFIEI;
-        private bool KDNHFOECBGFKKBAOAACEIPODONPGIKACIHFP;
-        private bool OBOABNKCDNCLKPNOCLPGICLLMLIHCGGCONKO;
-        private int OMGJMNHEMNAEACFEFLPJCNPDKFOLIPOCKBML;
-        private int HKNKDKCLIFIGONGHIOELGLJDNMBLHAHKCEGN;
-        private bool EHLBFNFEFOIAKBPGCEDGADPGIHPCBCKCHFLE;
-        private int LAMMHBBENBJAKHCPPHMPIMGNMCNLFNLNIFJM;
-        private bool JOIADLIFOBDKBMICALMFCJMLNDJBOINLIKMP;
+        private bool _isFullSMUDProduct;
+        private bool _oneConflictingAVFound;
+        private bool _showSSRecommendation;
+        private int _mkSelectedIndex;
+        private int _mkFreeSelectedIndex;
+        private int _systemShieldInstallIndex;
+        private int _missingAVSelectedIndex;
+        private int _avDefsOutOfDateSelectedIndex;
+        private int _uninstallAVSelectedIndex;
+        private string _activateButtonText;
+        private bool _isLicenseAbused;
+        private string _errorCodeText;
+        private string _errorMessage;
+        private string _errorMessageSuggestion;
+        private bool _isPrivacyGuardianInstalled;
+        private bool _isByePassFreeInstalled;
+        private bool _isByePassInstalled;
+        private bool _isPrivacyGuardianFreeInstalled;
+        private int _privacyGuardianInstallIndex;
+        private int _privacyGuardianFreeInstallIndex;
+        private bool _isDeceptorRemover;
+        private int _progressStep;
+        private bool _canSelectRepair;
 
         #region Public Fields
 
         public bool IsFullSMUDProduct
         {
-            get { return KDFKAMLEFJFHEBONHPNCEGPJBEFGILIHCKNO; }
-            set { SetProperty(ref KDFKAMLEFJFHEBONHPNCEGPJBEFGILIHCKNO, value); }
+            get { return _isFullSMUDProduct; }
+            set { SetProperty(ref _isFullSMUDProduct, value); }
         }
 
         public bool OneConflictingAVFound
         {
-            get { return GGPNGHDAHJNACMJEJCEBKFAAJMJLLBBCCDGP; }
-            set { SetProperty(ref GGPNGHDAHJNACMJEJCEBKFAAJMJLLBBCCDGP, value); }
+            get { return _oneConflictingAVFound; }
+            set { SetProperty(ref _oneConflictingAVFound, value); }
         }
         public bool ShowSSRecommendation
         {
-            get { return PGEHNMFHLDNOIKLMBDHPGCGDKCLNJOBGHGJK; }
+            get { return _showSSRecommendation; }
             // This assigns directly and notifies every time, even when the value is unchanged,
             // unlike the SetProperty-based properties.
-            set { PGEHNMFHLDNOIKLMBDHPGCGDKCLNJOBGHGJK = value; OnPropertyChanged(() => ShowSSRecommendation); }
+            set { _showSSRecommendation = value; OnPropertyChanged(() => ShowSSRecommendation); }
         }
 
         #region SystemShield dropdowns
 
         public int MKSelectedIndex
         {
-            get { return AKEJOHGILGHODBDFAKGLIAGJMKMBGBNPEINM; }
+            get { return _mkSelectedIndex; }
             set
             {
                 // Only index 0, the install entry, opens the hide dialog and records which tool is
@@ -78,14 +78,14 @@ namespace SystemMechanic.Dashboard
                     IsHideDialogVisible = true;
                     _optionIndex = (int)ToolEnum.MemoryKeeper;
                 }
-                AKEJOHGILGHODBDFAKGLIAGJMKMBGBNPEINM = -1;
+                _mkSelectedIndex = -1;
                 OnPropertyChanged(() => MKSelectedIndex);
             }
         }
 
         public int MKFreeSelectedIndex
         {
-            get { return AAIGNGFHCGLFDMCKNCIOLPELFJOEKICPJGCH; }
+            get { return _mkFreeSelectedIndex; }
             set
             {
                 if (value == 0)
@@ -93,14 +93,14 @@ namespace SystemMechanic.Dashboard
                     IsHideDialogVisible = true;
                     _optionIndex = (int)ToolEnum.MemoryKeeperFree;
                 }
-                AAIGNGFHCGLFDMCKNCIOLPELFJOEKICPJGCH = -1;
+                _mkFreeSelectedIndex = -1;
                 OnPropertyChanged(() => MKFreeSelectedIndex);
             }
         }
 
         public int SystemShieldInstallIndex
         {
-            get { return FNJBOMGFBHNDHEKDDNFGNOKMMMPIAPOMOIIA; }
+            get { return _systemShieldInstallIndex; }
             set
             {
                 if (value == 0)
@@ -108,7 +108,7 @@ namespace SystemMechanic.Dashboard
                     IsHideDialogVisible = true;
                     _optionIndex = (int)ToolEnum.SystemShield;
                 }
-                FNJBOMGFBHNDHEKDDNFGNOKMMMPIAPOMOIIA = -1;
+                _systemShieldInstallIndex = -1;
                 OnPropertyChanged(() => SystemShieldInstallIndex);
             }
         }
@@ -117,7 +117,7 @@ namespace SystemMechanic.Dashboard
         {
             get
             {
-                return FNFEOHNBFCOOEDOBABOGBKJKLOGJHKNHMKPI;
+                return _missingAVSelectedIndex;
             }
             set
             {
@@ -141,7 +141,7 @@ namespace SystemMechanic.Dashboard
 
                     _optionIndex = (int)tool;
                 }
-                FNFEOHNBFCOOEDOBABOGBKJKLOGJHKNHMKPI = -1;
+                _missingAVSelectedIndex = -1;
                 OnPropertyChanged(() => MissingAVSelectedIndex);
             }
         }
@@ -150,7 +150,7 @@ namespace SystemMechanic.Dashboard
         {
             get
             {
-                return DNJKJPLIMPJKIDOEECGHNODMLLONLGHONBPE;
+                return _avDefsOutOfDateSelectedIndex;
             }
             set
             {
@@ -171,7 +171,7 @@ namespace SystemMechanic.Dashboard
 
                     _optionIndex = (int)tool;
                 }
-                DNJKJPLIMPJKIDOEECGHNODMLLONLGHONBPE = -1;
+                _avDefsOutOfDateSelectedIndex = -1;
                 OnPropertyChanged(() => AVDefsOutOfDateSelectedIndex);
             }
         }
@@ -180,7 +180,7 @@ namespace SystemMechanic.Dashboard
         {
             get
             {
-                return MHBEBKMNLILNKAGLOCOKJHIALMIGNAFGEFJD;
+                return _uninstallAVSelectedIndex;
             }
             set
             {
@@ -202,7 +202,7 @@ namespace SystemMechanic.Dashboard
                     _optionIndex = (int)tool;
                 }
 
-                MHBEBKMNLILNKAGLOCOKJHIALMIGNAFGEFJD = -1;
+                _uninstallAVSelectedIndex = -1;
                 OnPropertyChanged(() => UninstallAVSelectedIndex);
             }
         }
@@ -210,33 +210,33 @@ namespace SystemMechanic.Dashboard
 
         public string ActivateButtonText
         {
-            get { return JOFGCEDELFLOCAHLNNPFNMNAPACACGNAAIPE; }
-            set { SetProperty(ref JOFGCEDELFLOCAHLNNPFNMNAPACACGNAAIPE, value); }
+            get { return _activateButtonText; }
+            set { SetProperty(ref _activateButtonText, value); }
         }
 
         #endregion
 
         public bool IsLicenseAbused
         {
-            get { return IKHHBOIFIHHJCLKJKNFFCEJAECAAPBJEJBCJ; }
-            set { SetProperty(ref IKHHBOIFIHHJCLKJKNFFCEJAECAAPBJEJBCJ, value); }
+            get { return _isLicenseAbused; }
+            set { SetProperty(ref _isLicenseAbused, value); }
         }
 
         public string ErrorCodeText
         {
-            get { return JKMEBGNNOLKCOJHJJACPDOKKEIDEKCHLAMNP; }
-            set { SetProperty(ref JKMEBGNNOLKCOJHJJACPDOKKEIDEKCHLAMNP, value); }
+            get { return _errorCodeText; }
+            set { SetProperty(ref _errorCodeText, value); }
         }
 
         public string ErrorMessage
         {
-            get { return BGDLAJGGIMIDDACAIKFKBNFAHKGDEBNJOKIK; }
-            set { SetProperty(ref BGDLAJGGIMIDDACAIKFKBNFAHKGDEBNJOKIK, value); }
+            get { return _errorMessage; }
+            set { SetProperty(ref _errorMessage, value); }
         }
         public string ErrorMessageSuggestion
         {
-            get { return FKCMALBILAKCEGDFMNAEPHLMAFBDKFJNJIHN; }
-            set { SetProperty(ref FKCMALBILAKCEGDFMNAEPHLMAFBDKFJNJIHN, value); }
+            get { return _errorMessageSuggestion; }
+            set { SetProperty(ref _errorMessageSuggestion, value); }
         }
 
         private void ExecuteHandleAutomation() => HandleAutomation();
@@ -244,28 +244,28 @@ namespace SystemMechanic.Dashboard
         #region RadDropDown states
         public bool IsPrivacyGuardianInstalled
         {
-            get => JIMHMPMALEHBOEEPDPJCPDCHCLLHCCDEMPIB;
-            set => SetProperty(ref JIMHMPMALEHBOEEPDPJCPDCHCLLHCCDEMPIB, value);
+            get => _isPrivacyGuardianInstalled;
+            set => SetProperty(ref _isPrivacyGuardianInstalled, value);
         }
         public bool IsByePassFreeInstalled
         {
-            get => MJNBNGMKNCMIBDHOMGBEILGAOPGNOHNLFIEI;
-            set => SetProperty(ref MJNBNGMKNCMIBDHOMGBEILGAOPGNOHNLFIEI, value);
+            get => _isByePassFreeInstalled;
+            set => SetProperty(ref _isByePassFreeInstalled, value);
         }
         public bool IsByePassInstalled
         {
-            get => KDNHFOECBGFKKBAOAACEIPODONPGIKACIHFP;
-            set => SetProperty(ref KDNHFOECBGFKKBAOAACEIPODONPGIKACIHFP, value);
+            get => _isByePassInstalled;
+            set => SetProperty(ref _isByePassInstalled, value);
         }
         public bool IsPrivacyGuardianFreeInstalled
         {
-            get => OBOABNKCDNCLKPNOCLPGICLLMLIHCGGCONKO;
-            set => SetProperty(ref OBOABNKCDNCLKPNOCLPGICLLMLIHCGGCONKO, value);
+            get => _isPrivacyGuardianFreeInstalled;
+            set => SetProperty(ref _isPrivacyGuardianFreeInstalled, value);
         }
 
         public int PrivacyGuardianInstallIndex
         {
-            get { return OMGJMNHEMNAEACFEFLPJCNPDKFOLIPOCKBML; }
+            get { return _privacyGuardianInstallIndex; }
             set
             {
                 // The tool is fixed for this dropdown. As with the SystemShield dropdowns, only
@@ -277,14 +277,14 @@ namespace SystemMechanic.Dashboard
                     IsHideDialogVisible = true;
                     _optionIndex = (int)tool;
                 }
-                OMGJMNHEMNAEACFEFLPJCNPDKFOLIPOCKBML = -1;
+                _privacyGuardianInstallIndex = -1;
                 OnPropertyChanged(() => PrivacyGuardianInstallIndex);
             }
         }
 
         public int PrivacyGuardianFreeInstallIndex
         {
-            get { return HKNKDKCLIFIGONGHIOELGLJDNMBLHAHKCEGN; }
+            get { return _privacyGuardianFreeInstallIndex; }
             set
             {
                 var tool = ToolEnum.PrivacyGuardianFree;
@@ -294,14 +294,14 @@ namespace SystemMechanic.Dashboard
                     IsHideDialogVisible = true;
                     _optionIndex = (int)tool;
                 }
-                HKNKDKCLIFIGONGHIOELGLJDNMBLHAHKCEGN = -1;
+                _privacyGuardianFreeInstallIndex = -1;
                 OnPropertyChanged(() => PrivacyGuardianFreeInstallIndex);
             }
         }
         public bool IsDeceptorRemover
         {
-            get => EHLBFNFEFOIAKBPGCEDGADPGIHPCBCKCHFLE;
-            set => SetProperty(ref EHLBFNFEFOIAKBPGCEDGADPGIHPCBCKCHFLE, value);
+            get => _isDeceptorRemover;
+            set => SetProperty(ref _isDeceptorRemover, value);
         }
         #endregion RadDropDown states
 
@@ -317,12 +317,12 @@ namespace SystemMechanic.Dashboard
 
         public int ProgressStep
         {
-            get { return LAMMHBBENBJAKHCPPHMPIMGNMCNLFNLNIFJM; }
+            get { return _progressStep; }
             set
             {
                 // SetProperty already raises a notification when the value changes. The extra call
                 // also raises one when the same step is assigned again.
-                SetProperty(ref LAMMHBBENBJAKHCPPHMPIMGNMCNLFNLNIFJM, value);
+                SetProperty(ref _progressStep, value);
                 OnPropertyChanged(() => ProgressStep);
             }
         }
@@ -425,7 +425,7 @@ namespace SystemMechanic.Dashboard
                         }
                     }
                 }
-                else if (IsRepairAllowed && !NoToolSelected && JOIADLIFOBDKBMICALMFCJMLNDJBOINLIKMP && TotalProblems > 0)
+                else if (IsRepairAllowed && !NoToolSelected && _canSelectRepair && TotalProblems > 0)
                 {
                     IsRepairSelected = true;
                 }
