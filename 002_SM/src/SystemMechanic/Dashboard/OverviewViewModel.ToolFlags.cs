@@ -45,10 +45,7 @@ namespace SystemMechanic.Dashboard
             get => -1;
             set
             {
-                int nIndex;
-                nIndex = value;
-
-                switch (nIndex)
+                switch (value)
                 {
                     default: // unknown or N/A so close dialog
                         {
@@ -84,10 +81,7 @@ namespace SystemMechanic.Dashboard
             get => -1;
             set
             {
-                int nIndex;
-                nIndex = value;
-
-                switch (nIndex)
+                switch (value)
                 {
                     default: // unknown or N/A so close dialog
                         {
@@ -117,10 +111,7 @@ namespace SystemMechanic.Dashboard
             get => -1;
             set
             {
-                int nIndex;
-                nIndex = value;
-
-                switch (nIndex)
+                switch (value)
                 {
                     default: // unknown or N/A so close dialog
                         {
@@ -149,10 +140,7 @@ namespace SystemMechanic.Dashboard
             get => -1;
             set
             {
-                int nIndex;
-                nIndex = value;
-
-                switch (nIndex)
+                switch (value)
                 {
                     default: // unknown or N/A so close dialog
                         {
@@ -176,10 +164,7 @@ namespace SystemMechanic.Dashboard
             get => -1;
             set
             {
-                int nIndex;
-                nIndex = value;
-
-                switch (nIndex)
+                switch (value)
                 {
                     default: // unknown or N/A so close dialog
                         {
@@ -204,10 +189,7 @@ namespace SystemMechanic.Dashboard
             get => -1;
             set
             {
-                int nIndex;
-                nIndex = value;
-
-                switch (nIndex)
+                switch (value)
                 {
                     default: // unknown or N/A so close dialog
                         {
@@ -236,10 +218,7 @@ namespace SystemMechanic.Dashboard
             get => -1;
             set
             {
-                int nIndex;
-                nIndex = value;
-
-                switch (nIndex)
+                switch (value)
                 {
                     default: // unknown or N/A so close dialog
                         {
