@@ -272,7 +272,7 @@ namespace SystemMechanic.Dashboard
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				SDKInterop.ToolEnum memoryDefragSelectedIndex = SDKInterop.ToolEnum.MemoryDefrag;
+				SDKInterop.ToolEnum memoryDefragId = SDKInterop.ToolEnum.MemoryDefrag;
 
 
 				// This card opens its tool view directly instead of publishing WizardSelectedEvent
@@ -286,7 +286,7 @@ namespace SystemMechanic.Dashboard
 				else if (value == (int)eOverviewOptionIndex.Undo)
 				{
 					IsHideDialogVisible = true;
-					_optionIndex = (int)memoryDefragSelectedIndex;
+					_optionIndex = (int)memoryDefragId;
 				}
 				_memoryDefragSelectedIndex = -1;
 				OnPropertyChanged(() => MemoryDefragSelectedIndex);
@@ -325,7 +325,7 @@ namespace SystemMechanic.Dashboard
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				SDKInterop.ToolEnum diskDefragSelectedIndex = SDKInterop.ToolEnum.DiskDefrag;
+				SDKInterop.ToolEnum diskDefragId = SDKInterop.ToolEnum.DiskDefrag;
 
 				if (value == (int)eOverviewOptionIndex.FixIt)
 				{
@@ -336,7 +336,7 @@ namespace SystemMechanic.Dashboard
 				else if (value == (int)eOverviewOptionIndex.Undo)
 				{
 					IsHideDialogVisible = true;
-					_optionIndex = (int)diskDefragSelectedIndex;
+					_optionIndex = (int)diskDefragId;
 				}
 				_diskDefragSelectedIndex = -1;
 				OnPropertyChanged(() => DiskDefragSelectedIndex);
@@ -356,18 +356,18 @@ namespace SystemMechanic.Dashboard
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				SDKInterop.ToolEnum repairBrokenInternetIndex = SDKInterop.ToolEnum.RepairBrokenInternet;
+				SDKInterop.ToolEnum repairBrokenInternetId = SDKInterop.ToolEnum.RepairBrokenInternet;
 
 
 				if (value == (int)eOverviewOptionIndex.FixIt)
 				{
 					// This repair runs through StartRepair, not through a view or wizard event.
-					StartRepair(repairBrokenInternetIndex);
+					StartRepair(repairBrokenInternetId);
 				}
 				else if (value == (int)eOverviewOptionIndex.Undo)
 				{
 					IsHideDialogVisible = true;
-					_optionIndex = (int)repairBrokenInternetIndex;
+					_optionIndex = (int)repairBrokenInternetId;
 				}
 				_repairBrokenInternetIndex = -1;
 				OnPropertyChanged(() => RepairBrokenInternetIndex);
@@ -381,17 +381,17 @@ namespace SystemMechanic.Dashboard
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				SDKInterop.ToolEnum netBoosterSelectedIndex = SDKInterop.ToolEnum.NetworkBooster;
+				SDKInterop.ToolEnum netBoosterId = SDKInterop.ToolEnum.NetworkBooster;
 
 				if (value == (int)eOverviewOptionIndex.FixIt)
 				{
-					_eventAggregator.GetEvent<Infrastructure.WizardSelectedEvent>().Publish((int)netBoosterSelectedIndex);
+					_eventAggregator.GetEvent<Infrastructure.WizardSelectedEvent>().Publish((int)netBoosterId);
 
 				}
 				else if (value == (int)eOverviewOptionIndex.Undo)
 				{
 					IsHideDialogVisible = true;
-					_optionIndex = (int)netBoosterSelectedIndex;
+					_optionIndex = (int)netBoosterId;
 				}
 				_netBoosterSelectedIndex = -1;
 				OnPropertyChanged(() => NetBoosterSelectedIndex);
@@ -405,17 +405,17 @@ namespace SystemMechanic.Dashboard
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				SDKInterop.ToolEnum securityOptimizerSelectedIndex = SDKInterop.ToolEnum.SecurityOptimizer;
+				SDKInterop.ToolEnum securityOptimizerId = SDKInterop.ToolEnum.SecurityOptimizer;
 
 
 				if (value == (int)eOverviewOptionIndex.FixIt)
 				{
-					_eventAggregator.GetEvent<Infrastructure.WizardSelectedEvent>().Publish((int)securityOptimizerSelectedIndex);
+					_eventAggregator.GetEvent<Infrastructure.WizardSelectedEvent>().Publish((int)securityOptimizerId);
 				}
 				else if (value == (int)eOverviewOptionIndex.Undo)
 				{
 					IsHideDialogVisible = true;
-					_optionIndex = (int)securityOptimizerSelectedIndex;
+					_optionIndex = (int)securityOptimizerId;
 				}
 				_securityOptimizerSelectedIndex = -1;
 				OnPropertyChanged(() => SecurityOptimizerSelectedIndex);
