@@ -39,8 +39,8 @@ namespace SystemMechanic.Dashboard
 			{
 				// Picks the singular word only for exactly one issue, so 1 gives "issue" and 5
 				// gives "issues".
-				string value = (this.TotalProblems == 1L) ? Resources.issue : Resources.Lowercase_issues;
-				TotalProblemsText = string.Format(Resources.String_Template_HPT_issues_found, this.TotalProblems, value);
+				string issueWord = (this.TotalProblems == 1L) ? Resources.issue : Resources.Lowercase_issues;
+				TotalProblemsText = string.Format(Resources.String_Template_HPT_issues_found, this.TotalProblems, issueWord);
 				if (EntitlementController.IsServiceExpired)
 				{
 					ReactivateText = Resources.Reactivate_now_to_repair;
@@ -55,8 +55,8 @@ namespace SystemMechanic.Dashboard
 			}
 			else
 			{
-				string value2 = (this.TotalRecommendations == 1) ? Resources.Recommendation : Resources.Recommendations;
-				TotalRecommendationsText = string.Format(Resources.String_Template_HPT_recommendations, this.TotalRecommendations, value2);
+				string recommendationWord = (this.TotalRecommendations == 1) ? Resources.Recommendation : Resources.Recommendations;
+				TotalRecommendationsText = string.Format(Resources.String_Template_HPT_recommendations, this.TotalRecommendations, recommendationWord);
 			}
 
 			if (StartupOptimizerIssueCount == 0)
@@ -65,8 +65,8 @@ namespace SystemMechanic.Dashboard
 			}
 			else
 			{
-				string value2 = (this.StartupOptimizerIssueCount == 1) ? Resources.program : Resources.programs;
-				StringTemplateHPTunnecessaryDangerousStartup = string.Format(Resources.String_Template_HPT_unnecessary_dangerous_startup, this.StartupOptimizerIssueCount, value2);
+				string programWord = (this.StartupOptimizerIssueCount == 1) ? Resources.program : Resources.programs;
+				StringTemplateHPTunnecessaryDangerousStartup = string.Format(Resources.String_Template_HPT_unnecessary_dangerous_startup, this.StartupOptimizerIssueCount, programWord);
 			}
 			if (StartupOptimizerPotentialIssueCount == 0)
 			{
@@ -74,8 +74,8 @@ namespace SystemMechanic.Dashboard
 			}
 			else
 			{
-				string value2 = (this.StartupOptimizerPotentialIssueCount == 1) ? Resources.program : Resources.programs;
-				StringTemplateHPTpotentiallyUnwantedStartup = string.Format(Resources.String_Template_HPT_potentially_unwanted_startup, this.StartupOptimizerPotentialIssueCount, value2);
+				string programWord = (this.StartupOptimizerPotentialIssueCount == 1) ? Resources.program : Resources.programs;
+				StringTemplateHPTpotentiallyUnwantedStartup = string.Format(Resources.String_Template_HPT_potentially_unwanted_startup, this.StartupOptimizerPotentialIssueCount, programWord);
 			}
 
 			// Step 2 when problems remain to be repaired, step 3 when none were found.
