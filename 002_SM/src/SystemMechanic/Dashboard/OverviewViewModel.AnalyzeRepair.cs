@@ -495,8 +495,7 @@ namespace SystemMechanic.Dashboard
                         _needReboot = true;
                         _repairFinished = true;
                     }
-                    var valid = repairResult?.Tools?.Count > 0;
-                    if (valid)
+                    if (repairResult?.Tools?.Count > 0)
                     {
                         var toolsWithWarning = new List<ToolEnum>();
                         foreach (var t in repairResult.Tools)

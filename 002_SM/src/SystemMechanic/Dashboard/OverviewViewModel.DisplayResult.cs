@@ -446,8 +446,7 @@ namespace SystemMechanic.Dashboard
                             // stays and is counted on each pass that still finds the items.
                             if (startUpItemDelay != null && DelayStartupIssue > 0 && !IsStartupOptimizerRecommendation)
                             {
-                                bool isDelayAutostart = !UseSavedToolResult(8050);
-                                if (isDelayAutostart)
+                                if (!UseSavedToolResult(8050))
                                 {
                                     StartupOptimizer.IsSelected = false;
                                     IsStartupOptimizerRecommendation = true;
@@ -711,8 +710,7 @@ namespace SystemMechanic.Dashboard
             IsActiveCareEnabled = true;
             // When no saved ActiveCare result exists, the live setting decides. A disabled setting
             // adds one recommendation.
-            bool isActiveCareSettingOff = !UseSavedToolResult((int)ToolEnum.ActiveCare);
-            if (isActiveCareSettingOff)
+            if (!UseSavedToolResult((int)ToolEnum.ActiveCare))
             {
                 IsActiveCareEnabled = ActiveCareVM.IsActiveCareSettingEnabled();
                 if (!IsActiveCareEnabled)
@@ -724,8 +722,7 @@ namespace SystemMechanic.Dashboard
             // OptiCore and RAMJet start as enabled. They are marked disabled, and counted as
             // recommendations, only when no saved result exists and the messenger reports them
             // off.
-            bool isOptiSet = !UseSavedToolResult((int)ToolEnum.OptiCore);
-            if (isOptiSet)
+            if (!UseSavedToolResult((int)ToolEnum.OptiCore))
             {
                 if (!AppMessangerModel.IsOptiCoreEnabled)
                 {
@@ -736,8 +733,7 @@ namespace SystemMechanic.Dashboard
 
             // This else-if chain ties the upgrade and reactivate branches to the RAMJet check.
             // They are reached only when UseSavedToolResult returns true for RAMJet.
-            bool ramjetSet = !UseSavedToolResult((int)ToolEnum.RAMJet);
-            if (ramjetSet)
+            if (!UseSavedToolResult((int)ToolEnum.RAMJet))
             {
                 if (!AppMessangerModel.IsRamJetEnabled)
                 {
