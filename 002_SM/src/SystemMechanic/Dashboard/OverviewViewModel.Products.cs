@@ -348,7 +348,7 @@ namespace SystemMechanic.Dashboard
             if (EntitlementController.IsServiceExpired)
             {
                 ShowUpgradeButton = true;
-                // DTS1422 Don't show Upgrade Free button on a Comprehensive product...
+                // Don't show Upgrade Free button on a Comprehensive product...
 
                 ShowUpgradeFreeButton = EntitlementController.Repair == false;
                 // Reactivate is suppressed while repair is selected, so the two actions are never
