@@ -342,12 +342,12 @@ namespace SM.Reports.ViewModels
                     ToolID = json.toolID;
                     TimeStamp = timeStamp;
 
-                    var _rawTagData = json.source;
+                    var rawSource = json.source;
                     // Only a scalar JSON value is used as the source. A missing value, an object
                     // or an array is shown as the localized "Manual" text.
-                    if (_rawTagData is JValue)
+                    if (rawSource is JValue)
                     {
-                        Source = _rawTagData;
+                        Source = rawSource;
                     }
                     else
                     {
