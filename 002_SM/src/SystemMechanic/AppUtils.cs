@@ -50,14 +50,14 @@ namespace SystemMechanic
 			talnenia.Common.CommonUtil.DiagLog(EncodedStrings.Get(660));
 			// The reboot check and logger wiring happen before branching, so both command-line and
 			// interactive starts get them.
-			bool flag = MessageIfRebootRequired();
+			bool rebootRequired = MessageIfRebootRequired();
 			talnenia.Controller.Controller.ExternalLogger = new Func<string, int, int, int>(talnenia.Common.Logging.ExternalLog);
 			talnenia.Controller.Controller.ExternalExceptionLogger = new Func<string, Exception, int, int, bool, int>(talnenia.Common.Logging.ExternalExceptionLog);
 			talnenia.Controller.Controller.IsDebugLog = App.Commands.IsDebugLog;
 			talnenia.Controller.Controller.MachineID = App.Commands.MachineID;
 			if (((talnenia.Common.CommandLine)App.Commands).HasArgs)
 			{
-				if (flag)
+				if (rebootRequired)
 				{
 					Console.WriteLine(talnenia.Resources.Resources.Resources.Reboot_required_message);
 					// A pending reboot stops command-line runs with a console message instead of a
@@ -111,7 +111,7 @@ namespace SystemMechanic
 					App.Quit(talnenia.Common.ExitCode.Normal, EncodedStrings.Get(982));
 				}
 			}
-			else if (flag)
+			else if (rebootRequired)
 			{
 				DisplayRebootRequiredMessage();
 			}
@@ -131,10 +131,10 @@ namespace SystemMechanic
 			{
 				using (RegistryKey registryKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Default))
 				{
-					using (RegistryKey registryKey2 = registryKey.OpenSubKey(path, true))
+					using (RegistryKey subKey = registryKey.OpenSubKey(path, true))
 					{
 						// A missing key or value, or non-numeric text, leaves the result at 0.
-						int.TryParse(registryKey2?.GetValue(EncodedStrings.Get(1104))?.ToString(), out result);
+						int.TryParse(subKey?.GetValue(EncodedStrings.Get(1104))?.ToString(), out result);
 					}
 				}
 			}
@@ -147,9 +147,9 @@ namespace SystemMechanic
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void DisplayRebootRequiredMessage()
 		{
-			string text = string.Format(talnenia.Resources.Resources.Resources.Reboot_required_message, talnenia.Controller.EntitlementController.ProductName);
+			string message = string.Format(talnenia.Resources.Resources.Resources.Reboot_required_message, talnenia.Controller.EntitlementController.ProductName);
 			string caption = talnenia.Resources.Resources.Resources.Reboot_required_header;
-			MessageBox.Show(text, caption, MessageBoxButton.OK);
+			MessageBox.Show(message, caption, MessageBoxButton.OK);
 			App.Quit(talnenia.Common.ExitCode.Normal, EncodedStrings.Get(1120));
 		}
 
