@@ -101,8 +101,8 @@ namespace SM.Tools
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void SetIncinEnabled(bool value)
 		{
-			// The flag starts as the requested state, so disabling never logs the success message.
-			bool flag = value;
+			// logSuccess starts as the requested state, so disabling never logs the success message.
+			bool logSuccess = value;
 			try
 			{
 				if (!IsIncinInstalled())
@@ -114,9 +114,9 @@ namespace SM.Tools
 				// only a confirmed install goes on to be switched.
 				if (!IsIncinInstalled())
 				{
-					// Clearing the flag keeps the success message below from being logged when the
+					// Clearing logSuccess keeps the success message below from being logged when the
 					// component is still not installed.
-					flag = false;
+					logSuccess = false;
 					Logging.Log(MGKBCNCGJBMBMCNDCPFDAIBGIANPOKNBJNPP.PMGHKJMFFJJOGAGDICELDLBMPBALANDDKCGB.jaF3pdf1Vb(19464), Microsoft.Practices.Prism.Logging.Category.Warn, Microsoft.Practices.Prism.Logging.Priority.Low);
 				}
 				else
@@ -127,7 +127,7 @@ namespace SM.Tools
 					ToolModel.EnableIncinerator(value);
 					RefreshDesktop();
 				}
-				if (flag)
+				if (logSuccess)
 				{
 					Logging.Log(MGKBCNCGJBMBMCNDCPFDAIBGIANPOKNBJNPP.PMGHKJMFFJJOGAGDICELDLBMPBALANDDKCGB.jaF3pdf1Vb(19530), Microsoft.Practices.Prism.Logging.Category.Info, Microsoft.Practices.Prism.Logging.Priority.Low);
 				}
