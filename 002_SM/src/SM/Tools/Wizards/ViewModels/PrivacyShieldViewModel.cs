@@ -467,79 +467,79 @@ namespace SM.Tools.Wizards.ViewModels
 					this.TxtHeaderToolDescription = this.ToolModel.Description;
 					if (this.IsCollectActivitySupported)
 					{
-						bool? nullable = privacyShieldToolResult.collect_activity_enabled;
+						bool? activityEnabled = privacyShieldToolResult.collect_activity_enabled;
 						// An Idx of 1 means the feature is switched off, so the scanned "enabled"
 						// value is inverted: enabled true gives 0, false gives 1, and a null
 						// result counts as 0. For example, telemetry_enabled = false gives
 						// TelemetryIdx = 1.
-						this.ActivityHistoryCollectionIdx = ((nullable.HasValue ? new bool?(!nullable.GetValueOrDefault()) : new bool?())
+						this.ActivityHistoryCollectionIdx = ((activityEnabled.HasValue ? new bool?(!activityEnabled.GetValueOrDefault()) : new bool?())
 							.GetValueOrDefault()
 							? (Int16)1
 							: (Int16)0);
 					}
-					bool? nullable1 = privacyShieldToolResult.cortana_enabled;
-					this.CortanaIdx = ((nullable1.HasValue ? new bool?(!nullable1.GetValueOrDefault()) : new bool?())
+					bool? enabled = privacyShieldToolResult.cortana_enabled;
+					this.CortanaIdx = ((enabled.HasValue ? new bool?(!enabled.GetValueOrDefault()) : new bool?())
 						.GetValueOrDefault()
 						? (Int16)1
 						: (Int16)0);
-					nullable1 = privacyShieldToolResult.camera_access_enabled;
-					this.CameraAccessIdx = ((nullable1.HasValue ? new bool?(!nullable1.GetValueOrDefault()) : new bool?())
+					enabled = privacyShieldToolResult.camera_access_enabled;
+					this.CameraAccessIdx = ((enabled.HasValue ? new bool?(!enabled.GetValueOrDefault()) : new bool?())
 						.GetValueOrDefault()
 						? (Int16)1
 						: (Int16)0);
-					nullable1 = privacyShieldToolResult.microphone_access_enabled;
-					this.MicrophoneAccessIdx = ((nullable1.HasValue ? new bool?(!nullable1.GetValueOrDefault()) : new bool?())
+					enabled = privacyShieldToolResult.microphone_access_enabled;
+					this.MicrophoneAccessIdx = ((enabled.HasValue ? new bool?(!enabled.GetValueOrDefault()) : new bool?())
 						.GetValueOrDefault()
 						? (Int16)1
 						: (Int16)0);
-					nullable1 = privacyShieldToolResult.location_enabled;
-					this.LocationServicesIdx = ((nullable1.HasValue ? new bool?(!nullable1.GetValueOrDefault()) : new bool?())
+					enabled = privacyShieldToolResult.location_enabled;
+					this.LocationServicesIdx = ((enabled.HasValue ? new bool?(!enabled.GetValueOrDefault()) : new bool?())
 						.GetValueOrDefault()
 						? (Int16)1
 						: (Int16)0);
-					nullable1 = privacyShieldToolResult.feedback_enabled;
-					this.FeedbackIdx = ((nullable1.HasValue ? new bool?(!nullable1.GetValueOrDefault()) : new bool?())
+					enabled = privacyShieldToolResult.feedback_enabled;
+					this.FeedbackIdx = ((enabled.HasValue ? new bool?(!enabled.GetValueOrDefault()) : new bool?())
 						.GetValueOrDefault()
 						? (Int16)1
 						: (Int16)0);
-					nullable1 = privacyShieldToolResult.telemetry_enabled;
-					this.TelemetryIdx = ((nullable1.HasValue ? new bool?(!nullable1.GetValueOrDefault()) : new bool?())
+					enabled = privacyShieldToolResult.telemetry_enabled;
+					this.TelemetryIdx = ((enabled.HasValue ? new bool?(!enabled.GetValueOrDefault()) : new bool?())
 						.GetValueOrDefault()
 						? (Int16)1
 						: (Int16)0);
 					this.SmartScreenIdx = privacyShieldToolResult.smartscreen_status;
-					nullable1 = privacyShieldToolResult.access_lang_list_enabled;
-					this.LangAccessIdx = ((nullable1.HasValue ? new bool?(!nullable1.GetValueOrDefault()) : new bool?())
+					enabled = privacyShieldToolResult.access_lang_list_enabled;
+					this.LangAccessIdx = ((enabled.HasValue ? new bool?(!enabled.GetValueOrDefault()) : new bool?())
 						.GetValueOrDefault()
 						? (Int16)1
 						: (Int16)0);
-					nullable1 = privacyShieldToolResult.windows_start_track_enabled;
-					this.WinStartTrackIdx = ((nullable1.HasValue ? new bool?(!nullable1.GetValueOrDefault()) : new bool?())
+					enabled = privacyShieldToolResult.windows_start_track_enabled;
+					this.WinStartTrackIdx = ((enabled.HasValue ? new bool?(!enabled.GetValueOrDefault()) : new bool?())
 						.GetValueOrDefault()
 						? (Int16)1
 						: (Int16)0);
-					nullable1 = privacyShieldToolResult.suggested_content_enabled;
-					this.SuggContentIdx = ((nullable1.HasValue ? new bool?(!nullable1.GetValueOrDefault()) : new bool?())
+					enabled = privacyShieldToolResult.suggested_content_enabled;
+					this.SuggContentIdx = ((enabled.HasValue ? new bool?(!enabled.GetValueOrDefault()) : new bool?())
 						.GetValueOrDefault()
 						? (Int16)1
 						: (Int16)0);
-					nullable1 = privacyShieldToolResult.speech_recognition_enabled;
-					this.SpeechRecognitionIdx = ((nullable1.HasValue ? new bool?(!nullable1.GetValueOrDefault()) : new bool?())
+					enabled = privacyShieldToolResult.speech_recognition_enabled;
+					this.SpeechRecognitionIdx = ((enabled.HasValue ? new bool?(!enabled.GetValueOrDefault()) : new bool?())
 						.GetValueOrDefault()
 						? (Int16)1
 						: (Int16)0);
-					nullable1 = privacyShieldToolResult.typing_pers_enabled;
-					this.InkPersonIdx = ((nullable1.HasValue ? new bool?(!nullable1.GetValueOrDefault()) : new bool?())
+					enabled = privacyShieldToolResult.typing_pers_enabled;
+					this.InkPersonIdx = ((enabled.HasValue ? new bool?(!enabled.GetValueOrDefault()) : new bool?())
 						.GetValueOrDefault()
 						? (Int16)1
 						: (Int16)0);
-					nullable1 = privacyShieldToolResult.voice_activation_enabled;
-					this.VoiceActivationIdx = ((nullable1.HasValue ? new bool?(!nullable1.GetValueOrDefault()) : new bool?())
+					enabled = privacyShieldToolResult.voice_activation_enabled;
+					this.VoiceActivationIdx = ((enabled.HasValue ? new bool?(!enabled.GetValueOrDefault()) : new bool?())
 						.GetValueOrDefault()
 						? (Int16)1
 						: (Int16)0);
-					nullable1 = privacyShieldToolResult.app_account_access_enabled;
-					this.AccountAccessIdx = ((nullable1.HasValue ? new bool?(!nullable1.GetValueOrDefault()) : new bool?())
+					enabled = privacyShieldToolResult.app_account_access_enabled;
+					this.AccountAccessIdx = ((enabled.HasValue ? new bool?(!enabled.GetValueOrDefault()) : new bool?())
 						.GetValueOrDefault()
 						? (Int16)1
 						: (Int16)0);
@@ -1047,33 +1047,33 @@ namespace SM.Tools.Wizards.ViewModels
 		private void UpdateStatus()
 		{
 			PrivacyShieldTool.Status status = PrivacyShieldTool.Status.PartialProtection;
-			int num = this.SmartScreenIdx == 2 ? 1 : 0;
+			int smartScreenOff = this.SmartScreenIdx == 2 ? 1 : 0;
 			int totalCount = 11;
-			int num2 = num + this.LocationServicesIdx + this.FeedbackIdx + this.TelemetryIdx + this.LangAccessIdx + this.WinStartTrackIdx +
+			int offCount = smartScreenOff + this.LocationServicesIdx + this.FeedbackIdx + this.TelemetryIdx + this.LangAccessIdx + this.WinStartTrackIdx +
 			           this.SuggContentIdx + this.SpeechRecognitionIdx + this.InkPersonIdx + this.VoiceActivationIdx + this.AccountAccessIdx;
 			if (this.IsCollectActivitySupported)
 			{
-				num2 += this.ActivityHistoryCollectionIdx;
+				offCount += this.ActivityHistoryCollectionIdx;
 				totalCount++;
 			}
 			if (this.IsCamAccessSupported)
 			{
-				num2 += this.CameraAccessIdx;
+				offCount += this.CameraAccessIdx;
 				++totalCount;
 			}
 			if (this.IsMicAccessSupported)
 			{
-				num2 += this.MicrophoneAccessIdx;
+				offCount += this.MicrophoneAccessIdx;
 				++totalCount;
 			}
 			if (this.IsCortanaSupported)
 			{
-				num2 += this.CortanaIdx;
+				offCount += this.CortanaIdx;
 				++totalCount;
 			}
-			if (num2 == totalCount)
+			if (offCount == totalCount)
 				status = PrivacyShieldTool.Status.FullProtection;
-			else if (num2 == 0)
+			else if (offCount == 0)
 				status = PrivacyShieldTool.Status.NeedsReview;
 			Settings.ToolData.PrivacyShieldStatus = (int)status;
 		}
