@@ -65,9 +65,7 @@ namespace SM.Tools.Wizards.ViewModels
 				// on Windows 10 builds above 16299. Unsupported features are left out of the
 				// status count.
 				this.IsCollectActivitySupported = version.Major == 10 && version.Build > 16299;
-				bool flag;
-				this.IsMicAccessSupported = flag = this.IsCamAccessSupported = this.IsCollectActivitySupported;
-				this.IsCortanaSupported = flag;
+				this.IsCortanaSupported = this.IsMicAccessSupported = this.IsCamAccessSupported = this.IsCollectActivitySupported;
 			}
 			catch (Exception ex)
 			{
