@@ -30,7 +30,7 @@ namespace SM.Tools.Wizards.ViewModels
 		{
 			// These values are set before the try block, so the fields are initialised even if a
 			// subscription below throws.
-			this._eventAggregator = (IEventAggregator)null;
+			this._eventAggregator = null;
 			this._isInActionScreen = true;
 			this._isFirstIntialize = true;
 			// A null flag means the feature is left as it is when an action runs.
@@ -54,12 +54,12 @@ namespace SM.Tools.Wizards.ViewModels
 			try
 			{
 				this._eventAggregator = eventAggregator;
-				((CompositePresentationEvent<object>)this._eventAggregator.GetEvent<PrivacyShieldSelectedEvent>()).Subscribe(new Action<object>(this.OnViewLoadedEvent));
-				((CompositePresentationEvent<int>)this._eventAggregator.GetEvent<EntitlementUpdatedEvent>()).Subscribe(new Action<int>(this.OnEntitlementUpdate));
-				this.ExitButtonCommand = (ICommand)new DelegateCommand(new Action(this.ExitButtonClicked));
-				this.TurnOffAllCommand = (ICommand)new DelegateCommand(new Action(this.TurnOffAllClicked));
-				this.RestoreSettingsCommand = (ICommand)new DelegateCommand(new Action(this.RestoreSettingsClicked));
-				this.SortFeaturesCommand = (ICommand)new DelegateCommand(new Action(this.SortFeatures));
+				this._eventAggregator.GetEvent<PrivacyShieldSelectedEvent>().Subscribe(new Action<object>(this.OnViewLoadedEvent));
+				this._eventAggregator.GetEvent<EntitlementUpdatedEvent>().Subscribe(new Action<int>(this.OnEntitlementUpdate));
+				this.ExitButtonCommand = new DelegateCommand(new Action(this.ExitButtonClicked));
+				this.TurnOffAllCommand = new DelegateCommand(new Action(this.TurnOffAllClicked));
+				this.RestoreSettingsCommand = new DelegateCommand(new Action(this.RestoreSettingsClicked));
+				this.SortFeaturesCommand = new DelegateCommand(new Action(this.SortFeatures));
 				this.Features = new PSFeatureList();
 				// Activity history, camera, microphone and Cortana are treated as supported only
 				// on Windows 10 builds above 16299. Unsupported features are left out of the
@@ -117,7 +117,7 @@ namespace SM.Tools.Wizards.ViewModels
 		private void ExitButtonClicked()
 		{
 			if (this._isInActionScreen)
-				((CompositePresentationEvent<int>) this._eventAggregator.GetEvent<ReanalyzeSelectedToolEvent>())
+				this._eventAggregator.GetEvent<ReanalyzeSelectedToolEvent>()
 					.Publish(290);
 			talnenia.Infrastructure.AppContext.DisplayPreviousView();
 		}
@@ -248,20 +248,20 @@ namespace SM.Tools.Wizards.ViewModels
 			}
 			// A true flag (feature switched off) gives index 1, and false gives 0. These are the
 			// same values SaveOriginalSettings writes as "Idx == 1".
-			this._cortanaIdx = Convert.ToInt16((object)this._cortona);
-			this._cameraAccessIdx = Convert.ToInt16((object)this._cameraAccess);
-			this._microphoneAccessIdx = Convert.ToInt16((object)this._microphoneAccess);
-			this._activityHistoryCollectionIdx = Convert.ToInt16((object)this._activityHistoryCollection);
-			this._feedbackIdx = Convert.ToInt16((object)this._windowsFeedback);
-			this._telemetryIdx = Convert.ToInt16((object)this._telemetry);
-			this._locationServicesIdx = Convert.ToInt16((object)this._locationService);
-			this._langAccessIdx = Convert.ToInt16((object)this._language);
-			this._winStartTrackIdx = Convert.ToInt16((object)this._appLaunchTracking);
-			this._suggContentIdx = Convert.ToInt16((object)this._suggestedContent);
-			this._speechRecognitionIdx = Convert.ToInt16((object)this._onlineSpeechRecognition);
-			this._inkPersonIdx = Convert.ToInt16((object)this._handDynamicDictionary);
-			this._voiceActivationIdx = Convert.ToInt16((object)this._voiceActivationApps);
-			this._accountAccessIdx = Convert.ToInt16((object)this._accountInfo);
+			this._cortanaIdx = Convert.ToInt16(this._cortona);
+			this._cameraAccessIdx = Convert.ToInt16(this._cameraAccess);
+			this._microphoneAccessIdx = Convert.ToInt16(this._microphoneAccess);
+			this._activityHistoryCollectionIdx = Convert.ToInt16(this._activityHistoryCollection);
+			this._feedbackIdx = Convert.ToInt16(this._windowsFeedback);
+			this._telemetryIdx = Convert.ToInt16(this._telemetry);
+			this._locationServicesIdx = Convert.ToInt16(this._locationService);
+			this._langAccessIdx = Convert.ToInt16(this._language);
+			this._winStartTrackIdx = Convert.ToInt16(this._appLaunchTracking);
+			this._suggContentIdx = Convert.ToInt16(this._suggestedContent);
+			this._speechRecognitionIdx = Convert.ToInt16(this._onlineSpeechRecognition);
+			this._inkPersonIdx = Convert.ToInt16(this._handDynamicDictionary);
+			this._voiceActivationIdx = Convert.ToInt16(this._voiceActivationApps);
+			this._accountAccessIdx = Convert.ToInt16(this._accountInfo);
 			// An unknown or missing SmartScreen string leaves _smartScreenIdx unchanged.
 			switch (this._smartScreen)
 			{
@@ -456,7 +456,7 @@ namespace SM.Tools.Wizards.ViewModels
 					// and feedback are all switched off (index 1), whatever the other features
 					// show.
 					if (this.TelemetryIdx == 1 && this.LocationServicesIdx == 1 && this.FeedbackIdx == 1)
-						((CompositePresentationEvent<int>) this._eventAggregator.GetEvent<HomePageToolRepairedEvent>())
+						this._eventAggregator.GetEvent<HomePageToolRepairedEvent>()
 							.Publish((int) privacyShieldToolResult.ToolID);
 				}
 				if (privacyShieldToolResult != null && this._isFirstIntialize)
