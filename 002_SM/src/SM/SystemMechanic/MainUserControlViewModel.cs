@@ -50,15 +50,15 @@ namespace SM.SystemMechanic
     [ImportingConstructor]
     public MainUserControlViewModel(IEventAggregator eventAggregator, WindowFactory windowFactory)
     {
-      this._windowFactory = (IWindowFactory) null;
-      this._eventAggregator = (IEventAggregator) null;
+      this._windowFactory = null;
+      this._eventAggregator = null;
       this._restartRequired = false;
       this._installOnAnotherComputer = false;
       this._isFirstProRunPrompt = false;
       this._isOtherAVsFound = false;
       this._installingAVEngine = false;
       this._restartRequiredToInstallAVEngine = false;
-            this._windowFactory = (IWindowFactory)windowFactory;
+            this._windowFactory = windowFactory;
       this._eventAggregator = eventAggregator;
       // Subscriptions are made before the commands are created and before the initial restart
       // check. An event published during construction may therefore reach a handler before the
@@ -74,11 +74,11 @@ namespace SM.SystemMechanic
       eventAggregator.GetEvent<SystemShieldInstalledEvent>().Subscribe(((Action<int>) (id => this.SSInstalledEvent(id))));
       eventAggregator.GetEvent<FistTimeSystemShieldInstallEvent>().Subscribe(((Action<int>) (id => this.FirstTimeInstallSS(id))));
       eventAggregator.GetEvent<SystemShieldAVConflictEvent>().Subscribe(((Action<int>) (id => this.AVConflictHandler(id))));
-      this.CloseButtonCommand = (ICommand) new DelegateCommand(new Action(this.CloseButtonClick));
-      this.OKConflictCommand = (ICommand) new DelegateCommand(new Action(this.OKConflictClick));
-      this.RestartExitButtonCommand = (ICommand) new DelegateCommand(new Action(this.RestartExitButtonClicked));
-      this.RestartNowButtonCommand = (ICommand) new DelegateCommand(new Action(this.RestartNowButtonClicked));
-      this.RestartExitSSButtonCommand = (ICommand) new DelegateCommand(new Action(this.RestartExitSSButtonClicked));
+      this.CloseButtonCommand = new DelegateCommand(new Action(this.CloseButtonClick));
+      this.OKConflictCommand = new DelegateCommand(new Action(this.OKConflictClick));
+      this.RestartExitButtonCommand = new DelegateCommand(new Action(this.RestartExitButtonClicked));
+      this.RestartNowButtonCommand = new DelegateCommand(new Action(this.RestartNowButtonClicked));
+      this.RestartExitSSButtonCommand = new DelegateCommand(new Action(this.RestartExitSSButtonClicked));
       // Checks once at construction so that an update already pending at startup shows the restart
       // prompt. Later updates arrive through OnWindowsUpdatedEvent.
       this.CheckRestartRequiredWindowsUpdated();
@@ -426,36 +426,36 @@ namespace SM.SystemMechanic
         // dispatcher, entitlement may change between the check in RouteResponse and this call.
         // Without it, the report view is shown instead.
         if (EntitlementController.SystemShield.IsAvailable)
-          talnenia.Infrastructure.AppContext.DisplayView(new ViewContext("loSystemShield", Module.IndexRef(51116), (ActivateViewEvent) this._eventAggregator.GetEvent<AntiMalwareProSelectedEvent>(), (object) 0), true);
+          talnenia.Infrastructure.AppContext.DisplayView(new ViewContext("loSystemShield", Module.IndexRef(51116), this._eventAggregator.GetEvent<AntiMalwareProSelectedEvent>(), 0), true);
         else
-          talnenia.Infrastructure.AppContext.DisplayView(new ViewContext(Module.IndexRef(51142), Module.IndexRef(51116), (ActivateViewEvent) this._eventAggregator.GetEvent<AntiMalwareReportSelectedEvent>(), (object) 0), true);
+          talnenia.Infrastructure.AppContext.DisplayView(new ViewContext(Module.IndexRef(51142), Module.IndexRef(51116), this._eventAggregator.GetEvent<AntiMalwareReportSelectedEvent>(), 0), true);
       }
       else if (mode == 1)
       {
         EntitlementController.SetActiveComponent(ApplicationConstants.ComponentType.SystemShield);
-        talnenia.Infrastructure.AppContext.DisplayView(new ViewContext("loSystemShield", "", (ActivateViewEvent) this._eventAggregator.GetEvent<SystemShieldUpdateEvent>(), (object) 3), true);
+        talnenia.Infrastructure.AppContext.DisplayView(new ViewContext("loSystemShield", "", this._eventAggregator.GetEvent<SystemShieldUpdateEvent>(), 3), true);
       }
       else if (mode == 2)
       {
         EntitlementController.SetActiveComponent(ApplicationConstants.ComponentType.SystemShield);
-        talnenia.Infrastructure.AppContext.DisplayView(new ViewContext("loSyshldSettings", "", (ActivateViewEvent) this._eventAggregator.GetEvent<OptionsSelectedEvent>(), (object) 540), true);
+        talnenia.Infrastructure.AppContext.DisplayView(new ViewContext("loSyshldSettings", "", this._eventAggregator.GetEvent<OptionsSelectedEvent>(), 540), true);
       }
       else if (mode == 3)
       {
         EntitlementController.SetActiveComponent(ApplicationConstants.ComponentType.SystemMechanic);
-        talnenia.Infrastructure.AppContext.DisplayView(new ViewContext("loSMHome", Module.IndexRef(51116), (ActivateViewEvent) this._eventAggregator.GetEvent<OverviewSelectedEvent>(), (object) 0), true);
+        talnenia.Infrastructure.AppContext.DisplayView(new ViewContext("loSMHome", Module.IndexRef(51116), this._eventAggregator.GetEvent<OverviewSelectedEvent>(), 0), true);
       }
       else if (mode == 4)
       {
         EntitlementController.SetActiveComponent(ApplicationConstants.ComponentType.PrivacyGuardian);
-        talnenia.Infrastructure.AppContext.DisplayView(new ViewContext("loPGDashboard", Module.IndexRef(11058), (ActivateViewEvent) this._eventAggregator.GetEvent<PrivacyGuardianDashboardSelectedEvent>(), (object) 0), true);
+        talnenia.Infrastructure.AppContext.DisplayView(new ViewContext("loPGDashboard", Module.IndexRef(11058), this._eventAggregator.GetEvent<PrivacyGuardianDashboardSelectedEvent>(), 0), true);
       }
       else
       {
         if (mode != 5)
           return;
         EntitlementController.SetActiveComponent(ApplicationConstants.ComponentType.MalwareKiller);
-        talnenia.Infrastructure.AppContext.DisplayView(new ViewContext("loMalwareKillerHome", Module.IndexRef(11182), (ActivateViewEvent) this._eventAggregator.GetEvent<MalwareKillerSelectedEvent>(), (object) 0), true);
+        talnenia.Infrastructure.AppContext.DisplayView(new ViewContext("loMalwareKillerHome", Module.IndexRef(11182), this._eventAggregator.GetEvent<MalwareKillerSelectedEvent>(), 0), true);
       }
     }
 
