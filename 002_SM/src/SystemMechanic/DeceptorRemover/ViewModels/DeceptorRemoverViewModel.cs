@@ -28,10 +28,10 @@ namespace SystemMechanic.DeceptorRemover.ViewModels
         private DeceptorItem _selectedDeceptorItem;
 
         [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.Windows.Input.ICommand applicationCommand;
+        private System.Windows.Input.ICommand _exitButtonCommand;
 
         [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.Windows.Input.ICommand applicationCommand1;
+        private System.Windows.Input.ICommand _refreshButtonCommand;
 
         #endregion
 
@@ -41,11 +41,11 @@ namespace SystemMechanic.DeceptorRemover.ViewModels
         {
             get
             {
-                return this.applicationCommand;
+                return this._exitButtonCommand;
             }
             set
             {
-                this.applicationCommand = value;
+                this._exitButtonCommand = value;
             }
         }
 
@@ -53,11 +53,11 @@ namespace SystemMechanic.DeceptorRemover.ViewModels
         {
             get
             {
-                return this.applicationCommand1;
+                return this._refreshButtonCommand;
             }
             set
             {
-                this.applicationCommand1 = value;
+                this._refreshButtonCommand = value;
             }
         }
 
