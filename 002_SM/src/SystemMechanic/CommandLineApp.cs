@@ -90,8 +90,7 @@ namespace SystemMechanic
             // as "nothing to write".
             if (homePageTool == null)
                 return null;
-            talnenia.SDKModels.HomePageToolResult result = (talnenia.SDKModels.HomePageToolResult)homePageTool.Analyze(false);
-            return result;
+            return (talnenia.SDKModels.HomePageToolResult)homePageTool.Analyze(false);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -101,8 +100,7 @@ namespace SystemMechanic
             // Repair.
             if (homePageTool == null|| analyzeResult==null)
                 return null;
-            talnenia.SDKModels.HomePageToolResult result = (talnenia.SDKModels.HomePageToolResult)homePageTool.Repair(analyzeResult, true, "", "");
-            return result;
+            return (talnenia.SDKModels.HomePageToolResult)homePageTool.Repair(analyzeResult, true, "", "");
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
