@@ -247,18 +247,18 @@ namespace SM.Tools.Wizards.ViewModels
             }
         }
 
-        private void DetailsItemClick(object obj)
+        private void DetailsItemClick(object item)
         {
             // Only WindowsCleanerItem and InternetCleanerItem have a file list. Any other item
             // type, or one without Items, leaves the details panel closed.
-            if(ReferenceEquals(null, obj)) return;
-            if(obj is WindowsCleanerItem firstItem)
+            if(ReferenceEquals(null, item)) return;
+            if(item is WindowsCleanerItem firstItem)
             {
                 if(ReferenceEquals(null, firstItem.Items)) return;
                 FileItems = firstItem.Items;
                 FileDetailsVisible = true;
             }
-            if(obj is InternetCleanerItem secondItem)
+            if(item is InternetCleanerItem secondItem)
             {
                 if(ReferenceEquals(null, secondItem.Items)) return;
                 FileItems = secondItem.Items;
