@@ -227,7 +227,7 @@ namespace talnenia.Common
                     // Tools are invoked late bound; each needs a parameterless Execute whose
                     // result has ToString, and the parameter is not passed to it.
                     dynamic tool = RegisteredTools[toolKey];
-                    return (string)tool.Execute().ToString();
+                    return tool.Execute().ToString();
                 }
             }
             return $"Unable to find {Cmd} on {ViewName}. This command might not be available yet on this view.";
@@ -290,8 +290,8 @@ namespace talnenia.Common
                     element.Name = property.Name;
                     // When GetValue returns null, the declared property type is used instead of
                     // the runtime type.
-                    element.Type = ((object)RegisteredViews[ViewName].GetType().GetProperty(property.Name)
-                        .GetValue(RegisteredViews[ViewName]))?.GetType() ?? property.PropertyType;
+                    element.Type = RegisteredViews[ViewName].GetType().GetProperty(property.Name)
+                        .GetValue(RegisteredViews[ViewName])?.GetType() ?? property.PropertyType;
                     list.Add(element);
                 }
 
@@ -304,8 +304,8 @@ namespace talnenia.Common
                     {
                         VisualElement element = new VisualElement();
                         element.Name = tprop.Name;
-                        element.Type = ((object)RegisteredViews[ViewName + "View"].GetType().GetProperty(tprop.Name)
-                            .GetValue(RegisteredViews[ViewName + "View"]))?.GetType() ?? tprop.PropertyType;
+                        element.Type = RegisteredViews[ViewName + "View"].GetType().GetProperty(tprop.Name)
+                            .GetValue(RegisteredViews[ViewName + "View"])?.GetType() ?? tprop.PropertyType;
                         list.Add(element);
                     }
                 }
