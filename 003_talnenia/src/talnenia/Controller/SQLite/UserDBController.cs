@@ -49,7 +49,7 @@ namespace talnenia.Controller.SQLite
 
         public void SaveHistory()
         {
-            Utils.SaveJSONToFile(HistoryFile, (object)HistoryTable.Data);
+            Utils.SaveJSONToFile(HistoryFile, HistoryTable.Data);
         }
 
         static string HistoryFile
