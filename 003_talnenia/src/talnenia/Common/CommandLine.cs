@@ -297,28 +297,28 @@ namespace talnenia.Common
         protected virtual void Parse(string[] args)
         {
             Parameter parameter = null;
-            foreach (string text in args)
+            foreach (string arg in args)
             {
                 // A token that does not start with a prefix is taken as the value of the switch
                 // just before it; the link is then cleared, so a second bare token is looked up as
                 // a switch name. A bare token with no pending switch, or any token after a value,
                 // goes on to the lookup below.
-                if (!IsParameter(text) && parameter != null)
+                if (!IsParameter(arg) && parameter != null)
                 {
-                    parameter.Value = text;
+                    parameter.Value = arg;
                     parameter = null;
                     continue;
                 }
                 // A switch given twice keeps the same Parameter; a later value overwrites the
                 // earlier one.
-                parameter = GetParameter(text);
+                parameter = GetParameter(arg);
                 if (parameter == null)
                 {
                     // Unknown tokens are registered on the fly with no options and no description,
                     // so they pass Validate and stay out of the usage line and option list. This
                     // also counts their length toward maxNameLength, widening the name column of
                     // the help text.
-                    parameter = AddParameter(text, "", "", "");
+                    parameter = AddParameter(arg, "", "", "");
                 }
                 parameter.IsSpecified = true;
             }
@@ -351,10 +351,10 @@ namespace talnenia.Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string FormatGuide()
         {
-            string text = "";
+            string guide = "";
             if (!string.IsNullOrEmpty(Description))
             {
-                text = text + Description + "\n";
+                guide = guide + Description + "\n";
             }
             // The usage line is built once and stored in Usage; parameters added later do not show
             // in it unless Usage is cleared.
@@ -362,99 +362,99 @@ namespace talnenia.Common
             {
                 Usage = FormatUsage();
             }
-            text += Usage;
-            text += FormatParams();
+            guide += Usage;
+            guide += FormatParams();
             if (!string.IsNullOrEmpty(Details))
             {
-                text = text + Details + "\n";
+                guide = guide + Details + "\n";
             }
             if (!string.IsNullOrEmpty(Examples))
             {
-                text = text + "\nExamples\n" + Examples + "\n";
+                guide = guide + "\nExamples\n" + Examples + "\n";
             }
             if (!string.IsNullOrEmpty(SeeAlso))
             {
-                text = text + "\nSee Also\n" + SeeAlso + "\n";
+                guide = guide + "\nSee Also\n" + SeeAlso + "\n";
             }
             if (!string.IsNullOrEmpty(Copyright))
             {
-                text = text + Copyright + "\n";
+                guide = guide + Copyright + "\n";
             }
-            return text;
+            return guide;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private string FormatUsage()
         {
-            string text = "";
+            string paramUsages = "";
             foreach (Parameter item in parameters)
             {
-                text += FormatParamUsage(item);
+                paramUsages += FormatParamUsage(item);
             }
             // With no listed parameters the executable name is not printed either.
-            if (text == "")
+            if (paramUsages == "")
             {
                 return "";
             }
-            return Executable + " " + text + "\n";
+            return Executable + " " + paramUsages + "\n";
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private string FormatParams()
         {
-            string text = "";
+            string paramList = "";
             foreach (Parameter item in parameters)
             {
-                text += FormatParam(item);
+                paramList += FormatParam(item);
             }
-            if (text == "")
+            if (paramList == "")
             {
                 return "";
             }
-            return text + "\n";
+            return paramList + "\n";
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual string FormatParamUsage(Parameter param)
         {
             string text = "";
-            string text2 = "";
+            string optionList = "";
             // Parameters without a description are left out of the usage line and the option list,
             // which hides switches added during Parse.
             if (string.IsNullOrEmpty(param.Description))
             {
                 return "";
             }
-            text2 = (param.HasOptions ? (" <" + string.Join("|", (IEnumerable<string>)param.Options) + ">") : "");
+            optionList = (param.HasOptions ? (" <" + string.Join("|", (IEnumerable<string>)param.Options) + ">") : "");
             if (param.IsMandatory)
             {
                 // Mandatory switches appear bare and optional ones in brackets, e.g. "-m <a|b> "
                 // or "[-m <a|b>] ".
-                return text + param.Name + text2 + " ";
+                return text + param.Name + optionList + " ";
             }
-            return text + "[" + param.Name + text2 + "] ";
+            return text + "[" + param.Name + optionList + "] ";
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual string FormatParam(Parameter param)
         {
-            string text = "";
+            string entry = "";
             // Builds a format such as "{0,-8}  {1}" for maxNameLength 8, left-aligning names in a
             // column followed by two spaces.
-            string text2 = "{0,-" + maxNameLength.ToString() + "}  {1}";
+            string lineFormat = "{0,-" + maxNameLength.ToString() + "}  {1}";
             if (string.IsNullOrEmpty(param.Description))
             {
                 return "";
             }
             // Each extra line of a multi-line description is printed under the first with an empty
             // name column, so continuation lines line up.
-            string[] array = param.Description.Split('\n');
-            text = text + string.Format(text2, param.Name, array[0]) + "\n";
-            for (int i = 1; i < array.Length; i++)
+            string[] descriptionLines = param.Description.Split('\n');
+            entry = entry + string.Format(lineFormat, param.Name, descriptionLines[0]) + "\n";
+            for (int i = 1; i < descriptionLines.Length; i++)
             {
-                text = text + string.Format(text2, "", array[i]) + "\n";
+                entry = entry + string.Format(lineFormat, "", descriptionLines[i]) + "\n";
             }
-            return text;
+            return entry;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
