@@ -425,7 +425,7 @@ namespace talnenia.Common
             {
                 return "";
             }
-            optionList = (param.HasOptions ? (" <" + string.Join("|", (IEnumerable<string>)param.Options) + ">") : "");
+            optionList = (param.HasOptions ? (" <" + string.Join("|", param.Options) + ">") : "");
             if (param.IsMandatory)
             {
                 // Mandatory switches appear bare and optional ones in brackets, e.g. "-m <a|b> "
