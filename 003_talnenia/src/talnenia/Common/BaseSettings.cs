@@ -80,10 +80,10 @@ namespace talnenia.Common
 						}
 						// An empty file leaves the dictionary empty; a missing file or any read or
 						// parse failure is swallowed and keeps the settings already loaded, if any.
-						string @string = Encoding.UTF8.GetString(memoryStream.ToArray());
-						if (@string.Length > 0)
+						string json = Encoding.UTF8.GetString(memoryStream.ToArray());
+						if (json.Length > 0)
 						{
-							dictionary = JsonConvert.DeserializeObject<Dictionary<string, object>>(@string);
+							dictionary = JsonConvert.DeserializeObject<Dictionary<string, object>>(json);
 						}
 					}
 				}
@@ -185,10 +185,10 @@ namespace talnenia.Common
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public virtual void SetProperty<T>(T value, [CallerMemberName] string propertyName = null)
 		{
-			object value2;
+			object storedValue;
 			// Saves and raises PropertyChanged only when the value is new or differs, so repeated
 			// equal sets cost no disk write or signal.
-			if (!Items.TryGetValue(propertyName, out value2) || !Equals(value2, value))
+			if (!Items.TryGetValue(propertyName, out storedValue) || !Equals(storedValue, value))
 			{
 				Items[propertyName] = value;
 				this.PropertyChanged?.Invoke(this, propertyName);
