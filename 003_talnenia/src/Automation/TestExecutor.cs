@@ -49,12 +49,12 @@ views = viewList;
 public void ExecuteControlCommand(object aView, string aControlCommand, object parameter = null)
 {
 PropertyInfo property = aView.GetType().GetProperty(aControlCommand);
-ICommand j = (ICommand)property.GetValue(aView);
+ICommand command = (ICommand)property.GetValue(aView);
 // Queued on the UI thread at background priority, so the command runs after this call returns and
 // exceptions surface there.
 Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(delegate()
 {
-j.Execute(parameter);
+command.Execute(parameter);
 }));
 }
 public object ExecuteMethod(object aView, string methodName, string Param, ParamTypes ParamType)
@@ -76,11 +76,11 @@ result = aView.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFl
 }
 else
 {
-object[] parameters2 = new object[]
+object[] parameters = new object[]
 {
 Param
 };
-result = aView.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(aView, parameters2);
+result = aView.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(aView, parameters);
 }
 return result;
 }
@@ -90,11 +90,11 @@ int i = index;
 // Copying index to a local makes the queued delegate use the value passed in this call.
 Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(delegate()
 {
-List<TabItem> list = new List<TabItem>();
-TestExecutor.GetLogicalChildCollection<TabItem>(Application.Current.MainWindow, list);
+List<TabItem> tabItems = new List<TabItem>();
+TestExecutor.GetLogicalChildCollection<TabItem>(Application.Current.MainWindow, tabItems);
 // The index counts TabItems across the whole logical tree of the main window in depth-first order,
 // so tabs of nested TabControls shift it; an index past the count throws on the UI thread.
-list[i].IsSelected = true;
+tabItems[i].IsSelected = true;
 }));
 }
 private object GetViewByName(string name)
