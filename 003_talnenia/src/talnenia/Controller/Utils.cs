@@ -247,8 +247,7 @@ namespace talnenia.Controller
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetToasterContent(ToasterType toasterType)
         {
-            var toasterContents = GetHintsToasterContent(toasterType);
-            return toasterContents;
+            return GetHintsToasterContent(toasterType);
         }
 
         /// <summary>
@@ -300,10 +299,9 @@ namespace talnenia.Controller
                 // show now.
                 if (nextToasterStartTime != DateTime.MinValue)
                 {
-                    var startTime = nextToasterStartTime;
                     // Showing the toaster moves the window forward by blackoutMinues from now.
                     // While inside the window, the stored value is left unchanged.
-                    if (DateTimeNow >= startTime)
+                    if (DateTimeNow >= nextToasterStartTime)
                     {
                         Settings.AppData.ToasterNextStartDateTimeString = DateTimeNow.AddMinutes(blackoutMinues);
                         return true;
@@ -328,8 +326,7 @@ namespace talnenia.Controller
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static string GetHintsToasterContent(ToasterType toasterType)
         {
-            var strToaserMessage = "";
-            return strToaserMessage;
+            return "";
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
