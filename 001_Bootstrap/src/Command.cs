@@ -203,8 +203,8 @@ namespace Bootstrap
                 // set.
                 if (ArgList[argI].Length > 0 && ArgList[argI][0] == '/')
                 {
-                    string arg2 = ArgList[argI].Substring(1).ToUpper();
-                    if (arg2.StartsWith("EIPI_P360="))
+                    string upperArg = ArgList[argI].Substring(1).ToUpper();
+                    if (upperArg.StartsWith("EIPI_P360="))
                     {
                         // The value is taken from the original argument, not the upper-cased copy,
                         // and then upper-cased. The offset is 11 because "/EIPI_P360=" is 11
@@ -214,7 +214,7 @@ namespace Bootstrap
                         DMInstall = true;
                         Mode = "INSTALL";
                     }
-                    else if (arg2.StartsWith("EIECI="))
+                    else if (upperArg.StartsWith("EIECI="))
                     {
                         // The offset is 7 because "/EIECI=" is 7 characters, so "/EIECI=x1" gives
                         // "X1".
@@ -223,7 +223,7 @@ namespace Bootstrap
                         DMInstall = true;
                         Mode = "INSTALL";
                     }
-                    else if (arg2.StartsWith("EIPI="))
+                    else if (upperArg.StartsWith("EIPI="))
                     {
                         // The offset is 6 because "/EIPI=" is 6 characters. The ProductID and
                         // EcommID values parsed here replace the brand's values in Process.
