@@ -32,7 +32,7 @@ namespace tests.SM
             return target.GetType().GetMethod(name, Private, null, types, null).Invoke(target, args);
         }
 
-        /// <summary>A2: REPAIR analyses, repairs and writes the repair result (not the analysis) to the file.</summary>
+        /// <summary>REPAIR analyses, repairs and writes the repair result (not the analysis) to the file.</summary>
         [Fact]
         public void RepairCommandWritesTheRepairResultToTheFile()
         {
@@ -52,7 +52,7 @@ namespace tests.SM
             }
         }
 
-        /// <summary>A5: Active Care leaves out a tool whose credit hide (written after a repair) has not ended.</summary>
+        /// <summary>Active Care leaves out a tool whose credit hide (written after a repair) has not ended.</summary>
         [Fact]
         public void ActiveCareLeavesOutToolsStillOnHold()
         {

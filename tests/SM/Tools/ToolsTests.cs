@@ -42,7 +42,7 @@ namespace tests.SM
         }
 
         /// <summary>
-        /// A6: the toolbox offers a tool by its entitlement, some only with NU Plus as well; an
+        /// The toolbox offers a tool by its entitlement, some only with NU Plus as well; an
         /// entitlement update re-reads them and a repair selection switches SafetyNet.
         /// </summary>
         [Fact]
@@ -77,7 +77,7 @@ namespace tests.SM
             }
         }
 
-        /// <summary>A6: the wizard analyses with the tool of the chosen id, shows its result and repairs it.</summary>
+        /// <summary>The wizard analyses with the tool of the chosen id, shows its result and repairs it.</summary>
         [Fact]
         public void WizardAnalysesThenRepairsTheChosenTool()
         {
@@ -103,7 +103,7 @@ namespace tests.SM
             Assert.Equal(new[] { (int)ToolEnum.INTERNET_JUNK }, repaired);
         }
 
-        /// <summary>A7: NetTuner takes an autoplay edit and turns the edited indexes back into the values the tool writes.</summary>
+        /// <summary>NetTuner takes an autoplay edit and turns the edited indexes back into the values the tool writes.</summary>
         [Fact]
         public void NetTunerWritesEditedIndexesBackAsValues()
         {
@@ -136,7 +136,7 @@ namespace tests.SM
             Assert.False(written.NetworkRvrBandwidthLimited);
         }
 
-        /// <summary>A7: a restore shows its working state, then its result state, and reports tool 400.</summary>
+        /// <summary>A restore shows its working state, then its result state, and reports tool 400.</summary>
         [Fact]
         public void NetBoosterRestoreDefaultEndsInItsResultState()
         {
@@ -154,7 +154,7 @@ namespace tests.SM
         }
 
         /// <summary>
-        /// A8: the first analysis saves the originals, a toggle applies one feature, restore puts the
+        /// The first analysis saves the originals, a toggle applies one feature, restore puts the
         /// originals back, and each step writes the status its readers use.
         /// </summary>
         [Fact]
@@ -184,7 +184,7 @@ namespace tests.SM
             Assert.Equal(originals, stored.PrivacyShieldSettings);
         }
 
-        /// <summary>A9: the Incinerator is only switched on once its shell extension is installed.</summary>
+        /// <summary>The Incinerator is only switched on once its shell extension is installed.</summary>
         [Fact]
         public void IncineratorStaysOffWhileNotInstalled()
         {

@@ -33,7 +33,7 @@ namespace tests.SM
     // The settings stores are per-process singletons; the registry and PATH are shared too, so
     // these run with the other tests that change them.
     [Collection("Talnenia")]
-    public class FeaturesBTests
+    public class HistorySecurityByePassTests
     {
 
         // The shortest part of the path that is not there yet: deleting it takes away all a test adds.

@@ -23,11 +23,11 @@ using Settings = talnenia.Common.Settings;
 namespace tests.SM
 {
     /// <summary>
-    /// Issue 11: the toolbox's wizards as MEF composes them (the catalog holds the view models;
+    /// The toolbox's wizards as MEF composes them (the catalog holds the view models;
     /// their views are WPF types that do not load under Mono).
     /// </summary>
     [Collection("Talnenia")]
-    public class Screens11Tests
+    public class ToolboxScreensTests
     {
         static bool Wait(Func<bool> condition)
         {

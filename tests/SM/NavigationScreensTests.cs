@@ -30,13 +30,13 @@ using Constants = talnenia.Infrastructure.Constants;
 namespace tests.SM
 {
     /// <summary>
-    /// Issue 12: History from the menu, the Privacy Guardian and ByePass menus in the task pane, the
+    /// History from the menu, the Privacy Guardian and ByePass menus in the task pane, the
     /// Privacy Guardian settings in the options view, and the bodies filled on those screens. Views are
     /// plain objects exported under the views' names (WPF does not run here); navigation goes through
     /// AppContext and the view models the screens bind.
     /// </summary>
     [Collection("Talnenia")]
-    public class Screens12Tests
+    public class NavigationScreensTests
     {
         /// <summary>A container like the bootstrapper's, holding the given views under their export names.</summary>
         static EventAggregator Views(params object[] namesAndViews)

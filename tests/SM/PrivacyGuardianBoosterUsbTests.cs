@@ -25,7 +25,7 @@ namespace tests.SM
     /// stubs/; the PG engine is one per process, so every test that uses it runs in one collection.
     /// </summary>
     [Collection("Talnenia")]
-    public class FeaturesATests
+    public class PrivacyGuardianBoosterUsbTests
     {
         const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
@@ -43,7 +43,7 @@ namespace tests.SM
             return component;
         }
 
-        /// <summary>A10: the whitelist of the tracks screen, opened on its whitelist tab.</summary>
+        /// <summary>The whitelist of the tracks screen, opened on its whitelist tab.</summary>
         [Fact]
         public void TracksWhitelistLocksPopularSitesStripsSchemeAndUnlocksOnRemove()
         {
@@ -76,7 +76,7 @@ namespace tests.SM
         }
 
         /// <summary>
-        /// A10: a scheduled browser is cleared automatically, not by hand, and the auto-clear setting
+        /// A scheduled browser is cleared automatically, not by hand, and the auto-clear setting
         /// stays on while any browser keeps its schedule.
         /// </summary>
         [Fact]
@@ -105,7 +105,7 @@ namespace tests.SM
         }
 
         /// <summary>
-        /// A10: the dashboard's score bands. The dashboard's constructor and its load path dispatch to
+        /// The dashboard's score bands. The dashboard's constructor and its load path dispatch to
         /// WPF, so its band rule (GetPGStatus) is called on an instance made without them.
         /// </summary>
         [Fact]
@@ -151,7 +151,7 @@ namespace tests.SM
             }
         }
 
-        /// <summary>A10: one browser's detection switch sends all five switches, in the engine's order.</summary>
+        /// <summary>One browser's detection switch sends all five switches, in the engine's order.</summary>
         [Fact]
         public void BrowsersDetectionSwitchesReachTheEngineInItsOrder()
         {
@@ -171,7 +171,7 @@ namespace tests.SM
             Assert.True(chrome && ie && firefox && edge);
         }
 
-        /// <summary>A11: Energy Booster boosts on and off, and changes profile only once the change is confirmed.</summary>
+        /// <summary>Energy Booster boosts on and off, and changes profile only once the change is confirmed.</summary>
         [Fact]
         public void EnergyBoosterTogglesBoostAndSwitchesProfileOnlyAfterConfirming()
         {
@@ -209,7 +209,7 @@ namespace tests.SM
         }
 
         /// <summary>
-        /// A12: the bootable USB wizard's states as the DriveScrubber tool reports progress. The view's
+        /// The bootable USB wizard's states as the DriveScrubber tool reports progress. The view's
         /// load starts a WMI watcher first (not implemented under Mono), so the tool's handlers are
         /// called as the tool would call them.
         /// </summary>

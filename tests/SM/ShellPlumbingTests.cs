@@ -26,7 +26,7 @@ namespace tests.SM
     /// does not send a paid component back.
     /// </summary>
     [Collection("Talnenia")]
-    public class Screens10Tests
+    public class ShellPlumbingTests
     {
         const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
 
@@ -57,7 +57,7 @@ namespace tests.SM
             Component previous = EntitlementController.PrivacyGuardian;
             try
             {
-                EntitlementController.PrivacyGuardian = Screens12Tests.NewComponent(ApplicationConstants.ComponentType.PrivacyGuardian, ComponentState.Full);
+                EntitlementController.PrivacyGuardian = NavigationScreensTests.NewComponent(ApplicationConstants.ComponentType.PrivacyGuardian, ComponentState.Full);
                 Assert.False(browsers.HasFullAccess);
                 // The controller raises EntitlementUpdated when the licence changes.
                 var updated = (Delegate)typeof(EntitlementController).GetField("EntitlementUpdated", Any).GetValue(null);
@@ -121,7 +121,7 @@ namespace tests.SM
         [Fact]
         public void PaidLicenceIsNotSentBackByTheShell()
         {
-            Component paid = Screens12Tests.NewComponent(ApplicationConstants.ComponentType.PrivacyGuardian, ComponentState.Full);
+            Component paid = NavigationScreensTests.NewComponent(ApplicationConstants.ComponentType.PrivacyGuardian, ComponentState.Full);
             paid.Product.IsActivePaidVersion = true;
             Assert.True(paid.IsLicensed);
             Assert.False(paid.State.In(ComponentState.Activated));
