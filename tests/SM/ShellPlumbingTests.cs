@@ -106,9 +106,15 @@ namespace tests.SM
             IEventAggregator aggregator = container.GetExportedValue<IEventAggregator>();
             WeakReference old = ShowFirewall(aggregator);
             ShowFirewall(aggregator);
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
-            GC.Collect();
+            // The firewall analysis that the first showing started holds its view model until it
+            // has run, so collection is tried again for a while.
+            for (int tries = 0; tries < 50 && old.IsAlive; tries++)
+            {
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                GC.Collect();
+                System.Threading.Thread.Sleep(100);
+            }
             Assert.False(old.IsAlive);
         }
 
