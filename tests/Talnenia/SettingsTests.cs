@@ -54,13 +54,13 @@ namespace tests.Talnenia
         [Fact]
         public void UnreadableFileOnReloadKeepsTheLoadedSettings()
         {
-            var store = new talnenia.Common.MKData();
-            store.ExcludedFiles = "b.exe";
-            File.WriteAllText(Path.Combine(TalneniaFolderPaths.AppDataProductFolder, ControllerConstants.MKDataFileName), "not deflate");
+            var store = new talnenia.Common.UndoData();
+            store.Add("636000000000000000", "undo-2");
+            File.WriteAllText(Path.Combine(TalneniaFolderPaths.AppDataProductFolder, ControllerConstants.UndoFileName), "not deflate");
 
             store.ReloadData();
-            Assert.Equal("b.exe", store.ExcludedFiles);
-            store.Save();
+            Assert.True(store.Contains("636000000000000000"));
+            Assert.True(store.Remove("636000000000000000"));
         }
     }
 }
