@@ -124,7 +124,7 @@ namespace SystemMechanic
             }
             #endregion
             AppDomain.CurrentDomain.ProcessExit += ProcessExitHandler;
-            // Looks like we don't need to go SYS Tray icon mode as we opted to not receive PC Restart Pending EN8639
+            // Looks like we don't need to go SYS Tray icon mode as we opted to not receive PC Restart Pending
             ShutdownMode = ShutdownMode.OnLastWindowClose;
         }
         private void Application_Startup(object sender, StartupEventArgs e)
