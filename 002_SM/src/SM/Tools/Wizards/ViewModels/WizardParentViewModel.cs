@@ -656,8 +656,16 @@ namespace SM.Tools.Wizards.ViewModels
             SetCleanProgressState();
             // Add runner work to de-block UI thread
             Task<ToolResultModelBase> t = Task.Run(RepairWork);
-            // Await here
-            RepairResult = await t;
+            // Await here; a failed repair is logged and shown as no result
+            try
+            {
+                RepairResult = await t;
+            }
+            catch(System.Exception ex)
+            {
+                Logging.Log(CommonUtil.GetCurrentMethodName(), ex, Microsoft.Practices.Prism.Logging.Category.Exception, Priority.Low);
+                RepairResult = null;
+            }
             // Process results
             if(RepairResult != null)
             {
@@ -673,8 +681,16 @@ namespace SM.Tools.Wizards.ViewModels
         {
             // Add runner work to de-block UI thread
             Task<ToolResultModelBase> t = Task.Run(AnalyzeWork);
-            // Await here
-            _analyzeResult = await t;
+            // Await here; a failed analysis is logged and shown as no result
+            try
+            {
+                _analyzeResult = await t;
+            }
+            catch(System.Exception ex)
+            {
+                Logging.Log(CommonUtil.GetCurrentMethodName(), ex, Microsoft.Practices.Prism.Logging.Category.Exception, Priority.Low);
+                _analyzeResult = null;
+            }
             // Process results
             if(_analyzeResult != null)
             {
