@@ -8,7 +8,7 @@ namespace talnenia.Common
         public static string talneniaUpdaterFile = @DefaultValues.talneniaUpdaterExeFileName;
         public static string MKUninstallGUID = @DefaultValues.MKUninstallGUID;
         public static string SMUninstallGUID = @DefaultValues.SMUninstallGUID;
-        public static string NUUninstallGUID = @DefaultValues.SMUninstallGUID;
+        public static string NUUninstallGUID = @DefaultValues.NUUninstallGUID;
         public static string SMUDUninstallGUID = @DefaultValues.SMUDUninstallGUID;
         public static string InstallUpdateBatchScript = @DefaultValues.InstallUpdateBatchScript;
         public static string ForceInstallUpdateBatchScript = @DefaultValues.ForceInstallUpdateBatchScript;

@@ -7,6 +7,7 @@ namespace talnenia.Defines
         public static string SMUninstallGUID = "{00000000-0000-0000-0000-000000000001}";
         public static string SMUDUninstallGUID = "{00000000-0000-0000-0000-000000000002}";
         public static string MKUninstallGUID = "{00000000-0000-0000-0000-000000000003}";
+        public static string NUUninstallGUID = "{00000000-0000-0000-0000-000000000004}";
         // Batch scripts Relocator writes next to the downloaded updater: {0} is the updater path,
         // {1} the SmartUpdaterConstants verb.
         public static string InstallUpdateBatchScript = "@echo off\r\nstart \"\" \"{0}\" {1}\r\n";
