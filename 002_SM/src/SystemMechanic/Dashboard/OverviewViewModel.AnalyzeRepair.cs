@@ -300,8 +300,8 @@ namespace SystemMechanic.Dashboard
         }
 
         /// <summary>
-        /// async void lets the UI thread return while waiting; exceptions from ReadAnalyzeData are
-        /// not observed by any caller.
+        /// async void lets the UI thread return while waiting; RunAnalyze logs its own exceptions,
+        /// as no caller observes them.
         /// </summary>
         async void StartAnalyzeThread()
         {
@@ -481,9 +481,8 @@ namespace SystemMechanic.Dashboard
                 var repairResult = (HomePageToolResult)HomePageTool.Repair(itemCategoryView, true, "", "");
                 if (repairResult != null)
                 {
-                    // The delay runs on whatever thread calls this method, so from
-                    // StartRepairThread it blocks the UI thread for ten seconds before the repair
-                    // summary is processed.
+                    // PerformToolRepair runs this method on a worker thread, so the delay holds
+                    // that thread for ten seconds before the repair summary is processed.
                     if ((int)toolId == 410)
                     {
                         Thread.Sleep(10000);
@@ -540,6 +539,7 @@ namespace SystemMechanic.Dashboard
             catch (Exception ex)
             {
                 Logging.Log(CommonUtil.GetCurrentMethodName(), ex, Category.Exception, Priority.Low, true);
+                _eventAggregator.GetEvent<MenuLockUnlockEvent>().Publish(false);
             }
 
             // Forcibly close the analyzing modal display
